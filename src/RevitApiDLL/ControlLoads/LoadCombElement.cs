@@ -1,0 +1,14 @@
+namespace RevitApiDLL
+{
+    public class LoadCombElement
+    {
+        public int LoadCaseId;
+        public double Factor;
+
+        public LoadCombElement(int id, double fact)
+        {
+            LoadCaseId = id;
+            Factor = fact;
+        }
+    }
+}

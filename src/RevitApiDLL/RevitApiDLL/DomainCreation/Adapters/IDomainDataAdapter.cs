@@ -1,0 +1,8 @@
+using RevitApiDLL.DomainCreation.Data;
+
+namespace RevitApiDLL.DomainCreation.Adapters;
+
+public interface IDomainDataAdapter
+{
+    DomainData Convert(AxRegioAdat regioAdat);
+}

@@ -1,0 +1,9 @@
+namespace RevitApiDLL.DomainCreation.Configuration;
+
+public enum TierPolicy
+{
+    NativePreferred,
+    NativeOnly,
+    CustomOnly,
+    CustomPreferred
+}

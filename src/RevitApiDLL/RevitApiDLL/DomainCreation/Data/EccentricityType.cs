@@ -1,0 +1,9 @@
+namespace RevitApiDLL.DomainCreation.Data;
+
+public enum EccentricityType
+{
+    NoEccentricity,
+    Constant,
+    OneWayEccentric,
+    TwoWayEccentric,
+}

@@ -1,0 +1,8 @@
+namespace RevitApiDLL.DomainCreation.Data;
+
+public enum ThicknessType
+{
+    Constant,
+    OneWayTapered,
+    TwoWayTapered,
+}

@@ -1,0 +1,9 @@
+using Autodesk.Revit.DB;
+using RevitApiDLL.DomainCreation.Infrastructure.Transactions;
+
+namespace RevitApiDLL.DomainCreation.Infrastructure.Resolvers;
+
+public interface IWallTypeResolver
+{
+    WallType GetOrCreateByMaterialAndThickness(IRevitWriteContext ctx, Material material, double thickness);
+}

@@ -1,0 +1,8 @@
+namespace RevitApiDLL.DomainCreation.Strategies.Abstractions;
+
+public enum ElementCreationTarget
+{
+    Wall,
+    Floor,
+    Unrestricted,
+}

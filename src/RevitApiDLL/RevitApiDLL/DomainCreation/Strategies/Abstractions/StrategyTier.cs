@@ -1,0 +1,7 @@
+namespace RevitApiDLL.DomainCreation.Strategies.Abstractions;
+
+public enum StrategyTier
+{
+    Native,
+    Custom,
+}

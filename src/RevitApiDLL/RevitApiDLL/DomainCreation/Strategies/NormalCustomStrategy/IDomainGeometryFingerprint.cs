@@ -1,0 +1,6 @@
+namespace RevitApiDLL.DomainCreation.Strategies.NormalCustomStrategy;
+
+public interface IDomainGeometryFingerprint
+{
+    string Compute(DomainFamilyGeometry geometry);
+}

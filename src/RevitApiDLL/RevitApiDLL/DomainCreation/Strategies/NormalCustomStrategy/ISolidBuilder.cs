@@ -1,0 +1,8 @@
+using Autodesk.Revit.DB;
+
+namespace RevitApiDLL.DomainCreation.Strategies.NormalCustomStrategy;
+
+public interface ISolidBuilder
+{
+    Solid CreateSolid(DomainFamilyGeometry geometry);
+}

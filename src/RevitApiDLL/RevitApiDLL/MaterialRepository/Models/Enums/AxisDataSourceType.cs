@@ -1,0 +1,7 @@
+namespace RevitApiDLL.MaterialRepository;
+
+public enum AxisDataSourceType
+{
+    OldXmlFormat,
+    NewJsonFormat
+}

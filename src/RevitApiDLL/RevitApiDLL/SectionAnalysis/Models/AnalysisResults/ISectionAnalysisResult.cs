@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+
+namespace RevitApiDLL.SectionAnalysis.Models.AnalysisResults;
+
+public interface ISectionAnalysisResult
+{
+    public string RevitSectionName { get; }
+
+    [JsonIgnore]
+    public string DisplayTypeName { get; }
+}

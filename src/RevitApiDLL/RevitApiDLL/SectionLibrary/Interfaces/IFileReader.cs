@@ -1,0 +1,6 @@
+namespace RevitApiDLL.AxisvmSectionLibrary.Interfaces;
+
+public interface IFileReader
+{
+    string ReadAllText(string filePath);
+}

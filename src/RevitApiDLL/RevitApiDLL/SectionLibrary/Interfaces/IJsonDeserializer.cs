@@ -1,0 +1,6 @@
+namespace RevitApiDLL.AxisvmSectionLibrary.Interfaces;
+
+public interface IJsonDeserializer
+{
+    T Deserialize<T>(string json);
+}

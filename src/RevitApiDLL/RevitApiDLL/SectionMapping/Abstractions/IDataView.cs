@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+namespace RevitApiDLL.SectionMapping.Interfaces;
+
+public interface IDataView
+{
+    void LoadData(object data);
+    UserControl UserControl { get; }
+}

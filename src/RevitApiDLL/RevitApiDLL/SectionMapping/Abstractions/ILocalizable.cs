@@ -1,0 +1,6 @@
+namespace RevitApiDLL.SectionMapping.Interfaces;
+
+public interface ILocalizable
+{
+    void SetCaptions();
+}

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace RevitApiDLL.SectionMapping.Interfaces;
+
+public interface IMappingView
+{
+    UserControl GetControl();
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace RevitApiDLL.SectionMapping.Interfaces;
+
+public interface ISectionMappingService
+{
+    bool MapSectionsForExport(List<LinearElementData> linearElements);
+    bool EditSavedMappingPreferences();
+}

@@ -1,0 +1,7 @@
+namespace RevitApiDLL.SectionMapping.Models.Enums;
+
+public enum SectionMappingMode
+{
+    PreferencesSetting,
+    ExportTime
+}

@@ -1,0 +1,9 @@
+namespace RevitApiDLL
+{
+    public class AxSectionList : DataList<AxSection>
+    {
+        #region Construction
+        public AxSectionList() { }
+        #endregion
+    }
+}
