@@ -1,6 +1,5 @@
 namespace RevitApiDLL.SectionAnalysis.Models.SectionDataBase;
 
-using Diagnostics;
 
 using System;
 using System.Collections.Generic;

@@ -8,9 +8,7 @@ using Newtonsoft.Json;
 
 using RevitApiDLL.Resources;
 using RevitApiDLL.SectionAnalysis.Models.SectionDataBase;
-using RevitApiDLL.UserInterface;
 
-using static Diagnostics.Logger;
 
 public class SectionParameters
 {

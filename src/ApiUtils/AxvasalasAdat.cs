@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using RevitApiDLL.Extensions;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -41,7 +41,7 @@ namespace RevitApiDLL
   public class ImportFromAxis
   {
     #region Importstate 
-    public logger.Logger Log = logger.Logger.GetChannel("ImportFromAxis", logger.eLogLevel.Debug);
+    public Logger Log = Logger.GetChannel("ImportFromAxis", eLogLevel.Debug);
 
     private readonly string _fFilename;
 

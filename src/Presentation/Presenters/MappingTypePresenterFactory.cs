@@ -9,7 +9,6 @@ using RevitApiDLL.SectionAnalysis.Models.Profiles;
 using RevitApiDLL.SectionMapping.Interfaces;
 using RevitApiDLL.SectionMapping.Models;
 using RevitApiDLL.SectionMapping.Models.Enums;
-using RevitApiDLL.SectionMapping.Models.MappingResults;
 using RevitApiDLL.SectionMapping.Presentation.Presenters.MappingTypePresenters;
 
 namespace RevitApiDLL.SectionMapping.Presentation.Presenters

@@ -1,3 +1,5 @@
+using Autodesk.Revit.DB;
+
 namespace RevitApiDLL
 {
   public class WarningSwallowerImport : IFailuresPreprocessor

@@ -1,3 +1,6 @@
+using System.Runtime.Serialization;
+using Autodesk.Revit.DB;
+
 namespace RevitApiDLL
 {
 #pragma warning disable CS0168 // A változó deklarálva van, de soha nem lett használva

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure.StructuralSections;
 using RevitApiDLL.SectionAnalysis.Analyzers;
-using RevitApiDLL.SectionAnalysis.Factories; // For Logger
 using RevitApiDLL.SectionAnalysis.Interfaces;
 using RevitApiDLL.SectionAnalysis.Models.AnalysisResults;
 using RevitApiDLL.SectionAnalysis.Models.CrossSectionData;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using REX.Common;
 using System.IO;
 
 namespace RevitApiDLL

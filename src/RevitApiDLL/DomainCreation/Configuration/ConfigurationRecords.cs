@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using RevitApiDLL.DomainCreation.Configuration.Rules;
-using RevitApiDLL.DomainCreation.Utils.Mathematics;
 using RevitApiDLL.DomainCreation.Strategies.Abstractions;
 using RevitApiDLL.DomainCreation.Strategies;
 using RevitApiDLL.DomainCreation.Data;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 
-using REX.ContentGeneratorLT.JsonCacheManagement;
 
 namespace RevitApiDLL;
 

@@ -1,6 +1,5 @@
 using System.IO;
 using Autodesk.Revit.DB;
-using REX.ContentGeneratorLT.JsonCacheManagement;
 
 namespace RevitApiDLL;
 

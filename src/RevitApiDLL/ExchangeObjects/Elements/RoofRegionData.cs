@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using REX.ContentGeneratorLT.JsonCacheManagement;
 
 namespace RevitApiDLL;
 

@@ -1,6 +1,8 @@
 #nullable enable
 
 using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
 using Autodesk.Revit.DB.Structure.StructuralSections;
 using RevitApiDLL.Resources;
 using RevitApiDLL.SectionMapping.Interfaces;

@@ -1,10 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using REX.ContentGeneratorLT.Utilities; //There is a REX.ContentGeneratorLT.Utilities.Building!
-using RevitApiDLL.DataBase;
 using RevitApiDLL.SectionAnalysis.Utilities;
 using System;
-using System.Collections.Immutable;
 #region used Revit Namespaces
 using System.IO;
 using System.Linq;

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Text;
 using Newtonsoft.Json;
 using System.Text.Json;
-using REX.ContentGeneratorLT;
 
 
 namespace RevitApiDLL

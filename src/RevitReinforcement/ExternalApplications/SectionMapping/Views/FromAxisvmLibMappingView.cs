@@ -3,6 +3,7 @@ using AXISVM_SectionLibraryExporter.Models.Enums;
 using RevitApiDLL.SectionMapping.Interfaces;
 using RevitApiDLL.SectionMapping.Presentation.ViewModels;
 using System.ComponentModel;
+using System.Windows.Forms;
 
 namespace RevitApiDLL.SectionMapping.Views
 {

@@ -11,7 +11,6 @@ using Autodesk.Revit.DB.Structure;
 using System.IO;
 using System.Windows.Forms;
 using System.ComponentModel.Design;
-using System.Collections.Frozen;
 using System.Security.Cryptography;
 using Autodesk.Revit.DB.Structure.StructuralSections;
 using RevitApiDLL.AxisvmSectionLibrary.Services;

@@ -1,4 +1,3 @@
-using AxisVM;
 using System;
 using System.Collections.Concurrent;
 using System.Drawing;
