@@ -114,13 +114,15 @@ namespace RevitApiDLL.AxisvmSectionLibrary.Services
             string sectionName, string parentTableFileName,
             out SectionShapeGroup? shape, out SectionTable? table, out CrossSection? section)
         {
-            var parentTable = GetTableByTableFileName(parentTableFileName);
+            var parentTable = _library.SectionShapeGroups
+                .SelectMany(g => g.SectionTables)
+                .FirstOrDefault(t => t.TableFileName == parentTableFileName);
 
             var parentShapes = _library.SectionShapeGroups
-                .Where(s => s.Shape == parentTable.Shape);
+                .Where(s => s.Shape == parentTable?.Shape);
             var parentShape = parentShapes.FirstOrDefault();
 
-            var subsection = parentTable.CrossSections
+            var subsection = parentTable?.CrossSections
                 .FirstOrDefault(s => s.Name == sectionName);
 
             if (parentShape != null && subsection != null)
@@ -276,7 +278,7 @@ namespace RevitApiDLL.AxisvmSectionLibrary.Services
                     $"Could not determine directory for assembly at '{assemblyLocation}'.");
             }
 
-            return Path.Combine(assemblyDirectory, "AxisvmSectionLibrary\\AxisvmSectionLibrary.json");
+            return Path.Combine(assemblyDirectory, "AxisvmSectionLibrary", "AxisvmSectionLibrary.json");
         }
 
         /// <summary>

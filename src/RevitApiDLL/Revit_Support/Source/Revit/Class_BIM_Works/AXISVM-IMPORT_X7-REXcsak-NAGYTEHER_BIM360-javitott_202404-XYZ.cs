@@ -6,7 +6,6 @@ using Autodesk.Revit.UI;
 using System;
 using System.Runtime.Serialization.Json;
 using System.Collections.Concurrent;
-using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Structure;
 using System.IO;
 using System.Windows.Forms;

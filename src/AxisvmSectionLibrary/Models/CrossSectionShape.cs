@@ -1,4 +1,4 @@
-namespace AXISVM_SectionLibraryExporter.Models.Enums
+namespace AXISVM_SectionLibraryExporter.Models
 {
     /// <summary>
     /// Cross-section shapes of the AxisVM section library.
