@@ -1,52 +1,263 @@
-// Stand-in for Autodesk Revit API (RevitAPI.dll): documents, elements, parameters, filters, transactions.
-using Autodesk.Revit.ApplicationServices;
-using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Structure;
-using Autodesk.Revit.DB.Structure.StructuralSections;
-using Autodesk.Revit.UI;
+// Stand-in for Autodesk Revit API (RevitAPI.dll): elements, ids, categories, parameters, locations, filters and the collector.
+using System.Collections;
+using System.Globalization;
+using System.Text.RegularExpressions;
 namespace Autodesk.Revit.DB
 {
-    public class Binding : APIObject
+    #region Ids and elements
+
+    public class ElementId : IEquatable<ElementId>
     {
+        public ElementId(long id) { Value = id; }
+        public ElementId(BuiltInCategory builtInCategory) { Value = (long)builtInCategory; }
+        public static ElementId InvalidElementId => new ElementId(-1L);
+        public long Value { get; }
+        public bool Equals(ElementId other) => other is not null && Value == other.Value;
+        public override bool Equals(object obj) => Equals(obj as ElementId);
+        public override int GetHashCode() => Value.GetHashCode();
+        public override string ToString() => Value.ToString(CultureInfo.InvariantCulture);
+        public static bool operator ==(ElementId a, ElementId b) => a is null ? b is null : a.Equals(b);
+        public static bool operator !=(ElementId a, ElementId b) => !(a == b);
     }
 
-    public class BindingMap : APIObject
+    /// <summary>Base of everything the document stores. Parameters are made on first request and keep what is set.</summary>
+    public class Element
     {
-        public bool Contains(Definition d) => throw new NotImplementedException();
-        public bool Insert(Definition d, Binding b, ForgeTypeId g) => throw new NotImplementedException();
+        internal BuiltInCategory? FCategory;
+        internal ElementId FTypeId = ElementId.InvalidElementId;
+        internal ElementId FHostId = ElementId.InvalidElementId;
+        internal List<Parameter> FParams = new List<Parameter>();
+
+        public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
+        public string UniqueId { get; internal set; } = "";
+        public virtual string Name { get; set; } = "";
+        public Document Document { get; internal set; }
+        public virtual Category Category => FCategory == null || Document == null ? null : Document.Settings.Categories[FCategory.Value];
+        public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
+        public Location Location { get; internal set; }
+        public bool Pinned { get; set; }
+        public bool IsValidObject { get; internal set; } = true;
+        public ParameterSet Parameters => new ParameterSet(FParams);
+
+        public ElementId GetTypeId() => FTypeId;
+        public IList<Parameter> GetOrderedParameters() => FParams.ToList();
+        public IList<Parameter> GetParameters(string name) => FParams.Where(p => p.Definition.Name == name).ToList();
+
+        public Parameter get_Parameter(BuiltInParameter parameterId)
+        {
+            var p = FParams.FirstOrDefault(q => q.FBuiltIn == parameterId);
+            if (p == null)
+                FParams.Add(p = new Parameter(new Definition(parameterId.ToString(), null), StorageType.None) { FBuiltIn = parameterId });
+            OnParameter(p);
+            return p;
+        }
+
+        public Parameter GetParameter(ForgeTypeId parameterTypeId)
+        {
+            var p = FParams.FirstOrDefault(q => q.FTypeId == parameterTypeId);
+            if (p == null)
+                FParams.Add(p = new Parameter(new Definition(parameterTypeId.TypeId, null), StorageType.None) { FTypeId = parameterTypeId });
+            return p;
+        }
+
+        public Parameter get_Parameter(Guid guid) => FParams.FirstOrDefault(p => p.Definition.FGuid == guid) ?? BoundParameter(d => d.FGuid == guid);
+        public Parameter LookupParameter(string name) => FParams.FirstOrDefault(p => p.Definition.Name == name) ?? BoundParameter(d => d.Name == name);
+
+        // A shared parameter bound to this element's category (Document.ParameterBindings) comes into being on first request.
+        private Parameter BoundParameter(Func<Definition, bool> match)
+        {
+            var definition = Document?.ParameterBindings.FBindings
+                .Where(b => match(b.Key) && Category != null && b.Value is ElementBinding eb && eb.FCategories.Contains(Category))
+                .Select(b => b.Key).FirstOrDefault();
+            if (definition == null)
+                return null;
+            var p = new Parameter(definition, Parameter.StorageOf(definition.FDataType));
+            FParams.Add(p);
+            return p;
+        }
+
+        /// <summary>Lets an element keep a computed built-in parameter current.</summary>
+        internal virtual void OnParameter(Parameter parameter) { }
+
+        public IList<ElementId> GetDependentElements(ElementFilter filter)
+            => Document.FElements.Values.Where(e => e.FHostId == Id && (filter == null || filter.Passes(e))).Select(e => e.Id).ToList();
+
+        public virtual ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials) => new List<ElementId>();
+        public double GetMaterialArea(ElementId materialId, bool usePaintMaterial) => 0.0;
+        public double GetMaterialVolume(ElementId materialId) => 0.0;
+
+        /// <summary>No solid modelling: the geometry holds what the element has (a solid for walls and free forms, else nothing).</summary>
+        public GeometryElement get_Geometry(Options options)
+        {
+            var geometry = new GeometryElement();
+            var solid = GetSolid();
+            if (solid != null)
+                geometry.m_objects.Add(solid);
+            return geometry;
+        }
+
+        internal virtual Solid GetSolid() => null;
+
+        /// <summary>The box around the element's location (and sketch, for floors); null when it has none.</summary>
+        public BoundingBoxXYZ get_BoundingBox(View view)
+        {
+            var points = new List<XYZ>();
+            if (Location is LocationPoint lp)
+                points.Add(lp.Point);
+            if (Location is LocationCurve lc)
+                points.AddRange(lc.Curve.Tessellate());
+            points.AddRange(ExtraPoints());
+            if (points.Count == 0)
+                return null;
+            return new BoundingBoxXYZ
+            {
+                Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z)),
+                Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z)),
+            };
+        }
+
+        internal virtual IEnumerable<XYZ> ExtraPoints() => Enumerable.Empty<XYZ>();
     }
+
+    public class ElementType : Element
+    {
+        /// <summary>A copy of this type (its parameters, compound structure) under a new name, added to the document.</summary>
+        public ElementType Duplicate(string name)
+        {
+            var copy = (ElementType)MemberwiseClone();
+            copy.FParams = FParams.Select(p => p.Copy()).ToList();
+            if (copy is HostObjAttributes attributes)
+                attributes.FStructure = attributes.FStructure?.Copy();
+            copy.Name = name;
+            return Document.AddElement(copy);
+        }
+    }
+
+    #endregion
+
+    #region Categories
 
     public enum BuiltInCategory
     {
-        OST_AnalyticalMemberTags,
-        OST_AreaLoads,
-        OST_AreaRein,
-        OST_Columns,
-        OST_Floors,
-        OST_FoundationSlabAnalytical,
-        OST_IsolatedFoundationAnalytical,
-        OST_LineLoads,
-        OST_LoadCases,
-        OST_LoadCasesAccidental,
-        OST_LoadCasesDead,
-        OST_LoadCasesLive,
-        OST_LoadCasesRoofLive,
-        OST_LoadCasesSeismic,
-        OST_LoadCasesSnow,
-        OST_LoadCasesTemperature,
-        OST_LoadCasesWind,
-        OST_Loads,
-        OST_PointLoads,
-        OST_Ramps,
-        OST_Rebar,
-        OST_Roofs,
-        OST_StructConnections,
-        OST_StructuralColumns,
-        OST_StructuralFoundation,
-        OST_StructuralFraming,
-        OST_StructuralTruss,
-        OST_Walls,
+        INVALID = -1,
+        OST_AnalyticalOpening = -2009665,
+        OST_AnalyticalPanel = -2009664,
+        OST_AnalyticalMemberTags = -2009663,
+        OST_AnalyticalMember = -2009662,
+        OST_FoundationSlabAnalytical = -2009643,
+        OST_IsolatedFoundationAnalytical = -2009641,
+        OST_Truss = -2009600,
+        OST_StructConnections = -2009030,
+        OST_FabricReinforcement = -2009016,
+        OST_AreaRein = -2009003,
+        OST_Rebar = -2009000,
+        OST_LoadCasesSeismic = -2005218,
+        OST_LoadCasesTemperature = -2005217,
+        OST_LoadCasesAccidental = -2005216,
+        OST_LoadCasesRoofLive = -2005215,
+        OST_LoadCasesSnow = -2005214,
+        OST_LoadCasesWind = -2005213,
+        OST_LoadCasesLive = -2005212,
+        OST_LoadCasesDead = -2005211,
+        OST_LoadCases = -2005210,
+        OST_AreaLoads = -2005203,
+        OST_LineLoads = -2005202,
+        OST_PointLoads = -2005201,
+        OST_Loads = -2005200,
+        OST_StructuralTruss = -2001336,
+        OST_StructuralColumns = -2001330,
+        OST_StructuralFraming = -2001320,
+        OST_StructuralFoundation = -2001300,
+        OST_Materials = -2000700,
+        OST_Levels = -2000240,
+        OST_Ramps = -2000180,
+        OST_GenericModel = -2000151,
+        OST_Columns = -2000100,
+        OST_Roofs = -2000035,
+        OST_Floors = -2000032,
+        OST_Walls = -2000011,
     }
+
+    public class Category : APIObject
+    {
+        internal Category(ElementId id, string name) { Id = id; Name = name; }
+        public ElementId Id { get; }
+        public string Name { get; set; }
+        public Material Material { get; set; }
+        public bool HasMaterialQuantities { get; internal set; }
+        public CategoryNameMap SubCategories { get; } = new CategoryNameMap();
+    }
+
+    /// <summary>One Category per BuiltInCategory per document; its Id value is the BuiltInCategory number.</summary>
+    public class Categories : APIObject
+    {
+        private static readonly BuiltInCategory[] s_materialQuantities =
+        {
+            BuiltInCategory.OST_Walls, BuiltInCategory.OST_Floors, BuiltInCategory.OST_Roofs, BuiltInCategory.OST_Ramps,
+            BuiltInCategory.OST_Columns, BuiltInCategory.OST_StructuralColumns, BuiltInCategory.OST_StructuralFraming,
+            BuiltInCategory.OST_StructuralFoundation, BuiltInCategory.OST_StructuralTruss, BuiltInCategory.OST_GenericModel,
+        };
+
+        private readonly Document FDocument;
+        private readonly Dictionary<BuiltInCategory, Category> FCategories = new Dictionary<BuiltInCategory, Category>();
+
+        internal Categories(Document document) { FDocument = document; }
+
+        public Category this[BuiltInCategory categoryId]
+        {
+            get
+            {
+                if (!FCategories.TryGetValue(categoryId, out var category))
+                {
+                    // "OST_StructuralColumns" -> "Structural Columns"
+                    string name = Regex.Replace(categoryId.ToString().Replace("OST_", ""), "(?<=[a-z])(?=[A-Z])", " ");
+                    FCategories[categoryId] = category = new Category(new ElementId(categoryId), name)
+                    {
+                        HasMaterialQuantities = s_materialQuantities.Contains(categoryId),
+                    };
+                }
+                return category;
+            }
+        }
+
+        public Category NewSubcategory(Category parentCategory, string name)
+        {
+            var category = new Category(new ElementId(FDocument.FNextId++), name);
+            parentCategory.SubCategories.FItems.Add(category);
+            return category;
+        }
+    }
+
+    public class CategoryNameMap : APIObject, IEnumerable
+    {
+        internal List<Category> FItems = new List<Category>();
+        public IEnumerator GetEnumerator() => FItems.GetEnumerator();
+    }
+
+    public class CategorySet : APIObject, IEnumerable
+    {
+        internal List<Category> FItems = new List<Category>();
+        public int Size => FItems.Count;
+        public bool Insert(Category category)
+        {
+            if (FItems.Contains(category))
+                return false;
+            FItems.Add(category);
+            return true;
+        }
+        internal bool Contains(Category category) => FItems.Any(c => c.Id == category.Id);
+        public IEnumerator GetEnumerator() => FItems.GetEnumerator();
+    }
+
+    public class Settings : APIObject
+    {
+        internal Settings(Document document) { Categories = new Categories(document); }
+        public Categories Categories { get; }
+    }
+
+    #endregion
+
+    #region Parameters
 
     public enum BuiltInParameter
     {
@@ -103,780 +314,213 @@ namespace Autodesk.Revit.DB
         Z_OFFSET_VALUE,
     }
 
-    public class Categories : APIObject
+    public enum StorageType
     {
-        public Category NewSubcategory(Category parent, string name) => throw new NotImplementedException();
-        public Category this[BuiltInCategory index] { get => throw new NotImplementedException(); }
-    }
-
-    public class Category : APIObject
-    {
-        public bool HasMaterialQuantities { get; set; }
-        public ElementId Id { get; set; }
-        public Material Material { get; set; }
-        public string Name { get; set; }
-        public CategoryNameMap SubCategories { get; set; }
-    }
-
-    public class CategoryNameMap : APIObject
-    {
-        public System.Collections.IEnumerator GetEnumerator() => throw new NotImplementedException();
-    }
-
-    public class CategorySet : APIObject
-    {
-        public bool Insert(Category c) => throw new NotImplementedException();
-        public int Size { get; set; }
-    }
-
-    public class Ceiling : CeilingAndFloor
-    {
-    }
-
-    public class Color : APIObject
-    {
-        public Color(byte r, byte g, byte b) { }
-    }
-
-    public class CompoundStructure
-    {
-        public static CompoundStructure CreateSingleLayerCompoundStructure(MaterialFunctionAssignment f, double width, ElementId materialId) => throw new NotImplementedException();
-        public EndCapCondition EndCap { get; set; }
-        public int GetFirstCoreLayerIndex() => throw new NotImplementedException();
-        public double GetLayerWidth(int i) => throw new NotImplementedException();
-        public IList<CompoundStructureLayer> GetLayers() => throw new NotImplementedException();
-        public ElementId GetMaterialId(int i) => throw new NotImplementedException();
-        public bool IsVerticallyCompound { get; set; }
-        public int LayerCount { get; set; }
-        public void SetLayerWidth(int i, double w) => throw new NotImplementedException();
-        public void SetLayers(IList<CompoundStructureLayer> layers) => throw new NotImplementedException();
-        public int StructuralMaterialIndex { get; set; }
-        public int VariableLayerIndex { get; set; }
-    }
-
-    public class CompoundStructureLayer
-    {
-        public CompoundStructureLayer(double width, MaterialFunctionAssignment function, ElementId materialId) { }
-        public MaterialFunctionAssignment Function { get; set; }
-        public int LayerId { get; set; }
-        public ElementId MaterialId { get; set; }
-        public double Width { get; set; }
-    }
-
-    public class CurveElement : Element
-    {
-        public Curve GeometryCurve { get; set; }
-    }
-
-    public class CurveLoopsProfile : SweepProfile
-    {
+        None = 0,
+        Integer = 1,
+        Double = 2,
+        String = 3,
+        ElementId = 4,
     }
 
     public class Definition : APIObject
     {
-        public ForgeTypeId GetDataType() => throw new NotImplementedException();
-        public string Name { get; set; }
+        internal Guid FGuid;
+        internal ForgeTypeId FDataType;
+        internal Definition(string name, ForgeTypeId dataType) { Name = name; FDataType = dataType; }
+        public string Name { get; }
+        public ForgeTypeId GetDataType() => FDataType;
     }
 
-    public class DefinitionFile : APIObject
+    /// <summary>
+    /// Keeps the value last set. A built-in parameter takes the storage type of its first value; numbers convert
+    /// between Integer and Double storage, other mismatches return false.
+    /// </summary>
+    public class Parameter : APIObject
     {
-        public DefinitionGroups Groups { get; set; }
+        internal object FValue;
+        internal BuiltInParameter? FBuiltIn;
+        internal ForgeTypeId FTypeId;
+
+        internal Parameter(Definition definition, StorageType storageType) { Definition = definition; StorageType = storageType; }
+
+        public Definition Definition { get; }
+        public StorageType StorageType { get; private set; }
+        public bool IsReadOnly { get; internal set; }
+        public bool IsShared => Definition.FGuid != Guid.Empty;
+        public bool HasValue => FValue != null;
+
+        public double AsDouble() => FValue is double or int ? Convert.ToDouble(FValue) : 0.0;
+        public int AsInteger() => FValue is double or int ? Convert.ToInt32(FValue) : 0;
+        public string AsString() => FValue as string;
+        public ElementId AsElementId() => FValue as ElementId ?? ElementId.InvalidElementId;
+        public string AsValueString() => FValue is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : FValue?.ToString();
+
+        public bool Set(double value) => Store(StorageType.Double, value);
+        public bool Set(int value) => Store(StorageType.Integer, value);
+        public bool Set(string value) => Store(StorageType.String, value);
+        public bool Set(ElementId value) => Store(StorageType.ElementId, value);
+
+        private bool Store(StorageType storageType, object value)
+        {
+            if (IsReadOnly)
+                return false;
+            if (StorageType == StorageType.None)
+                StorageType = storageType;
+            if (StorageType == StorageType.Double && storageType == StorageType.Integer)
+                value = Convert.ToDouble(value);
+            else if (StorageType == StorageType.Integer && storageType == StorageType.Double)
+                value = Convert.ToInt32(value);
+            else if (StorageType != storageType)
+                return false;
+            FValue = value;
+            return true;
+        }
+
+        internal Parameter Copy() => (Parameter)MemberwiseClone();
+
+        internal void SetComputed(object value)
+        {
+            StorageType = value is double ? StorageType.Double : StorageType.ElementId;
+            FValue = value;
+            IsReadOnly = true;
+        }
+
+        internal static StorageType StorageOf(ForgeTypeId dataType)
+        {
+            if (dataType == SpecTypeId.String.Text)
+                return StorageType.String;
+            if (dataType == SpecTypeId.Int.Integer || dataType == SpecTypeId.Boolean.YesNo)
+                return StorageType.Integer;
+            return dataType == null ? StorageType.ElementId : StorageType.Double;
+        }
     }
 
-    public class DefinitionGroup : APIObject
+    public class ParameterSet : APIObject, IEnumerable
     {
-        public Definitions Definitions { get; set; }
-        public string Name { get; set; }
+        private readonly List<Parameter> FItems;
+        internal ParameterSet(IEnumerable<Parameter> parameters) { FItems = parameters.ToList(); }
+        public IEnumerator GetEnumerator() => FItems.GetEnumerator();
     }
 
-    public class DefinitionGroups : APIObject
-    {
-        public DefinitionGroup this[string index] { get => throw new NotImplementedException(); }
-    }
+    #endregion
 
-    public class Definitions : APIObject
-    {
-        public System.Collections.Generic.IEnumerator<Definition> GetEnumerator() => throw new NotImplementedException();
-    }
-
-    public class Document
-    {
-        public ProjectLocation ActiveProjectLocation { get; set; }
-        public View ActiveView { get; set; }
-        public Application Application { get; set; }
-        public bool Close(bool saveModified) => throw new NotImplementedException();
-        public Autodesk.Revit.Creation.Document Create { get; set; }
-        public ICollection<ElementId> Delete(ICollection<ElementId> ids) => throw new NotImplementedException();
-        public Document EditFamily(Family f) => throw new NotImplementedException();
-        public void ExportImage(ImageExportOptions o) => throw new NotImplementedException();
-        public Autodesk.Revit.Creation.FamilyItemFactory FamilyCreate { get; set; }
-        public FamilyManager FamilyManager { get; set; }
-        public ElementId GetDefaultElementTypeId(ElementTypeGroup g) => throw new NotImplementedException();
-        public Element GetElement(ElementId id) => throw new NotImplementedException();
-        public Units GetUnits() => throw new NotImplementedException();
-        public bool IsFamilyDocument { get; set; }
-        public bool IsReadOnlyFile { get; set; }
-        public Family LoadFamily(Document fam) => throw new NotImplementedException();
-        public bool LoadFamily(string path, out Family f) => throw new NotImplementedException();
-        public Family OwnerFamily { get; set; }
-        public BindingMap ParameterBindings { get; set; }
-        public string PathName { get; set; }
-        public ProjectInfo ProjectInformation { get; set; }
-        public void Regenerate() => throw new NotImplementedException();
-        public void Save() => throw new NotImplementedException();
-        public void SaveAs(string p, SaveAsOptions o) => throw new NotImplementedException();
-        public Settings Settings { get; set; }
-        public string Title { get; set; }
-    }
-
-    public class Element
-    {
-        public Category Category { get; set; }
-        public Document Document { get; set; }
-        public IList<ElementId> GetDependentElements(ElementFilter f) => throw new NotImplementedException();
-        public double GetMaterialArea(ElementId id, bool usePaint) => throw new NotImplementedException();
-        public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials) => throw new NotImplementedException();
-        public double GetMaterialVolume(ElementId id) => throw new NotImplementedException();
-        public IList<Parameter> GetOrderedParameters() => throw new NotImplementedException();
-        public Parameter GetParameter(ForgeTypeId id) => throw new NotImplementedException();
-        public IList<Parameter> GetParameters(string name) => throw new NotImplementedException();
-        public ElementId GetTypeId() => throw new NotImplementedException();
-        public ElementId Id { get; set; }
-        public bool IsValidObject { get; set; }
-        public ElementId LevelId { get; set; }
-        public Location Location { get; set; }
-        public Parameter LookupParameter(string name) => throw new NotImplementedException();
-        public string Name { get; set; }
-        public ParameterSet Parameters { get; set; }
-        public bool Pinned { get; set; }
-        public string UniqueId { get; set; }
-        public BoundingBoxXYZ get_BoundingBox(View v) => throw new NotImplementedException();
-        public GeometryElement get_Geometry(Options o) => throw new NotImplementedException();
-        public Parameter get_Parameter(BuiltInParameter p) => throw new NotImplementedException();
-        public Parameter get_Parameter(Guid g) => throw new NotImplementedException();
-    }
-
-    public class ElementCategoryFilter : ElementQuickFilter
-    {
-        public ElementCategoryFilter(BuiltInCategory c) { }
-    }
-
-    public class ElementClassFilter : ElementQuickFilter
-    {
-        public ElementClassFilter(Type t) { }
-    }
-
-    public class ElementFilter
-    {
-    }
-
-    public class ElementId
-    {
-        public ElementId(BuiltInCategory c) { }
-        public ElementId(long id) { }
-        public bool Equals(ElementId o) => throw new NotImplementedException();
-        public static ElementId InvalidElementId { get; set; }
-        public string ToString() => throw new NotImplementedException();
-        public long Value { get; set; }
-        public static bool operator ==(ElementId a, ElementId b) => throw new NotImplementedException();
-        public static bool operator !=(ElementId a, ElementId b) => throw new NotImplementedException();
-    }
-
-    public class ElementMulticategoryFilter : ElementQuickFilter
-    {
-        public ElementMulticategoryFilter(ICollection<ElementId> c) { }
-    }
-
-    public class ElementTransformUtils
-    {
-        public static void MoveElement(Document d, ElementId id, XYZ v) => throw new NotImplementedException();
-        public static void RotateElement(Document d, ElementId id, Line axis, double angle) => throw new NotImplementedException();
-    }
-
-    public class ElementType : Element
-    {
-        public ElementType Duplicate(string name) => throw new NotImplementedException();
-    }
-
-    public enum ElementTypeGroup
-    {
-        FloorType,
-        WallFoundationType,
-        WallType,
-    }
-
-    public enum EndCapCondition
-    {
-        BothNoEndCaps,
-    }
-
-    public enum ExportRange
-    {
-        CurrentView,
-    }
-
-    public class Extrusion : GenericForm
-    {
-    }
-
-    public class FailureHandlingOptions
-    {
-        public FailureHandlingOptions SetClearAfterRollback(bool b) => throw new NotImplementedException();
-        public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor p) => throw new NotImplementedException();
-    }
-
-    public class FailureMessageAccessor
-    {
-        public string GetDefaultResolutionCaption() => throw new NotImplementedException();
-        public string GetDescriptionText() => throw new NotImplementedException();
-        public ICollection<ElementId> GetFailingElementIds() => throw new NotImplementedException();
-        public FailureDefinitionId GetFailureDefinitionId() => throw new NotImplementedException();
-        public FailureSeverity GetSeverity() => throw new NotImplementedException();
-    }
-
-    public enum FailureProcessingResult
-    {
-        Continue,
-        ProceedWithRollBack,
-    }
-
-    public class FailuresAccessor
-    {
-        public void DeleteWarning(FailureMessageAccessor m) => throw new NotImplementedException();
-        public IList<FailureMessageAccessor> GetFailureMessages() => throw new NotImplementedException();
-        public FailureSeverity GetSeverity() => throw new NotImplementedException();
-    }
-
-    public enum FailureSeverity
-    {
-        Warning,
-    }
-
-    public class Family : Element
-    {
-        public bool CanHaveStructuralSection() => throw new NotImplementedException();
-        public Category FamilyCategory { get; set; }
-        public ISet<ElementId> GetFamilySymbolIds() => throw new NotImplementedException();
-        public bool IsEditable { get; set; }
-        public StructuralSectionShape StructuralSectionShape { get; set; }
-    }
-
-    public class FamilyInstance : Instance
-    {
-        public ICollection<ElementId> GetSubComponentIds() => throw new NotImplementedException();
-        public SweptProfile GetSweptProfile() => throw new NotImplementedException();
-        public bool HasSweptProfile() => throw new NotImplementedException();
-        public StructuralType StructuralType { get; set; }
-        public Element SuperComponent { get; set; }
-        public FamilySymbol Symbol { get; set; }
-    }
-
-    public class FamilyManager : APIObject
-    {
-        public FamilyParameter AddParameter(string n, ForgeTypeId g, ForgeTypeId s, bool inst) => throw new NotImplementedException();
-        public void AssociateElementParameterToFamilyParameter(Parameter p, FamilyParameter fp) => throw new NotImplementedException();
-        public bool CanElementParameterBeAssociated(Parameter p) => throw new NotImplementedException();
-        public void Set(FamilyParameter p, string v) => throw new NotImplementedException();
-        public void Set(FamilyParameter p, double v) => throw new NotImplementedException();
-        public void Set(FamilyParameter p, int v) => throw new NotImplementedException();
-        public FamilyParameter get_Parameter(string n) => throw new NotImplementedException();
-    }
-
-    public class FamilyParameter : APIObject
-    {
-    }
-
-    public class FamilySymbol : InsertableObject
-    {
-        public void Activate() => throw new NotImplementedException();
-        public Family Family { get; set; }
-        public StructuralSection GetStructuralSection() => throw new NotImplementedException();
-        public bool IsActive { get; set; }
-    }
-
-    public class FilteredElementCollector : System.Collections.IEnumerable
-    {
-        public FilteredElementCollector(Document d) { }
-        public FilteredElementCollector OfCategory(BuiltInCategory c) => throw new NotImplementedException();
-        public FilteredElementCollector OfClass(Type t) => throw new NotImplementedException();
-        public IList<Element> ToElements() => throw new NotImplementedException();
-        public FilteredElementCollector WhereElementIsNotElementType() => throw new NotImplementedException();
-        public FilteredElementCollector WherePasses(ElementFilter f) => throw new NotImplementedException();
-        public System.Collections.IEnumerator GetEnumerator() => throw new NotImplementedException();
-    }
-
-    public enum FitDirectionType
-    {
-        Horizontal,
-    }
-
-    public class Floor : CeilingAndFloor
-    {
-        public static Floor Create(Document d, IList<CurveLoop> profile, ElementId floorTypeId, ElementId levelId, bool structural, Line slopeArrow, double slope) => throw new NotImplementedException();
-        public static Floor Create(Document d, IList<CurveLoop> profile, ElementId floorTypeId, ElementId levelId) => throw new NotImplementedException();
-        public FloorType FloorType { get; set; }
-        public static ElementId GetDefaultFloorType(Document d, bool isFoundation) => throw new NotImplementedException();
-        public SlabShapeEditor GetSlabShapeEditor() => throw new NotImplementedException();
-        public ElementId SketchId { get; set; }
-    }
-
-    public class FloorType : HostObjAttributes
-    {
-        public bool IsFoundationSlab { get; set; }
-    }
-
-    public class FreeFormElement : GenericForm
-    {
-        public static FreeFormElement Create(Document d, Solid s) => throw new NotImplementedException();
-    }
-
-    public class GenericForm : CombinableElement
-    {
-        public Category Subcategory { get; set; }
-    }
-
-    public class Group : Element
-    {
-        public IList<ElementId> GetMemberIds() => throw new NotImplementedException();
-    }
-
-    public class HostObjAttributes : ElementType
-    {
-        public CompoundStructure GetCompoundStructure() => throw new NotImplementedException();
-        public void SetCompoundStructure(CompoundStructure c) => throw new NotImplementedException();
-    }
-
-    public class HostObject : Element
-    {
-    }
-
-    public interface IFailuresPreprocessor
-    {
-    }
-
-    public class ImageExportOptions
-    {
-        public ImageExportOptions() { }
-        public ExportRange ExportRange { get; set; }
-        public string FilePath { get; set; }
-        public FitDirectionType FitDirection { get; set; }
-        public ImageFileType HLRandWFViewsFileType { get; set; }
-        public ImageResolution ImageResolution { get; set; }
-        public int PixelSize { get; set; }
-        public ImageFileType ShadowViewsFileType { get; set; }
-        public ZoomFitType ZoomType { get; set; }
-    }
-
-    public enum ImageFileType
-    {
-        PNG,
-    }
-
-    public enum ImageResolution
-    {
-        DPI_600,
-    }
-
-    public class Instance : Element
-    {
-        public Transform GetTransform() => throw new NotImplementedException();
-    }
-
-    public class InstanceBinding : ElementBinding
-    {
-    }
-
-    public class Level : Element
-    {
-        public static Level Create(Document d, double elevation) => throw new NotImplementedException();
-        public double Elevation { get; set; }
-    }
+    #region Locations
 
     public class Location : APIObject
     {
-        public bool Move(XYZ v) => throw new NotImplementedException();
+        public virtual bool Move(XYZ translation) => false;
+        internal virtual void Transform(Transform transform) { }
     }
 
     public class LocationCurve : Location
     {
         public Curve Curve { get; set; }
+        public override bool Move(XYZ translation)
+        {
+            Transform(DB.Transform.CreateTranslation(translation));
+            return true;
+        }
+        internal override void Transform(Transform transform) => Curve = Curve.CreateTransformed(transform);
     }
 
     public class LocationPoint : Location
     {
         public XYZ Point { get; set; }
-        public double Rotation { get; set; }
+        public double Rotation { get; internal set; }
+        public override bool Move(XYZ translation)
+        {
+            Point = Point + translation;
+            return true;
+        }
+        internal override void Transform(Transform transform) => Point = transform.OfPoint(Point);
+    }
+
+    public class ElementTransformUtils
+    {
+        public static void MoveElement(Document document, ElementId elementToMove, XYZ translation)
+            => document.GetElement(elementToMove).Location?.Move(translation);
+
+        public static void RotateElement(Document document, ElementId elementToRotate, Line axis, double angle)
+        {
+            var location = document.GetElement(elementToRotate).Location;
+            location?.Transform(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.GetEndPoint(0)));
+            if (location is LocationPoint point)
+                point.Rotation += angle;
+        }
+    }
+
+    #endregion
+
+    #region Filters and the collector
+
+    public class ElementFilter
+    {
+        internal virtual bool Passes(Element element) => true;
+    }
+
+    public class ElementClassFilter : ElementQuickFilter
+    {
+        private readonly Type FType;
+        public ElementClassFilter(Type type) { FType = type; }
+        internal override bool Passes(Element element) => FType.IsInstanceOfType(element);
+    }
+
+    public class ElementCategoryFilter : ElementQuickFilter
+    {
+        private readonly long FCategoryId;
+        public ElementCategoryFilter(BuiltInCategory category) { FCategoryId = (long)category; }
+        internal override bool Passes(Element element) => element.Category?.Id.Value == FCategoryId;
+    }
+
+    public class ElementMulticategoryFilter : ElementQuickFilter
+    {
+        private readonly List<ElementId> FCategoryIds;
+        public ElementMulticategoryFilter(ICollection<ElementId> categoryIds) { FCategoryIds = categoryIds.ToList(); }
+        internal override bool Passes(Element element) => element.Category != null && FCategoryIds.Contains(element.Category.Id);
     }
 
     public class LogicalAndFilter : ElementLogicalFilter
     {
-        public LogicalAndFilter(ElementFilter a, ElementFilter b) { }
+        private readonly ElementFilter FFirst, FSecond;
+        public LogicalAndFilter(ElementFilter filter1, ElementFilter filter2) { FFirst = filter1; FSecond = filter2; }
+        internal override bool Passes(Element element) => FFirst.Passes(element) && FSecond.Passes(element);
     }
 
     public class LogicalOrFilter : ElementLogicalFilter
     {
-        public LogicalOrFilter(IList<ElementFilter> f) { }
+        private readonly List<ElementFilter> FFilters;
+        public LogicalOrFilter(IList<ElementFilter> filters) { FFilters = filters.ToList(); }
+        internal override bool Passes(Element element) => FFilters.Any(f => f.Passes(element));
     }
 
-    public class Material : Element
+    /// <summary>Each call narrows this collector (and returns it); enumeration reads the document's elements at that moment.</summary>
+    public class FilteredElementCollector : IEnumerable<Element>
     {
-        public static ElementId Create(Document d, string name) => throw new NotImplementedException();
-        public Material Duplicate(string name) => throw new NotImplementedException();
-        public string MaterialCategory { get; set; }
-        public string MaterialClass { get; set; }
-        public ElementId StructuralAssetId { get; set; }
+        private readonly Document FDocument;
+        private readonly List<ElementFilter> FFilters = new List<ElementFilter>();
+
+        public FilteredElementCollector(Document document) { FDocument = document; }
+
+        public FilteredElementCollector OfClass(Type type) => WherePasses(new ElementClassFilter(type));
+        public FilteredElementCollector OfCategory(BuiltInCategory category) => WherePasses(new ElementCategoryFilter(category));
+        public FilteredElementCollector WhereElementIsNotElementType() => WherePasses(new NotElementTypeFilter());
+
+        public FilteredElementCollector WherePasses(ElementFilter filter)
+        {
+            FFilters.Add(filter);
+            return this;
+        }
+
+        public IList<Element> ToElements() => this.ToList();
+        public IEnumerator<Element> GetEnumerator() => FDocument.FElements.Values.Where(e => FFilters.All(f => f.Passes(e))).ToList().GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        private class NotElementTypeFilter : ElementFilter
+        {
+            internal override bool Passes(Element element) => !(element is ElementType);
+        }
     }
 
-    public enum MaterialFunctionAssignment
-    {
-        Structure,
-    }
-
-    public class ModelCurve : CurveElement
-    {
-    }
-
-    public class Opening : Element
-    {
-    }
-
-    public class Options : APIObject
-    {
-        public Options() { }
-        public ViewDetailLevel DetailLevel { get; set; }
-        public View View { get; set; }
-    }
-
-    public class OverrideGraphicSettings
-    {
-        public OverrideGraphicSettings() { }
-        public OverrideGraphicSettings SetProjectionLineColor(Color c) => throw new NotImplementedException();
-    }
-
-    public class Parameter : APIObject
-    {
-        public double AsDouble() => throw new NotImplementedException();
-        public ElementId AsElementId() => throw new NotImplementedException();
-        public int AsInteger() => throw new NotImplementedException();
-        public string AsString() => throw new NotImplementedException();
-        public string AsValueString() => throw new NotImplementedException();
-        public Definition Definition { get; set; }
-        public bool HasValue { get; set; }
-        public bool IsReadOnly { get; set; }
-        public bool IsShared { get; set; }
-        public bool Set(ElementId v) => throw new NotImplementedException();
-        public bool Set(double v) => throw new NotImplementedException();
-        public bool Set(string v) => throw new NotImplementedException();
-        public bool Set(int v) => throw new NotImplementedException();
-        public StorageType StorageType { get; set; }
-    }
-
-    public class ParameterSet : APIObject
-    {
-        public System.Collections.IEnumerator GetEnumerator() => throw new NotImplementedException();
-    }
-
-    public class Profile : APIObject
-    {
-        public CurveArray Curves { get; set; }
-    }
-
-    public enum ProfilePlaneLocation
-    {
-        Start,
-    }
-
-    public class ProjectInfo : Element
-    {
-        public string Address { get; set; }
-        public string Author { get; set; }
-        public string BuildingName { get; set; }
-        public string ClientName { get; set; }
-        public string IssueDate { get; set; }
-        public string Number { get; set; }
-        public string OrganizationDescription { get; set; }
-        public string OrganizationName { get; set; }
-        public string Status { get; set; }
-    }
-
-    public class ProjectLocation : Element
-    {
-        public ProjectPosition GetProjectPosition(XYZ p) => throw new NotImplementedException();
-    }
-
-    public class ProjectPosition : APIObject
-    {
-        public double Angle { get; set; }
-        public double EastWest { get; set; }
-        public double Elevation { get; set; }
-        public double NorthSouth { get; set; }
-    }
-
-    public class PropertySetElement : Element
-    {
-        public StructuralAsset GetStructuralAsset() => throw new NotImplementedException();
-    }
-
-    public class ReferenceArray : APIObject
-    {
-        public ReferenceArray() { }
-        public void Append(Reference r) => throw new NotImplementedException();
-    }
-
-    public class RoofBase : HostObject
-    {
-    }
-
-    public class SaveAsOptions
-    {
-        public SaveAsOptions() { }
-        public bool OverwriteExistingFile { get; set; }
-    }
-
-    public class Settings : APIObject
-    {
-        public Categories Categories { get; set; }
-    }
-
-    public class Sketch : Element
-    {
-        public CurveArrArray Profile { get; set; }
-        public SketchPlane SketchPlane { get; set; }
-    }
-
-    public class SketchEditScope
-    {
-        public SketchEditScope(Document d, string n) { }
-        public void Cancel() => throw new NotImplementedException();
-        public bool IsActive { get; set; }
-        public void Start(ElementId sketchId) => throw new NotImplementedException();
-    }
-
-    public class SketchPlane : Element
-    {
-        public static SketchPlane Create(Document d, Plane p) => throw new NotImplementedException();
-        public Plane GetPlane() => throw new NotImplementedException();
-    }
-
-    public class SlabShapeCrease : APIObject
-    {
-        public SlabShapeCreaseType CreaseType { get; set; }
-        public Curve Curve { get; set; }
-        public SlabShapeVertexArray EndPoints { get; set; }
-    }
-
-    public class SlabShapeCreaseArray : APIObject, System.Collections.IEnumerable
-    {
-        public System.Collections.IEnumerator GetEnumerator() => throw new NotImplementedException();
-    }
-
-    public enum SlabShapeCreaseType
-    {
-        Boundary,
-    }
-
-    public class SlabShapeEditor : APIObject
-    {
-        public void Enable() => throw new NotImplementedException();
-        public bool IsEnabled { get; set; }
-        public SlabShapeCreaseArray SlabShapeCreases { get; set; }
-        public SlabShapeVertexArray SlabShapeVertices { get; set; }
-    }
-
-    public class SlabShapeVertex : APIObject
-    {
-        public XYZ Position { get; set; }
-        public SlabShapeVertexType VertexType { get; set; }
-    }
-
-    public class SlabShapeVertexArray : APIObject, System.Collections.IEnumerable
-    {
-        public bool IsEmpty { get; set; }
-        public SlabShapeVertex this[int index] { get => throw new NotImplementedException(); }
-        public System.Collections.IEnumerator GetEnumerator() => throw new NotImplementedException();
-    }
-
-    public enum SlabShapeVertexType
-    {
-        Corner,
-    }
-
-    public enum StorageType
-    {
-        Double,
-    }
-
-    public class StructuralAsset
-    {
-        public StructuralBehavior Behavior { get; set; }
-        public double ConcreteCompression { get; set; }
-        public double ConcreteShearStrengthReduction { get; set; }
-        public double Density { get; set; }
-        public double MetalReductionFactor { get; set; }
-        public double MetalResistanceCalculationStrength { get; set; }
-        public double MinimumTensileStrength { get; set; }
-        public double MinimumYieldStress { get; set; }
-        public string Name { get; set; }
-        public XYZ PoissonRatio { get; set; }
-        public XYZ ShearModulus { get; set; }
-        public StructuralAssetClass StructuralAssetClass { get; set; }
-        public XYZ ThermalExpansionCoefficient { get; set; }
-        public double WoodBendingStrength { get; set; }
-        public string WoodGrade { get; set; }
-        public double WoodParallelCompressionStrength { get; set; }
-        public double WoodParallelShearStrength { get; set; }
-        public double WoodPerpendicularCompressionStrength { get; set; }
-        public double WoodPerpendicularShearStrength { get; set; }
-        public string WoodSpecies { get; set; }
-        public XYZ YoungModulus { get; set; }
-    }
-
-    public enum StructuralAssetClass
-    {
-        Concrete,
-        Generic,
-        Metal,
-        Undefined,
-        Wood,
-    }
-
-    public enum StructuralBehavior
-    {
-        Isotropic,
-    }
-
-    public class SubTransaction
-    {
-        public SubTransaction(Document d) { }
-        public TransactionStatus Commit() => throw new NotImplementedException();
-        public bool HasEnded() => throw new NotImplementedException();
-        public bool HasStarted() => throw new NotImplementedException();
-        public TransactionStatus RollBack() => throw new NotImplementedException();
-        public TransactionStatus Start() => throw new NotImplementedException();
-    }
-
-    public class Sweep : GenericForm
-    {
-        public Sketch ProfileSketch { get; set; }
-    }
-
-    public class SweepProfile : APIObject
-    {
-    }
-
-    public class SweptBlend : GenericForm
-    {
-    }
-
-    public class SweptProfile
-    {
-        public Curve GetDrivingCurve() => throw new NotImplementedException();
-        public Profile GetSweptProfile() => throw new NotImplementedException();
-    }
-
-    public class Transaction
-    {
-        public Transaction(Document d, string name) { }
-        public Transaction(Document d) { }
-        public TransactionStatus Commit(FailureHandlingOptions o) => throw new NotImplementedException();
-        public TransactionStatus Commit() => throw new NotImplementedException();
-        public FailureHandlingOptions GetFailureHandlingOptions() => throw new NotImplementedException();
-        public TransactionStatus GetStatus() => throw new NotImplementedException();
-        public bool HasEnded() => throw new NotImplementedException();
-        public bool HasStarted() => throw new NotImplementedException();
-        public TransactionStatus RollBack() => throw new NotImplementedException();
-        public void SetFailureHandlingOptions(FailureHandlingOptions o) => throw new NotImplementedException();
-        public TransactionStatus Start() => throw new NotImplementedException();
-        public TransactionStatus Start(string n) => throw new NotImplementedException();
-    }
-
-    public class TransactionGroup
-    {
-        public TransactionGroup(Document d, string n) { }
-        public TransactionStatus Assimilate() => throw new NotImplementedException();
-        public bool HasStarted() => throw new NotImplementedException();
-        public TransactionStatus RollBack() => throw new NotImplementedException();
-        public TransactionStatus Start() => throw new NotImplementedException();
-    }
-
-    public enum TransactionStatus
-    {
-        Committed,
-        RolledBack,
-    }
-
-    public class View : Element
-    {
-        public void SetElementOverrides(ElementId id, OverrideGraphicSettings o) => throw new NotImplementedException();
-    }
-
-    public enum ViewDetailLevel
-    {
-        Fine,
-    }
-
-    public enum ViewFamily
-    {
-        FloorPlan,
-    }
-
-    public class ViewFamilyType : ElementType
-    {
-        public ViewFamily ViewFamily { get; set; }
-    }
-
-    public class ViewPlan : View
-    {
-        public static ViewPlan Create(Document d, ElementId viewFamilyTypeId, ElementId levelId) => throw new NotImplementedException();
-    }
-
-    public class Wall : HostObject
-    {
-        public bool CanHaveProfileSketch() => throw new NotImplementedException();
-        public static Wall Create(Document d, IList<Curve> profile, ElementId wallTypeId, ElementId levelId, bool structural, XYZ normal) => throw new NotImplementedException();
-        public static Wall Create(Document d, IList<Curve> profile, ElementId wallTypeId, ElementId levelId, bool structural) => throw new NotImplementedException();
-        public static Wall Create(Document d, Curve c, ElementId wallTypeId, ElementId levelId, double height, double offset, bool flip, bool structural) => throw new NotImplementedException();
-        public static Wall Create(Document d, Curve c, ElementId levelId, bool structural) => throw new NotImplementedException();
-        public Sketch CreateProfileSketch() => throw new NotImplementedException();
-        public WallCrossSection CrossSection { get; set; }
-        public bool Flipped { get; set; }
-        public ElementId SketchId { get; set; }
-        public StructuralWallUsage StructuralUsage { get; set; }
-        public WallType WallType { get; set; }
-        public double Width { get; set; }
-    }
-
-    public enum WallCrossSection
-    {
-        SingleSlanted,
-    }
-
-    public class WallFoundation : Element
-    {
-        public static WallFoundation Create(Document d, ElementId typeId, ElementId wallId) => throw new NotImplementedException();
-    }
-
-    public class WallFoundationType : HostObjAttributes
-    {
-    }
-
-    public enum WallKind
-    {
-        Basic,
-    }
-
-    public class WallType : HostObjAttributes
-    {
-        public WallKind Kind { get; set; }
-    }
-
-    public class WallUtils
-    {
-        public static void DisallowWallJoinAtEnd(Wall w, int end) => throw new NotImplementedException();
-    }
-
-    public enum ZoomFitType
-    {
-        FitToPage,
-    }
+    #endregion
 }

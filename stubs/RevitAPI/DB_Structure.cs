@@ -1,221 +1,315 @@
 // Stand-in for Autodesk Revit API: Autodesk.Revit.DB.Structure (analytical model, loads, rebar).
-using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Structure;
-using Autodesk.Revit.DB.Structure.StructuralSections;
-using Autodesk.Revit.UI;
 namespace Autodesk.Revit.DB.Structure
 {
-    public class AnalyticalElement : Element
-    {
-        public Curve GetCurve() => throw new NotImplementedException();
-        public ElementId MaterialId { get; set; }
-        public AnalyticalStructuralRole StructuralRole { get; set; }
-    }
-
-    public class AnalyticalMember : AnalyticalElement
-    {
-        public static AnalyticalMember Create(Document d, Curve c) => throw new NotImplementedException();
-        public ElementId SectionTypeId { get; set; }
-    }
-
-    public class AnalyticalOpening : AnalyticalElement
-    {
-        public static AnalyticalOpening Create(Document d, CurveLoop l, ElementId panelId) => throw new NotImplementedException();
-        public CurveLoop GetOuterContour() => throw new NotImplementedException();
-    }
-
-    public class AnalyticalPanel : AnalyticalElement
-    {
-        public AnalyzeAs AnalyzeAs { get; set; }
-        public static AnalyticalPanel Create(Document d, CurveLoop outer) => throw new NotImplementedException();
-        public ISet<ElementId> GetAnalyticalOpeningsIds() => throw new NotImplementedException();
-        public CurveLoop GetOuterContour() => throw new NotImplementedException();
-        public double Thickness { get; set; }
-    }
+    #region Analytical model
 
     public enum AnalyticalStructuralRole
     {
-        StructuralRoleBeam,
-        StructuralRoleColumn,
-        StructuralRoleFloor,
-        StructuralRoleWall,
-    }
-
-    public class AnalyticalToPhysicalAssociationManager
-    {
-        public void AddAssociation(ElementId a, ElementId p) => throw new NotImplementedException();
-        public static AnalyticalToPhysicalAssociationManager GetAnalyticalToPhysicalAssociationManager(Document d) => throw new NotImplementedException();
-        public ElementId GetAssociatedElementId(ElementId id) => throw new NotImplementedException();
-        public ISet<ElementId> GetAssociatedElementIds(ElementId id) => throw new NotImplementedException();
+        StructuralRoleBeam = 0,
+        StructuralRoleColumn = 1,
+        StructuralRoleFloor = 5,
+        StructuralRoleWall = 6,
     }
 
     public enum AnalyzeAs
     {
+        SlabOnGrade = 5,
+        SlabTwoWay = 9,
+        GravityLateral = 10,
     }
 
-    public class AreaLoad : LoadBase
+    public class AnalyticalElement : Element
     {
-        public XYZ ForceVector1 { get; set; }
-        public XYZ ForceVector2 { get; set; }
-        public XYZ ForceVector3 { get; set; }
-        public IList<CurveLoop> GetLoops() => throw new NotImplementedException();
-        public XYZ GetRefPoint(int i) => throw new NotImplementedException();
-        public int NumRefPoints { get; set; }
+        public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
+        public AnalyticalStructuralRole StructuralRole { get; set; }
+        public virtual Curve GetCurve() => null;
     }
 
-    public class AreaReinforcement : Element
+    public class AnalyticalMember : AnalyticalElement
     {
-        public static AreaReinforcement Create(Document d, Element host, XYZ majorDirection, ElementId areaReinforcementTypeId, ElementId rebarBarTypeId, ElementId rebarHookTypeId) => throw new NotImplementedException();
-        public static IList<ElementId> RemoveAreaReinforcementSystem(Document d, AreaReinforcement a) => throw new NotImplementedException();
-        public void SetLayerActive(bool active, AreaReinforcementLayerType layer) => throw new NotImplementedException();
+        private Curve FCurve;
+
+        internal AnalyticalMember() { FCategory = BuiltInCategory.OST_AnalyticalMember; }
+
+        public ElementId SectionTypeId { get; set; } = ElementId.InvalidElementId;
+
+        public static AnalyticalMember Create(Document document, Curve curve) => document.AddElement(new AnalyticalMember { FCurve = curve });
+
+        public override Curve GetCurve() => FCurve;
     }
 
-    public enum AreaReinforcementLayerType
+    public class AnalyticalPanel : AnalyticalElement
     {
-        Bottom_Major,
-        Bottom_Minor,
-        Top_Major,
-        Top_Minor,
+        private CurveLoop FContour;
+
+        internal AnalyticalPanel() { FCategory = BuiltInCategory.OST_AnalyticalPanel; }
+
+        public AnalyzeAs AnalyzeAs { get; set; }
+        public double Thickness { get; set; }
+
+        public static AnalyticalPanel Create(Document document, CurveLoop curveLoop) => document.AddElement(new AnalyticalPanel { FContour = curveLoop });
+
+        /// <summary>A copy: callers transform what they get.</summary>
+        public CurveLoop GetOuterContour() => CurveLoop.CreateViaTransform(FContour, Transform.Identity);
+
+        public ISet<ElementId> GetAnalyticalOpeningsIds()
+            => new HashSet<ElementId>(Document.FElements.Values.OfType<AnalyticalOpening>().Where(o => o.FHostId == Id).Select(o => o.Id));
     }
 
-    public class AreaReinforcementType : ElementType
+    public class AnalyticalOpening : AnalyticalElement
     {
-        public static ElementId CreateDefaultAreaReinforcementType(Document d) => throw new NotImplementedException();
+        private CurveLoop FContour;
+
+        internal AnalyticalOpening() { FCategory = BuiltInCategory.OST_AnalyticalOpening; }
+
+        public static AnalyticalOpening Create(Document document, CurveLoop curveLoop, ElementId panelId)
+            => document.AddElement(new AnalyticalOpening { FContour = curveLoop, FHostId = panelId });
+
+        public CurveLoop GetOuterContour() => CurveLoop.CreateViaTransform(FContour, Transform.Identity);
     }
 
-    public class LineLoad : LoadBase
+    /// <summary>Associations are kept by the document, both ways.</summary>
+    public class AnalyticalToPhysicalAssociationManager
     {
-        public XYZ EndPoint { get; set; }
-        public XYZ ForceVector1 { get; set; }
-        public XYZ ForceVector2 { get; set; }
-        public bool IsProjected { get; set; }
-        public XYZ MomentVector1 { get; set; }
-        public XYZ MomentVector2 { get; set; }
-        public XYZ StartPoint { get; set; }
+        private readonly Document FDocument;
+
+        private AnalyticalToPhysicalAssociationManager(Document document) { FDocument = document; }
+
+        public static AnalyticalToPhysicalAssociationManager GetAnalyticalToPhysicalAssociationManager(Document document)
+            => new AnalyticalToPhysicalAssociationManager(document);
+
+        public void AddAssociation(ElementId analyticalElementId, ElementId physicalElementId)
+            => FDocument.FAssociations.Add((analyticalElementId, physicalElementId));
+
+        public ISet<ElementId> GetAssociatedElementIds(ElementId elementId)
+            => new HashSet<ElementId>(FDocument.FAssociations.Where(a => a.Analytical == elementId).Select(a => a.Physical)
+                .Concat(FDocument.FAssociations.Where(a => a.Physical == elementId).Select(a => a.Analytical)));
+
+        public ElementId GetAssociatedElementId(ElementId elementId) => GetAssociatedElementIds(elementId).FirstOrDefault() ?? ElementId.InvalidElementId;
+    }
+
+    #endregion
+
+    #region Structural framing and walls
+
+    public enum StructuralType
+    {
+        NonStructural = 0,
+        Beam = 1,
+        Column = 3,
+        Footing = 4,
+    }
+
+    public enum StructuralWallUsage
+    {
+        NonBearing = 0,
+        Bearing = 1,
+    }
+
+    public enum YZJustificationOption
+    {
+        Uniform = 0,
+        Independent = 1,
+    }
+
+    public class StructuralFramingUtils
+    {
+        public static void DisallowJoinAtEnd(FamilyInstance familyInstance, int end) { }
+    }
+
+    #endregion
+
+    #region Loads
+
+    public enum LoadOrientTo
+    {
+        Project = 0,
+        WorkPlane = 1,
+        HostLocalCoordinateSystem = 2,
     }
 
     public class LoadBase : Element
     {
-        public ElementId HostElementId { get; set; }
-        public string LoadCaseName { get; set; }
-        public string LoadCategoryName { get; set; }
-        public string LoadNatureName { get; set; }
+        public ElementId HostElementId { get; internal set; } = ElementId.InvalidElementId;
+        public string LoadCaseName { get; internal set; } = "";
+        public string LoadCategoryName { get; internal set; } = "";
+        public string LoadNatureName { get; internal set; } = "";
         public LoadOrientTo OrientTo { get; set; }
-        public ElementId WorkPlaneId { get; set; }
+        public ElementId WorkPlaneId { get; internal set; } = ElementId.InvalidElementId;
+    }
+
+    public class PointLoad : LoadBase
+    {
+        internal PointLoad() { FCategory = BuiltInCategory.OST_PointLoads; }
+        public XYZ Point { get; set; }
+        public XYZ ForceVector { get; set; }
+        public XYZ MomentVector { get; set; }
+    }
+
+    public class LineLoad : LoadBase
+    {
+        internal LineLoad() { FCategory = BuiltInCategory.OST_LineLoads; }
+        public XYZ StartPoint { get; internal set; }
+        public XYZ EndPoint { get; internal set; }
+        public XYZ ForceVector1 { get; internal set; }
+        public XYZ ForceVector2 { get; internal set; }
+        public XYZ MomentVector1 { get; internal set; }
+        public XYZ MomentVector2 { get; internal set; }
+        public bool IsProjected { get; set; }
+    }
+
+    public class AreaLoad : LoadBase
+    {
+        internal List<CurveLoop> FLoops = new List<CurveLoop>();
+        internal List<XYZ> FRefPoints = new List<XYZ>();
+        internal AreaLoad() { FCategory = BuiltInCategory.OST_AreaLoads; }
+        public XYZ ForceVector1 { get; internal set; }
+        public XYZ ForceVector2 { get; internal set; }
+        public XYZ ForceVector3 { get; internal set; }
+        public int NumRefPoints => FRefPoints.Count;
+        public XYZ GetRefPoint(int index) => FRefPoints[index];
+        public IList<CurveLoop> GetLoops() => FLoops.ToList();
     }
 
     public class LoadCase : Element
     {
-        public ElementId NatureId { get; set; }
-        public ElementId SubcategoryId { get; set; }
-    }
-
-    public class LoadCombination : Element
-    {
-        public IList<LoadComponent> GetComponents() => throw new NotImplementedException();
-        public LoadCombinationState State { get; set; }
-        public LoadCombinationType Type { get; set; }
-    }
-
-    public class LoadComponent
-    {
-        public double Factor { get; set; }
-        public ElementId LoadCaseOrCombinationId { get; set; }
+        internal LoadCase() { FCategory = BuiltInCategory.OST_LoadCases; }
+        public ElementId NatureId { get; set; } = ElementId.InvalidElementId;
+        public ElementId SubcategoryId { get; internal set; } = ElementId.InvalidElementId;
     }
 
     public class LoadNature : Element
     {
     }
 
-    public enum LoadOrientTo
+    public class LoadCombination : Element
     {
+        internal List<LoadComponent> FComponents = new List<LoadComponent>();
+        internal LoadCombination() { FCategory = BuiltInCategory.OST_Loads; }
+        public LoadCombinationState State { get; set; }
+        public LoadCombinationType Type { get; set; }
+        public IList<LoadComponent> GetComponents() => FComponents.ToList();
     }
 
-    public class PointLoad : LoadBase
+    public class LoadComponent
     {
-        public XYZ ForceVector { get; set; }
-        public XYZ MomentVector { get; set; }
-        public XYZ Point { get; set; }
+        public LoadComponent(ElementId loadCaseOrCombinationId, double factor)
+        {
+            LoadCaseOrCombinationId = loadCaseOrCombinationId;
+            Factor = factor;
+        }
+
+        public ElementId LoadCaseOrCombinationId { get; set; }
+        public double Factor { get; set; }
     }
 
-    public class Rebar : Element
+    #endregion
+
+    #region Reinforcement
+
+    public enum RebarStyle
     {
-        public static Rebar CreateFromCurves(Document d, RebarStyle style, RebarBarType barType, RebarHookType startHook, RebarHookType endHook, Element host, XYZ norm, IList<Curve> curves, RebarHookOrientation startOrient, RebarHookOrientation endOrient, bool useExistingShape, bool createNewShape) => throw new NotImplementedException();
-        public RebarShapeDrivenAccessor GetShapeDrivenAccessor() => throw new NotImplementedException();
+        Standard = 0,
+    }
+
+    public enum RebarHookOrientation
+    {
+        Right = -1,
+        Left = 1,
+    }
+
+    public enum AreaReinforcementLayerType
+    {
+        Top_Major,
+        Top_Minor,
+        Bottom_Major,
+        Bottom_Minor,
     }
 
     public class RebarBarType : ElementType
     {
         public double BarModelDiameter { get; set; }
         public double BarNominalDiameter { get; set; }
-        public static RebarBarType Create(Document d) => throw new NotImplementedException();
         public double MaximumBendRadius { get; set; }
-        public void SetHookLength(ElementId hookId, double len) => throw new NotImplementedException();
         public double StandardBendDiameter { get; set; }
         public double StandardHookBendDiameter { get; set; }
         public double StirrupTieBendDiameter { get; set; }
-    }
-
-    public class RebarContainer : Element
-    {
-        public RebarContainerItem AppendItemFromCurves(RebarStyle style, RebarBarType barType, RebarHookType startHook, RebarHookType endHook, XYZ norm, IList<Curve> curves, RebarHookOrientation startOrient, RebarHookOrientation endOrient, bool useExistingShape, bool createNewShape) => throw new NotImplementedException();
-        public static RebarContainer Create(Document d, Element host, ElementId containerTypeId) => throw new NotImplementedException();
-        public ElementId GetHostId() => throw new NotImplementedException();
-        public bool PresentItemsAsSubelements { get; set; }
-    }
-
-    public class RebarContainerItem
-    {
-        public void SetLayoutAsFixedNumber(int n, double arrayLength, bool barsOnNormalSide, bool includeFirst, bool includeLast) => throw new NotImplementedException();
-    }
-
-    public class RebarContainerType : ElementType
-    {
-        public static ElementId CreateDefaultRebarContainerType(Document d) => throw new NotImplementedException();
-    }
-
-    public enum RebarHookOrientation
-    {
-        Left,
-        Right,
+        public static RebarBarType Create(Document document) => document.AddElement(new RebarBarType());
+        public void SetHookLength(ElementId hookId, double hookLength) { }
     }
 
     public class RebarHookType : ElementType
     {
-        public static RebarHookType Create(Document d, double angle, double multiplier) => throw new NotImplementedException();
+        public static RebarHookType Create(Document document, double angle, double multiplier) => document.AddElement(new RebarHookType());
     }
 
     public class RebarShapeDrivenAccessor
     {
-        public void SetLayoutAsMaximumSpacing(double s, double len, bool side, bool first, bool last) => throw new NotImplementedException();
+        public void SetLayoutAsMaximumSpacing(double spacing, double arrayLength, bool barsOnNormalSide, bool includeFirstBar, bool includeLastBar) { }
     }
 
-    public enum RebarStyle
+    public class Rebar : Element
     {
-        Standard,
+        internal Rebar() { FCategory = BuiltInCategory.OST_Rebar; }
+
+        public static Rebar CreateFromCurves(Document document, RebarStyle style, RebarBarType barType, RebarHookType startHook, RebarHookType endHook,
+            Element host, XYZ norm, IList<Curve> curves, RebarHookOrientation startHookOrient, RebarHookOrientation endHookOrient,
+            bool useExistingShapeIfPossible, bool createNewShape)
+            => document.AddElement(new Rebar { FTypeId = barType.Id, FHostId = host.Id });
+
+        public RebarShapeDrivenAccessor GetShapeDrivenAccessor() => new RebarShapeDrivenAccessor();
     }
 
-    public class StructuralFramingUtils
+    public class RebarContainerType : ElementType
     {
-        public static void DisallowJoinAtEnd(FamilyInstance f, int end) => throw new NotImplementedException();
+        public static ElementId CreateDefaultRebarContainerType(Document document) => document.AddElement(new RebarContainerType()).Id;
     }
 
-    public enum StructuralType
+    public class RebarContainerItem
     {
-        Beam,
-        Column,
-        Footing,
-        NonStructural,
+        public void SetLayoutAsFixedNumber(int numberOfBarPositions, double arrayLength, bool barsOnNormalSide, bool includeFirstBar, bool includeLastBar) { }
     }
 
-    public enum StructuralWallUsage
+    public class RebarContainer : Element
     {
-        NonBearing,
+        internal RebarContainer() { FCategory = BuiltInCategory.OST_Rebar; }
+
+        public bool PresentItemsAsSubelements { get; set; }
+
+        public static RebarContainer Create(Document document, Element hostElement, ElementId rebarContainerTypeId)
+            => document.AddElement(new RebarContainer { FTypeId = rebarContainerTypeId, FHostId = hostElement.Id });
+
+        public ElementId GetHostId() => FHostId;
+
+        public RebarContainerItem AppendItemFromCurves(RebarStyle style, RebarBarType barType, RebarHookType startHook, RebarHookType endHook,
+            XYZ norm, IList<Curve> curves, RebarHookOrientation startHookOrient, RebarHookOrientation endHookOrient,
+            bool useExistingShapeIfPossible, bool createNewShape)
+            => new RebarContainerItem();
     }
 
-    public enum YZJustificationOption
+    public class AreaReinforcementType : ElementType
     {
+        public static ElementId CreateDefaultAreaReinforcementType(Document document) => document.AddElement(new AreaReinforcementType()).Id;
     }
 
+    public class AreaReinforcement : Element
+    {
+        internal AreaReinforcement() { FCategory = BuiltInCategory.OST_AreaRein; }
+
+        public static AreaReinforcement Create(Document document, Element hostElement, XYZ majorDirection, ElementId areaReinforcementTypeId,
+            ElementId rebarBarTypeId, ElementId rebarHookTypeId)
+            => document.AddElement(new AreaReinforcement { FTypeId = areaReinforcementTypeId, FHostId = hostElement.Id });
+
+        /// <summary>Deletes the area reinforcement; no individual bars are made.</summary>
+        public static IList<ElementId> RemoveAreaReinforcementSystem(Document document, AreaReinforcement areaReinforcement)
+        {
+            document.Delete(new List<ElementId> { areaReinforcement.Id });
+            return new List<ElementId>();
+        }
+
+        public void SetLayerActive(bool active, AreaReinforcementLayerType layer) { }
+    }
+
+    #endregion
 }

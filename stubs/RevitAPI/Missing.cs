@@ -1,4 +1,5 @@
-// Stand-in for Autodesk Revit API: base classes and small types the members above name.
+// Stand-in for Autodesk Revit API: base classes and small types the members elsewhere name.
+using System.Collections;
 namespace Autodesk.Revit.DB
 {
     public class ElementQuickFilter : ElementFilter { }
@@ -6,18 +7,21 @@ namespace Autodesk.Revit.DB
     public class Reference : APIObject { }
     public class CeilingAndFloor : HostObject { }
     public class Surface : APIObject { }
-    public class ModelCurveArray : APIObject { }
     public class InsertableObject : ElementType { }
     public class Form : GenericForm { }
     public class CombinableElement : Element { }
     public class FailureDefinitionId { }
-    public class ElementBinding : Binding { }
+
+    public class ModelCurveArray : APIObject, IEnumerable
+    {
+        internal List<ModelCurve> FItems = new List<ModelCurve>();
+        public IEnumerator GetEnumerator() => FItems.GetEnumerator();
+    }
 }
 namespace Autodesk.Revit.DB.Structure
 {
-    public enum LoadCombinationType { Combination }
-    public enum LoadCombinationState { Serviceability }
+    public enum LoadCombinationType { Combination = 0 }
+    public enum LoadCombinationState { Serviceability = 0 }
 }
-namespace Autodesk.Revit.UI { public enum TaskDialogResult { Ok } }
 namespace Autodesk.Revit.DB.Analysis { }
 namespace Autodesk.Revit.DB.Architecture { }
