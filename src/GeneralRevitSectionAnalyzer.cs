@@ -95,6 +95,8 @@ public class GeneralRevitSectionAnalyzer : ISectionAnalyzer
                 return null;
             }
 
+            // Overrides go on a copy: the cached parameters of the type stay as read from the file
+            sectionParameters = new SectionParameters { Parameters = [.. sectionParameters.Parameters] };
             _overrideService.ApplyInstanceOverrides(sectionParameters, familyInstance);
             
             _logger.Info($"Standard File-based analysis success for: {instanceDetails}");
@@ -170,7 +172,7 @@ public class GeneralRevitSectionAnalyzer : ISectionAnalyzer
     /// <returns></returns>
     private static bool IsNetworkPath(string path)
     {
-        if (path.StartsWith("/") || path.StartsWith("\\")) return true;
+        if (path.StartsWith("\\")) return true;
 
         var pathRoot = Path.GetPathRoot(path);
         var driveInfo = new DriveInfo(pathRoot!);

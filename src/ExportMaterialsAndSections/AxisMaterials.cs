@@ -72,7 +72,7 @@ namespace RevitApiDLL
                 AxisStandard.easEC_LV, AxisStandard.easEC_NO, AxisStandard.easEC_GR   
             };
 
-            if (version >= VersionEnum.v17_03) 
+            if (version >= VersionEnum.AxisX7R3AndNewer) 
             {
                 list.Add(AxisStandard.easEC_NP);
                 list.Add(AxisStandard.easEC_UNE);

@@ -61,7 +61,7 @@ namespace RevitApiDLL
         public double          Epsilon;
         public ExportResult    ExportStatus;
         public string          FileName { get; private set; } =
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"AxisVM\test.rae");
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AxisVM", "test.rae");
         public bool            FileSaving { get; private set; }
         public MyMainForm Form;
         public bool ExportSupportsToo = true;
@@ -100,8 +100,8 @@ namespace RevitApiDLL
         public bool          LoadError;
         public RevitApiDLL.SectionAnalysis.Models.SectionDataBase.SectionDataBase SectionDb = new RevitApiDLL.SectionAnalysis.Models.SectionDataBase.SectionDataBase();
 
-        public static string SectionRecognitionDbFile  = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"AxisVM\SectRecognition.json");
-        public static string MaterialRecognitionDbFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"AxisVM\MaterialRecognition.json");
+        public static string SectionRecognitionDbFile  = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AxisVM", "SectRecognition.json");
+        public static string MaterialRecognitionDbFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AxisVM", "MaterialRecognition.json");
 
         public ExportToAxis(ISectionMappingService sectionMappingService, ExternalCommandData command, Command revitCommandIntf, UIDocument document, double epsilon, bool useRevitLines, MyMainForm form, 
             bool workFlowCompatible)
@@ -582,10 +582,10 @@ namespace RevitApiDLL
             {
                 if (WorkFlowCompatible)
                 {
-                    WorkFlowCompatible = _workFlow.TryToInjectWorkFlowParamsToProject() &&
-                                         _workFlow.TryToInjectProjectParameters();
                     try
                     {
+                        WorkFlowCompatible = _workFlow.TryToInjectWorkFlowParamsToProject() &&
+                                             _workFlow.TryToInjectProjectParameters();
                         if (!WorkFlowCompatible)
                         {
                             MessageBox.Show("Project file cannot be modified, so workflow compatible export is not possible.", RevitApiDLL.Resources.strings.Error, MessageBoxButtons.OK,
@@ -1134,6 +1134,7 @@ namespace RevitApiDLL
         public bool Export(Autodesk.Revit.DB.BuiltInCategory[] bics, ref bool gotErrors)
         {
             _exportCategories = bics;
+            Utils.Trafo = null;
 
             if (ExportLoadsToo)
             {

@@ -161,16 +161,14 @@ namespace RevitApiDLL
             if (FCurves == null)
                 return;
             
+            RevitPointIDList = new List<int>();
             foreach (var pts in FCurves.Select(curve => GetCurvePoints(curve, true)))
             {
-                RevitPointIDList = new List<int>(pts.Count());
                 foreach (var coord in pts.Select(p => new Vector3() { x = p.X, y = p.Y, z = p.Z }))
                 {
                     int id;
-                    if (ExportObj.Points.AddVector(coord, ExportObj.Points.Count(), out id))
-                    {
-                        RevitPointIDList.Add(id);
-                    }
+                    ExportObj.Points.AddVector(coord, ExportObj.Points.Count(), out id);
+                    RevitPointIDList.Add(id);
                 }
             }
         }

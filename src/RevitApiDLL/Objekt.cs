@@ -435,11 +435,11 @@ namespace RevitApiDLL
                     switch (mat.RTipKod)
                     {
                         case AxisMaterialType.amtSteel:
-                            wMat.AxisVM_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_MINIMUM_YIELD_STRESS, mat.FolyFesz);
-                            wMat.AxisVM_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_MINIMUM_TENSILE_STRENGTH, mat.TorFesz);
+                            wMat.AxisVM_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_MINIMUM_YIELD_STRESS, mat.get_FolyFesz());
+                            wMat.AxisVM_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_MINIMUM_TENSILE_STRENGTH, mat.get_TorFesz());
                             break;
                         case AxisMaterialType.amtConcrete:
-                            wMat.AxisVM_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_CONCRETE_COMPRESSION, mat.NyomoFesz);
+                            wMat.AxisVM_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_CONCRETE_COMPRESSION, mat.get_NyomoFesz());
                             wMat.AxisVM_ModifyParameter(BuiltInParameter.PHY_MATERIAL_PARAM_LIGHT_WEIGHT, "false");
                             break;
                         case AxisMaterialType.amtWood:

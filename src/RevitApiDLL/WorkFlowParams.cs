@@ -55,13 +55,13 @@ namespace RevitApiDLL
 
             AmbiguousCase 
                 = rbImportNew.Checked == true 
-                        ? TaskAtAmbiguousCase.ImportNewOne 
-                        : TaskAtAmbiguousCase.KeepOriginalOne;
+                        ? TaskAtAmbiguousCase.ImportNew 
+                        : TaskAtAmbiguousCase.KeepOld;
 
             NotFoundElement
                 = rbLeaveThem.Checked == true
-                        ? NotFoundElementTask.KeepOriginalOne
-                        : NotFoundElementTask.DeleteOriginalOne;
+                        ? NotFoundElementTask.LeavUnchanged
+                        : NotFoundElementTask.DeletThem;
 
         }
 

@@ -195,7 +195,17 @@ namespace RevitApiDLL
         Directory.CreateDirectory(textPath);
       }
       this.WorkFlow = new WorkFlow(null, this);
+      if (FActiveDocument != null)
+      {
+        CreateDomainCreationGateway();
+      }
+    }
 
+    /// <summary>
+    /// Builds the domain creation for the active document (again after a new document is created).
+    /// </summary>
+    private void CreateDomainCreationGateway()
+    {
       var axisVmResolver = new AxisVMMaterialResolver(this);
       var levelresolver = new LevelResolver(FActiveDocument);
       var floorTypeResolver = new FloorTypeResolver();
@@ -205,7 +215,7 @@ namespace RevitApiDLL
       var fingerprint = new CustomDomainGeometryFingerprint();
       var dsolidBuilder = new DomainSolidBuilder();
       string directory_name = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-      string srcTemplate0 = System.IO.Path.Combine(directory_name + "\\Templates", StringConst.DomainTemplate + ".rft");
+      string srcTemplate0 = System.IO.Path.Combine(directory_name, "Templates", StringConst.DomainTemplate + ".rft");
 
       var configuration = new DomainFamilyTemplateConfiguration(srcTemplate0, StringConst.DomainTemplateMaterialParam);
       var domainRegistry = new CustomDomainFamilyRegistry(
@@ -611,6 +621,7 @@ namespace RevitApiDLL
       FActiveDocument = FCommandData.Application.ActiveUIDocument.Document;
       Families = new FilteredElementCollector(FActiveDocument)
         .OfClass(typeof(Family));
+      CreateDomainCreationGateway();
     }
     #endregion Alap selejtező metódusok
 
@@ -824,7 +835,7 @@ namespace RevitApiDLL
     public ElementId GetMaterialByAnyagindex(int anyagindex)
     {
       Material material = null;
-      if (anyagindex <= 0 || anyagindex > FAxMaterials.Count)
+      if (anyagindex <= 0 || anyagindex >= FAxMaterials.Count)
       {
         return null;
       }
@@ -1685,7 +1696,7 @@ namespace RevitApiDLL
             }
             #region Egyéni kód              
             int vi = tamasz.VonalIndex;
-            if (vi < 1 || vi > FLines.Count)  // indexelni innen kell, mert innen megy a curve-ba
+            if (vi < 1 || vi >= FLines.Count)  // indexelni innen kell, mert innen megy a curve-ba
               continue;
             int ri1 = tamasz.RegioIndex1;
             int ri2 = tamasz.RegioIndex2;
@@ -1697,7 +1708,7 @@ namespace RevitApiDLL
               if (regio.Representation is Wall w)
               {
                 double height = FDefSupportParameters.RLinearSupportWidth;
-                WallFoundationType type = FindOrCreateFoundationType(regio.FAnyagIndex, height, true);
+                WallFoundationType type = FindOrCreateFoundationType(regio.FAnyagIndex, MathUtils.ConvMToFoot(height), true);
                 CreateFoundationUnderWall(type, w);
               }
               continue;
@@ -1708,7 +1719,7 @@ namespace RevitApiDLL
             {
               var regio = regio1 ?? regio2;
               Curve startcurve = CurveFromGeomRec(FLines[vi]);
-              WallType type = FindOrCreateWallType(regio.FAnyagIndex, tamasz.AsszocGeom.RAlsoGeom.RFalSzelesseg, false);
+              WallType type = FindOrCreateWallType(regio.FAnyagIndex, MathUtils.ConvMToFoot(tamasz.AsszocGeom.RAlsoGeom.RFalSzelesseg), false);
               Wall wall = CreateWallUnderCurve(type, startcurve, FAxLevels.FindByIndex(regio.FSzintIndex).Level.Id);
               if (wall == null)
                 continue;
@@ -1729,7 +1740,7 @@ namespace RevitApiDLL
                 continue;
               }
               double foundationwidth = tamasz.AsszocGeom.RAlsoGeom.RFalSzelesseg + 2 * FDefSupportParameters.RLinearSupportExtension;
-              WallFoundationType foundationtype = FindOrCreateFoundationType(regio.FAnyagIndex, foundationwidth, true);
+              WallFoundationType foundationtype = FindOrCreateFoundationType(regio.FAnyagIndex, MathUtils.ConvMToFoot(foundationwidth), true);
               CreateFoundationUnderWall(foundationtype, wall);
             }
             #endregion Egyéni kód
@@ -1750,7 +1761,7 @@ namespace RevitApiDLL
       Curve startcurve;
       Document doc = FActiveDocument;
       int vi = tamaszAdat.VonalIndex;
-      if (vi < 1 || vi > FLines.Count)  // indexelni innen kell, mert innen megy a curve-ba
+      if (vi < 1 || vi >= FLines.Count)  // indexelni innen kell, mert innen megy a curve-ba
         return;
       int ri1 = tamaszAdat.RegioIndex1;
       int ri2 = tamaszAdat.RegioIndex2;
@@ -1768,7 +1779,7 @@ namespace RevitApiDLL
       else
       {
         startcurve = CurveFromGeomRec(FLines[vi]);
-        type = FindOrCreateWallType(regio.FAnyagIndex, tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg, false);
+        type = FindOrCreateWallType(regio.FAnyagIndex, MathUtils.ConvMToFoot(tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg), false);
         wall = CreateWallUnderCurve(type, startcurve, FAxLevels.FindByIndex(regio.FSzintIndex).Level.Id);
         try
         {
@@ -1787,7 +1798,7 @@ namespace RevitApiDLL
         }
       }
       double foundationwidth = tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg + 2 * FDefSupportParameters.RLinearSupportExtension;
-      WallFoundationType foundationtype = FindOrCreateFoundationType(regio.FAnyagIndex, foundationwidth, true);
+      WallFoundationType foundationtype = FindOrCreateFoundationType(regio.FAnyagIndex, MathUtils.ConvMToFoot(foundationwidth), true);
       CreateFoundationUnderWall(foundationtype, wall);
     }
     #region Használt anyagok keresése
@@ -1937,6 +1948,7 @@ namespace RevitApiDLL
           Form.ImportState = ImportResult.erProjectPreparation;
           return false;
         }
+        doc = FActiveDocument;
         #endregion PrepareProject
         #region Anyagok import
         if (!ImportMaterials())
@@ -1964,7 +1976,7 @@ namespace RevitApiDLL
             }
             else
             {
-              if (WorkFlow.AmbiguousCase == AmbiguousCaseTask.KeepThem)
+              if (WorkFlow.AmbiguousCase == TaskAtAmbiguousCase.KeepOld)
               {
                 if (!WorkFlow.DeleteEverything(true))
                 {
@@ -2090,11 +2102,6 @@ namespace RevitApiDLL
         {
           Log.Exception("Import WorkFlow", e);
         }
-        if (importType == eImportType.EimpRefresh && FProjectInfo.WorkFlowCompatible)
-        {
-          WorkFlow.ShowWorkFlowResults();
-        }
-
         try
         {
           doc.InTransaction((trans) =>
@@ -2492,7 +2499,7 @@ namespace RevitApiDLL
                   if (shape.RebarProfileType == eRebarProfilType.ExtraRebar
                       || shape.RebarProfileType == eRebarProfilType.OpeningExtraRebar
                       || shape.RebarProfileType == eRebarProfilType.Hairpin
-                      || shape.RebarProfileType == eRebarProfilType.Unknown)
+                      || shape.RebarProfileType == eRebarProfilType.AnyRebar)
                   {
 
                   }

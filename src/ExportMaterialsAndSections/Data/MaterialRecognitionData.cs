@@ -92,7 +92,7 @@ namespace RevitApiDLL
         [DataMember] 
         public MaterialRecognitionType Type;
 
-        public MaterialRecognition(long revitId, string revitName, AxisMaterial axisMaterial) 
+        public MaterialRecognition(long revitId, string revitName, AxisMaterial axisMaterial = null) 
         {
             RevitId = revitId;
             RevitName = revitName;

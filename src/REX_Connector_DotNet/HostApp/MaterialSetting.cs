@@ -8,6 +8,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
+using Form = System.Windows.Forms.Form;
 
 namespace RevitApiDLL
 {
@@ -63,7 +64,7 @@ namespace RevitApiDLL
         static string CreateComboStatesFilename()
         {
             string lAppPath =
-              Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\AxisVM\";
+              Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AxisVM");
             Directory.CreateDirectory(lAppPath);
             string lFileName = Path.Combine(lAppPath, "MaterialSettingsForm.json");
             return lFileName;

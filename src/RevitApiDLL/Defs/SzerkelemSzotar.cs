@@ -27,7 +27,7 @@ namespace RevitApiDLL
 
             public override int GetHashCode()
             {
-                return Sect1.GetHashCode() ^ Sect1.GetHashCode() ^ StructType.GetHashCode();
+                return Sect1.GetHashCode() ^ Sect2.GetHashCode() ^ StructType.GetHashCode();
             }
 
             public override bool Equals(object obj)

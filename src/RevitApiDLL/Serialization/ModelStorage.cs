@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
 using Autodesk.Revit.DB;
 
 namespace RevitApiDLL
@@ -267,7 +268,7 @@ namespace RevitApiDLL
 
     private static string CreateFilename(string namebase)
     {
-      var folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\AxisVM\";
+      var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AxisVM");
       Directory.CreateDirectory(folder);//Ensure that the folder exist
       var filename = Path.Combine(folder, namebase);
       return filename;

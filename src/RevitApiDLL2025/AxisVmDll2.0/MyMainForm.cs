@@ -436,8 +436,6 @@ namespace RevitApiDLL
 
             panel1.Enabled = true;
             cbOnlySelected.Enabled = true;
-
-            gbWorkFlow.Visible = false;
         }
 
         private void button2_Click(object sender, EventArgs e)

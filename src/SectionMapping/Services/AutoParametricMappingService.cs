@@ -27,7 +27,6 @@ public class AutoParametricMappingService : IAutoParametricMappingService
         {
             IUniformProfile<SectionData> uProf => new AutoParametricMappingData(analysisResult.RevitSectionName,
                 analysisResult.Shape,
-                uProf.Section.Dimensions,
                 uProf.Section.Dimensions),
             ITaperedProfile<SectionData> tProf => new AutoParametricMappingData(analysisResult.RevitSectionName,
                 analysisResult.Shape,

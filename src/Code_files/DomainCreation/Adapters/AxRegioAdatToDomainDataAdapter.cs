@@ -18,10 +18,10 @@ namespace RevitApiDLL.DomainCreation.Adapters
 
             return new DomainData(
                 type: MapType(r),
-                lcs: BuildLcs(r, u0, v0),
+                localCoordinateSystem: BuildLcs(r, u0, v0),
                 boundaryContour: ConvertContour(polygonZero, u0, v0),
-                eccentricity: BuildEccentricity(r),
-                thickness: BuildThickness(r),
+                ecc: BuildEccentricity(r),
+                thick: BuildThickness(r),
                 materialIndex: r.FAnyagIndex,
                 isFoundation: r.FAgyazott,
                 holeContours: ConvertHoles(r.FKontur.Polygons, u0, v0)
@@ -165,10 +165,11 @@ namespace RevitApiDLL.DomainCreation.Adapters
         {
             PolygonEdge[] edges = r.FKontur.Polygons[0].Edges;
 
+            // three non-collinear points of the region's plane: a contour may have fewer than three edges (a full circle has one)
             return (
                 LocalToGlobalFeet(r, edges[0].X1, edges[0].Y1),
-                LocalToGlobalFeet(r, edges[1].X1, edges[1].Y1),
-                LocalToGlobalFeet(r, edges[2].X1, edges[2].Y1)
+                LocalToGlobalFeet(r, edges[0].X1 + 1.0, edges[0].Y1),
+                LocalToGlobalFeet(r, edges[0].X1, edges[0].Y1 + 1.0)
             );
         }
 

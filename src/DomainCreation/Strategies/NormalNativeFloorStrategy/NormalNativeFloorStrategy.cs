@@ -40,7 +40,7 @@ public sealed class NormalNativeFloorStrategy : IDomainCreatorStrategy
 
     public bool CanHandle(DomainData data)
     {
-        if (data.Type is not DomainType.Collector_HorizontalPlaneSlab)
+        if (data.Type is not DomainType.Normal)
         {
             return false;
         }
@@ -54,7 +54,7 @@ public sealed class NormalNativeFloorStrategy : IDomainCreatorStrategy
         // Here we dont want to handle the cases for varying thicknesses
         // https://forums.autodesk.com/t5/revit-api-forum/cannot-reach-upper-side-wo-non-horizontal-profile/m-p/13146498
         // https://www.axis-vm.com/help_eng/topic/AxisVmHelp2025.htm#!KI/10/SK_14_SK_MW_-_Wall_slab.htm
-        if (data.ThicknessType is not ThicknessType.Uniform)
+        if (data.ThicknessType is not ThicknessType.Constant)
         {
             return false;
         }

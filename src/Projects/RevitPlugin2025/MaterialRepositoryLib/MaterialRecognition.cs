@@ -257,7 +257,7 @@ namespace RevitApiDLL
                                     int recoIndexOfTypeSource = (int)curReco.AxisMaterial.TypeCode;
                                     var typeKeyPair = new KeyValuePair<int, string>(
                                         recoIndexOfTypeSource,
-                                        AxisMaterials.MaterialTypeNames[recoIndexOfTypeSource]);
+                                        recoIndexOfTypeSource < AxisMaterials.MaterialTypeNames.Count ? AxisMaterials.MaterialTypeNames[recoIndexOfTypeSource] : null);
                                     int typeIndex = materialTypesSource.IndexOf(typeKeyPair);
                                     cbMaterialTypeFilter.SelectedIndex = typeIndex >= 0 ? typeIndex : 0;
 

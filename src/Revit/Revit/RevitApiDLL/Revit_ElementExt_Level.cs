@@ -18,7 +18,7 @@ namespace RevitApiDLL
             writer.WriteString(fid, prefix, "fid");
             writer.WriteString(fElementId.ToString(), prefix, "fElementId");
             writer.WriteString(name, prefix, "name");
-            writer.WriteDouble(ExportData.AsMeter(z), prefix, "elev");
+            writer.WriteDouble(z, prefix, "elev");
         }
 
     }

@@ -48,5 +48,8 @@ namespace RevitApiDLL
             bw.WriteDouble(value.Y);
             bw.WriteDouble(value.Z);
         }
+
+        public static void WriteXYZ(this XYZ value, BinaryWriter bw, string prefix, string name)
+            => bw.WriteXYZ(value, prefix, name);
     }
 }

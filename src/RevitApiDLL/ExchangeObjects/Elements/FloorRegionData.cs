@@ -186,7 +186,7 @@ public class FloorRegionData : RegionData
                 }
             }
 
-            FHasData = Thickness > 1e-4;
+            FHasData = FHasData && Thickness > 1e-4;
 
             if(FHasData)
             {

@@ -182,10 +182,11 @@ public abstract class RegionData : ElementData
     {
         if(FHasData)
         {
+            RevitPointIDList = new List<int>();
+
             foreach(LoopRec loop in Loops)
             {
                 var pointArray = loop.GetPoints();
-                RevitPointIDList = new List<int>(pointArray.Count());
 
                 foreach(XYZ point in pointArray)
                 {
@@ -197,8 +198,8 @@ public abstract class RegionData : ElementData
                             };
                     var v = -1;
 
-                    if(ExportObj.Points.AddVector(p, ExportObj.Points.Count(), out v))
-                        RevitPointIDList.Add(v);
+                    ExportObj.Points.AddVector(p, ExportObj.Points.Count(), out v);
+                    RevitPointIDList.Add(v);
                 }
             }
         }
@@ -220,8 +221,8 @@ public abstract class RegionData : ElementData
                             };
                     var v = -1;
 
-                    if(ExportObj.Points.AddVector(p, ExportObj.Points.Count(), out v))
-                        RevitPointIDList.Add(v);
+                    ExportObj.Points.AddVector(p, ExportObj.Points.Count(), out v);
+                    RevitPointIDList.Add(v);
                 }
             }
         }
@@ -239,7 +240,7 @@ public abstract class RegionData : ElementData
 
             foreach(CompoundStructureLayer layer in layers)
             {
-                if(layer.Function == MaterialFunctionAssignment.Structure && strutcuraMaterialIndex == layer.LayerId)
+                if(layer.Function == MaterialFunctionAssignment.Structure && strutcuraMaterialIndex == LayerIndex)
                 {
                     StructuralLayerIndex = LayerIndex;
                     StructuralLayer      = layer;

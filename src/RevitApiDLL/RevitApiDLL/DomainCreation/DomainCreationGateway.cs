@@ -2,6 +2,7 @@ namespace RevitApiDLL.DomainCreation;
 
 using System;
 using Autodesk.Revit.DB;
+using RevitApiDLL.DomainCreation.Abstractions;
 using RevitApiDLL.DomainCreation.Adapters;
 using RevitApiDLL.DomainCreation.AnalyticalModelCreation;
 using RevitApiDLL.DomainCreation.Exceptions;

@@ -243,7 +243,7 @@ namespace RevitApiDLL.SectionMapping.Views
             tableLayoutPanel1.ColumnCount = 2;
             tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 62.5F));
             tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 37.5F));
-            tableLayoutPanel1.Controls.Add(panelCrossSectionSelectedSection, 3, 2);
+            tableLayoutPanel1.Controls.Add(panelCrossSectionSelectedSection, 1, 2);
             tableLayoutPanel1.Controls.Add(dgvParameterAssignments, 0, 2);
             tableLayoutPanel1.Controls.Add(lblParameterAssignments, 0, 1);
             tableLayoutPanel1.Controls.Add(tableLayoutPanel3, 0, 0);

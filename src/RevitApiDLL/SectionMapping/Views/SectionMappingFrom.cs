@@ -4,6 +4,7 @@ using RevitApiDLL.SectionMapping.Models.Enums;
 using RevitApiDLL.SectionMapping.Presentation.ViewModels;
 using RevitApiDLL.Services;
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace RevitApiDLL.SectionMapping.Views

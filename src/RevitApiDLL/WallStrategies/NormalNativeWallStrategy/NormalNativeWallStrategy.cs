@@ -33,7 +33,7 @@ public class NormalNativeWallStrategy: IDomainCreatorStrategy
 
     public bool CanHandle(DomainData data)
     {
-        if (data.Type != SurfaceDomainType.Normal)
+        if (data.Type != DomainType.Normal)
             return false;
 
         if (Comparators.AngleRadian.IsEqual(data.SlopeAngle, double.DegreesToRadians(0)))
@@ -42,7 +42,7 @@ public class NormalNativeWallStrategy: IDomainCreatorStrategy
         if (data.ThicknessType != ThicknessType.Constant)
             return false;
 
-        if (data.EccentricityType != EccentricityType.Null &&
+        if (data.EccentricityType != EccentricityType.NoEccentricity &&
             data.EccentricityType != EccentricityType.Constant)
             return false;
 

@@ -206,7 +206,7 @@ namespace RevitApiDLL
         {
             var sharedGuid = new Guid("f40c8803-b270-4587-8fea-8a3388d2315f");
             int counter = _exportObj.WorkFlowCompatible
-                ? _exportObj.StaticalModels.OfType<ElementData>().Select((elem) => { return elem.FElem.get_Parameter(sharedGuid); }).Count((param) => { return param != null && param.IsShared; })
+                ? _exportObj.StaticalModels.OfType<ElementData>().Select((elem) => { return elem.FElem.get_Parameter(sharedGuid); }).Count((param) => { return param != null && param.IsShared && param.AsString() != null; })
                 : 0;
 
             writer.WriteInt32(counter, prefix, "Count");
@@ -582,7 +582,7 @@ namespace RevitApiDLL
                 BuiltInCategory.OST_StructuralColumns,
                 BuiltInCategory.OST_StructuralFraming,
                 BuiltInCategory.OST_StructuralFoundation,
-                (BuiltInCategory)(-2009600),
+                BuiltInCategory.OST_StructuralTruss,
             };
         }
 

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Windows.Forms;
-using static AXISVM_Shared.Common.StringConstants;
 #endregion
 
 namespace RevitApiDLL
@@ -89,7 +88,7 @@ namespace RevitApiDLL
             if (konfTipVan || szelvenyTipus == eSzelvenyAlak.SzAlak_Egyedi)
                 return false;
 
-            var TemplatePrototypesPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Templates\Prototypes";
+            var TemplatePrototypesPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Templates", "Prototypes");
 
             switch (szelvenyTipus)
             {
@@ -186,7 +185,7 @@ namespace RevitApiDLL
 
         private void CopyTemplates()
         {
-            var templatesPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Templates";
+            var templatesPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Templates");
 
             if (!Directory.Exists(_path))
             {
@@ -270,7 +269,7 @@ namespace RevitApiDLL
                 }
 
                 fdoc.FamilyCreate.NewExtrusionForm(true, refarr1, normalz.Multiply(val));
-            }, "Create Mass Wall", new WarningSwallower());
+            }, "Create Mass Wall", new WarningSwallowerImport());
 
             var path = Path.Combine(Path.GetTempPath(), _family_name + c_Rfa_Ext);
             fdoc.SaveAs(path, new SaveAsOptions() { OverwriteExistingFile = true });
@@ -774,7 +773,7 @@ namespace RevitApiDLL
 
                         if (feed.Checked)
                         {
-                            foreach (var v in fImportObject.FAxVasalasok.Where(v => v.ElementType == eElementType.ET_Szerkelem && v.ElementID == szerkelemAdat.FSzerkelemId))
+                            foreach (var v in fImportObject.FAxVasalasok.Where(v => v.ElementType == eElementType.Linear && v.ElementID == szerkelemAdat.FSzerkelemId))
                             {
                                 fImportObject.ImportRebar_InSzerkelem(v, true);
                             }

@@ -29,7 +29,7 @@ namespace RevitApiDLL
         }
 
         // Filters the requested category and classes.
-        internal static FilteredElementCollector GetStructuralElements(in Document doc, BuiltInCategory[] bics)
+        internal static FilteredElementCollector GetStructuralElements(in Document doc, params BuiltInCategory[] bics)
         {
 
             IList<ElementFilter> tList = new List<ElementFilter>(bics.Count());
@@ -133,7 +133,7 @@ namespace RevitApiDLL
             }
         }
 
-        public static Transform GetProjectLocationTransform(Document doc)
+        public static Transform GetProjectLocationTransform(this Document doc)
         {
 
             if (Trafo != null)
@@ -207,7 +207,7 @@ namespace RevitApiDLL
             return Res;
         }
 
-        public static IEnumerable<Tuple<string, string>> AllParametersToList(Element e)
+        public static IEnumerable<Tuple<string, string>> AllParametersToList(this Element e)
         {
             var ParSet = e.Parameters;
 

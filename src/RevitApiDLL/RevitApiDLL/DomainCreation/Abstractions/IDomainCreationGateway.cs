@@ -1,6 +1,6 @@
 using RevitApiDLL.DomainCreation.Reporting;
 
-namespace RevitApiDLL.DomainCreation;
+namespace RevitApiDLL.DomainCreation.Abstractions;
 
 public interface IDomainCreationGateway
 {

@@ -18,9 +18,6 @@ namespace RevitApiDLL.SectionMapping.Presentation.Presenters.MappingTypePresente
         private readonly IAxisParamSectionDefinitionRepo _axisParamSecRepo;
         private readonly IAutoParametricMappingService _autoMappingService;
 
-        public event EventHandler MappingItemChanged;
-        public event EventHandler<FeedbackEventArgs> FeedbackChanged;
-
         public AutoParametricMappingTypePresenter(
             IAutoParametricMappingView view, // Inject the abstraction
             IAxisParamSectionDefinitionRepo axisParamSecRepo,
@@ -47,7 +44,7 @@ namespace RevitApiDLL.SectionMapping.Presentation.Presenters.MappingTypePresente
 
         private void SetRevitParameters()
         {
-            var revitSecParams = AnalysisResult.StartDimensions.Parameters.ToViewModels(includeModelParams: true);
+            var revitSecParams = AnalysisResult.StartDimensions.Parameters.ToViewModels(dimensionsOnly: false);
             _view.RevitSectionParameters = revitSecParams;
         }
 
@@ -62,7 +59,7 @@ namespace RevitApiDLL.SectionMapping.Presentation.Presenters.MappingTypePresente
             }
 
             OutputData.Update(sectionData);
-            MappingItemChanged?.Invoke(this, EventArgs.Empty);
+            RaiseMappingItemChanged();
 
             DisplayRecognizedSection(AnalysisResult.Shape);
         }
@@ -76,14 +73,13 @@ namespace RevitApiDLL.SectionMapping.Presentation.Presenters.MappingTypePresente
             _view.RecognizedSectionParameters = _axisParamSecRepo.GetSectionParameters(shapeVm.Value);
 
             DrawSection(recognizedSectionType, true);
-            FeedbackChanged?.Invoke(this, new FeedbackEventArgs(FeedbackType.None, string.Empty));
+            RaiseFeedbackChanged(FeedbackType.None, string.Empty);
         }
 
         private void DisplayNotSupportedSectionError()
         {
             _view.HideView();
-            var feedback = new FeedbackEventArgs(FeedbackType.Error, strings.SecMap_FeedBackMsg_AutoMappingNotSupportedShape);
-            FeedbackChanged?.Invoke(this, feedback);
+            RaiseFeedbackChanged(FeedbackType.Error, strings.SecMap_FeedBackMsg_AutoMappingNotSupportedShape);
         }
 
         private void DrawSection(StructuralSectionShape sectionType, bool isValid)

@@ -5,5 +5,5 @@ namespace RevitApiDLL.DomainCreation.Utils.Geometry;
 
 public interface ICurveExtremaFinder
 {
-    (XYZ Bottom, XYZ Top) FindZExtrema(IEnumerable<Curve> curves);
+    (XYZ Top, XYZ Bottom) FindZExtrema(IEnumerable<Curve> curves);
 }

@@ -224,7 +224,8 @@ namespace RevitApiDLL
         Member,
         NodeSupport,
         EdgeSupport,
-        DomainSupport
+        DomainSupport,
+        None
     }
 
     public enum CsukloTip

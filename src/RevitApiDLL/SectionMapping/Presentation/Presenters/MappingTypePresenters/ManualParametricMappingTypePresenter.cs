@@ -75,7 +75,7 @@ namespace RevitApiDLL.SectionMapping.Presentation.Presenters.MappingTypePresente
             var availableShapes = new List<EnumDisplayViewModel<StructuralSectionShape>>
             {
                 new EnumDisplayViewModel<StructuralSectionShape>
-                    (StructuralSectionShape.None,strings.SecMap_AssignVM_NotAssigned)
+                    (StructuralSectionShape.NotDefined,strings.SecMap_AssignVM_NotAssigned)
             };
             availableShapes.AddRange(_axisParamSecRepo.GetAvailableShapes());
             //e.g. I-Shape, C-Shape, T-Shape, etc.
@@ -89,7 +89,7 @@ namespace RevitApiDLL.SectionMapping.Presentation.Presenters.MappingTypePresente
         private bool IsShapeSelected()
         {
             StructuralSectionShape type = _view.SelectedParametricSectionType;
-            return type != StructuralSectionShape.None && type != (StructuralSectionShape)(-1);
+            return type != StructuralSectionShape.NotDefined && type != (StructuralSectionShape)(-1);
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace RevitApiDLL.SectionMapping.Presentation.Presenters.MappingTypePresente
             else
             {
                 // No existing mapping: reset to default
-                _view.SelectedParametricSectionType = StructuralSectionShape.None;
+                _view.SelectedParametricSectionType = StructuralSectionShape.NotDefined;
                 SuggestAssignmentsForSelectedShape();
                 DrawSelectedSection(OutputData.IsValid);
                 ShowAssignmentFeedback(OutputData.ManualParametricData?.Assignments);

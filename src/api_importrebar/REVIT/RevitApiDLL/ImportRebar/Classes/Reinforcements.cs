@@ -148,7 +148,7 @@ namespace RevitApiDLL
             }
 
             normal = reader.ReadXYZ(prefix, "normal");
-            normal.Normalize();
+            normal = normal.Normalize();
 
             stirrupLength = reader.ReadDouble(prefix, "stirrupLength");
             StirrupDiameter = reader.ReadDouble(prefix, "StirrupDiameter");
@@ -290,7 +290,7 @@ namespace RevitApiDLL
 
                 centerPoint = reader.ReadXYZ(prefix, "centerPoint");
                 normal = reader.ReadXYZ(prefix, "normal");
-                normal.Normalize();
+                normal = normal.Normalize();
                 alpha = reader.ReadDouble(prefix, "alpha");
                 radius = p0.Subtract(centerPoint).GetLength();
                 var p0p1 = p0.Subtract(p1);
