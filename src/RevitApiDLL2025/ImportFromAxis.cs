@@ -674,7 +674,7 @@ namespace RevitApiDLL
                   string requestedName = axlevel.Name;
                   int i2 = 1;
                   Level test;
-                  while (HasLavelOfName(requestedName, out test))
+                  while (HasLavelOfName(requestedName, out test) && test.Id != newLevel.Id)
                   {
                     requestedName = $"{axlevel.Name}_{i2}";
                     i2++;

@@ -274,40 +274,68 @@ namespace RevitApiDLL.Tests
             Assert.Equal(ImportResult.erVersionError, FForm.ImportState);
         }
 
-        [Fact]
-        public void ImportOverwritesTheModel()
+        /// <summary>
+        /// Reads the file and pushes it into Revit, answering the material window with what it offers (a new material for
+        /// each AxisVM material, there being no Revit material of the same name).
+        /// </summary>
+        private static void Import(ImportFromAxis import, eImportType importType)
         {
-            Document doc = ActiveDocument;
-            var import = CreateImport(WriteAxisFile(8));
             Assert.True(import.PreRead());
             Assert.True(import.Read());
-
-            // The material window: keep what it offers (a new material for each AxisVM material)
             ImportMaterialSetting materialWindow = null;
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (sender, e) =>
             {
-                materialWindow = System.Windows.Forms.Application.OpenForms.OfType<ImportMaterialSetting>().FirstOrDefault();
-                (materialWindow?.AcceptButton as Button)?.PerformClick();
+                var open = System.Windows.Forms.Application.OpenForms.OfType<ImportMaterialSetting>().FirstOrDefault();
+                if (open != null)
+                {
+                    materialWindow = open;
+                    ((Button)open.AcceptButton).PerformClick();
+                }
             };
             timer.Start();
-            bool pushed = import.PushToRevit(eImportType.EimpOverWrite);
+            bool pushed = import.PushToRevit(importType);
             timer.Dispose();
-
             Assert.True(pushed);
             Assert.NotNull(materialWindow);
-            Assert.Same(doc, ActiveDocument);
-            Assert.Empty(new FilteredElementCollector(doc).OfClass(typeof(Wall)));
+        }
+
+        private static void AssertImportedModel(Document doc)
+        {
             var levels = new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>()
                 .OrderBy(l => l.Elevation).Select(l => (l.Name, Math.Round(l.Elevation, 6))).ToArray();
             Assert.Equal(new[] { ("Level 1", 0.0), ("Level 2", Math.Round(3.0 / 0.3048, 6)) }, levels);
             var instances = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().ToList();
-            Assert.Single(instances.Where(fi => fi.StructuralType == StructuralType.Column));
-            Assert.Single(instances.Where(fi => fi.StructuralType == StructuralType.Beam));
             Assert.Equal(new[] { "30x30_col" }, instances.Where(fi => fi.StructuralType == StructuralType.Column).Select(fi => fi.Symbol.Family.Name));
+            Assert.Equal(new[] { "20x40_beam" }, instances.Where(fi => fi.StructuralType == StructuralType.Beam).Select(fi => fi.Symbol.Family.Name));
             Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(Floor)));
             var materials = new FilteredElementCollector(doc).OfClass(typeof(Material)).Select(m => m.Name).ToList();
             Assert.True(materials.Contains("C25/30") && materials.Contains("S235"));
+        }
+
+        [Fact]
+        public void ImportOverwritesTheModel()
+        {
+            Document doc = ActiveDocument;
+
+            Import(CreateImport(WriteAxisFile(8)), eImportType.EimpOverWrite);
+
+            Assert.Same(doc, ActiveDocument);
+            Assert.Empty(new FilteredElementCollector(doc).OfClass(typeof(Wall)));
+            AssertImportedModel(doc);
+        }
+
+        [Fact]
+        public void ImportCreatesNewDocument()
+        {
+            Document doc = ActiveDocument;
+
+            Import(CreateImport(WriteAxisFile(8)), eImportType.EimpCreateNew);
+
+            Assert.NotSame(doc, ActiveDocument);
+            AssertImportedModel(ActiveDocument);
+            Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(Wall)));
+            Assert.Empty(new FilteredElementCollector(doc).OfClass(typeof(Floor)));
         }
     }
 }

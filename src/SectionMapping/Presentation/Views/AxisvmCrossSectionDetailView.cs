@@ -11,8 +11,8 @@ namespace RevitApiDLL.SectionMapping.Presentation.Views
 {
     /// <summary>
     /// The cross-sections of one AxisVM library table (name, height, width) beside the details of the selected one.
-    /// Raises <see cref="CrossSectionSelectionChanged"/> when the user picks a row and <see cref="DetailedViewDisplayed"/>
-    /// when it is first shown.
+    /// Raises <see cref="CrossSectionSelectionChanged"/> when the selected row changes (not when the presenter selects one) and
+    /// <see cref="DetailedViewDisplayed"/> when it is first shown.
     /// </summary>
     public class AxisvmCrossSectionDetailView : UserControl, IAxisvmCrossSectionDetailView
     {
@@ -46,7 +46,8 @@ namespace RevitApiDLL.SectionMapping.Presentation.Views
             tableLayoutPanel1.Controls.Add(dgvCrossSections, 0, 0);
             tableLayoutPanel1.Controls.Add(pgSectionDetails, 1, 0);
             Controls.Add(tableLayoutPanel1);
-            Load += (s, e) => DetailedViewDisplayed?.Invoke(this, EventArgs.Empty);
+            // Raised once the current layout pass is over, so that a presenter subscribing right after embedding the view hears it.
+            Load += (s, e) => BeginInvoke(new Action(() => DetailedViewDisplayed?.Invoke(this, EventArgs.Empty)));
         }
 
         public UserControl GetControl() => this;
