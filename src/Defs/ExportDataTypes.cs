@@ -10,9 +10,9 @@ namespace RevitApiDLL
     {
         public string OwnerId;
         public Wall FWall;
-        public Element Footing;
+        public WallFoundation Footing;
 
-        public ContFootingWrapper(string ownerId, Wall wall, Element footing)
+        public ContFootingWrapper(string ownerId, Wall wall, WallFoundation footing)
         {
             OwnerId = ownerId;
             FWall = wall;

@@ -3,6 +3,7 @@
 // Only the members the section-mapping dialog uses; shown as a small modal form: icon, text, one button per page button.
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 
 namespace System.Windows.Forms
 {
@@ -59,6 +60,7 @@ namespace System.Windows.Forms
         public static TaskDialogButton ShowDialog(TaskDialogPage page, TaskDialogStartupLocation startupLocation = TaskDialogStartupLocation.CenterOwner)
         {
             TaskDialogButton result = null;
+            var owner = Form.ActiveForm ?? Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
             using var form = new Form
             {
                 Text = page.Caption ?? "",
@@ -69,7 +71,7 @@ namespace System.Windows.Forms
                 ShowInTaskbar = false,
                 AutoSize = true,
                 AutoSizeMode = AutoSizeMode.GrowAndShrink,
-                StartPosition = startupLocation == TaskDialogStartupLocation.CenterOwner ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen
+                StartPosition = startupLocation == TaskDialogStartupLocation.CenterOwner && owner != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen
             };
             var layout = new TableLayoutPanel { ColumnCount = 2, RowCount = 2, AutoSize = true, Dock = DockStyle.Fill, Padding = new Padding(10) };
             if (page.Icon != null)
@@ -90,10 +92,10 @@ namespace System.Windows.Forms
                 };
                 buttons.Controls.Add(button);
                 if (pageButton == page.DefaultButton)
-                    form.ActiveControl = button;
+                    form.Shown += (s, e) => button.Focus();
             }
             form.Controls.Add(layout);
-            form.ShowDialog();
+            form.ShowDialog(owner);
             return result;
         }
     }

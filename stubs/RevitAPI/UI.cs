@@ -15,18 +15,6 @@ namespace Autodesk.Revit.UI
         Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
     }
 
-    public class ElementSet : APIObject, IEnumerable
-    {
-        private readonly List<Element> FItems = new List<Element>();
-        public int Size => FItems.Count;
-        public bool Insert(Element element)
-        {
-            FItems.Add(element);
-            return true;
-        }
-        public IEnumerator GetEnumerator() => FItems.GetEnumerator();
-    }
-
     public class ExternalCommandData
     {
         public UIApplication Application { get; set; }
@@ -84,5 +72,37 @@ namespace Autodesk.Revit.UI
             Console.WriteLine($"[{title}] {mainInstruction}");
             return TaskDialogResult.Ok;
         }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public class ElementSet : APIObject, IEnumerable
+    {
+        private readonly List<Element> FItems = new List<Element>();
+        public int Size => FItems.Count;
+        public bool Insert(Element element)
+        {
+            FItems.Add(element);
+            return true;
+        }
+        public IEnumerator GetEnumerator() => FItems.GetEnumerator();
+    }
+}
+
+namespace Autodesk.Revit.Attributes
+{
+    public enum TransactionMode
+    {
+        Manual = 1,
+        ReadOnly = 2,
+    }
+
+    /// <summary>Revit loads an external command only when its class carries this attribute.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class TransactionAttribute : Attribute
+    {
+        public TransactionAttribute(TransactionMode mode) { Mode = mode; }
+        public TransactionMode Mode { get; }
     }
 }

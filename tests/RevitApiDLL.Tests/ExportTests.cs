@@ -41,8 +41,8 @@ public class ExportTests : IDisposable
 
         Assert.Equal(new[] { ("Level 1", 0.0), ("Level 2", 3.0) }, file.Levels.Select(l => (l.Name, Math.Round(l.Elevation, 6))));
 
-        Assert.Equal(new[] { BuiltInCategory.OST_Walls, BuiltInCategory.OST_Floors, BuiltInCategory.OST_StructuralColumns, BuiltInCategory.OST_StructuralFraming },
-            file.Models.Select(m => m.Category));
+        Assert.Equal(new List<BuiltInCategory> { BuiltInCategory.OST_Walls, BuiltInCategory.OST_Floors, BuiltInCategory.OST_StructuralColumns, BuiltInCategory.OST_StructuralFraming },
+            file.Models.Select(m => m.Category).ToList());
         Assert.Equal(new[] { FModel.Wall.UniqueId, FModel.Floor.UniqueId, FModel.Column.UniqueId, FModel.Beam.UniqueId }, file.Models.Select(m => m.UniqueId));
         Assert.All(file.Models, m => Assert.True(m.HasMaterial));
 
@@ -59,7 +59,7 @@ public class ExportTests : IDisposable
         Assert.Equal(new[] { (0.0, 0.0, 3.0), (6.0, 0.0, 3.0) }, beam.Curve.Select(p => (Math.Round(p.X, 6), Math.Round(p.Y, 6), Math.Round(p.Z, 6))));
         Assert.Equal((int)StructuralSectionShape.IWideFlange, beam.SectionShape);
         Assert.Equal("HEA 200", beam.SectionName);
-        Assert.Equal("HEA 200", file.Models[2].SectionName);
+        Assert.Equal("HEB 200", file.Models[2].SectionName);
 
         // every point of the elements is in the point list, each once
         var points = file.Points.Select(p => (Math.Round(p.X, 6), Math.Round(p.Y, 6), Math.Round(p.Z, 6))).ToList();
@@ -86,7 +86,7 @@ public class ExportTests : IDisposable
     {
         var file = FModel.Export(new[] { BuiltInCategory.OST_Floors, BuiltInCategory.OST_StructuralFraming });
 
-        Assert.Equal(new[] { BuiltInCategory.OST_Floors, BuiltInCategory.OST_StructuralFraming }, file.Models.Select(m => m.Category));
+        Assert.Equal(new List<BuiltInCategory> { BuiltInCategory.OST_Floors, BuiltInCategory.OST_StructuralFraming }, file.Models.Select(m => m.Category).ToList());
     }
 
     [Fact]
@@ -102,14 +102,16 @@ public class ExportTests : IDisposable
             foreach (ListViewItem item in list.Items)
                 item.Selected = item.ImageIndex == 2;
             var materials = (ComboBox)window.Controls.Find("cbMaterial", true)[0];
-            materials.SelectedIndex = materials.Items.IndexOf("S 235");
+            ((ComboBox)window.Controls.Find("cbMaterialStandardFilter", true)[0]).SelectedIndex = 0;
+            ((ComboBox)window.Controls.Find("cbMaterialTypeFilter", true)[0]).SelectedIndex = 1 + (int)AxisMaterialType.amtSteel;
+            materials.SelectedIndex = materials.Items.IndexOf("S235");
             ((Button)window.Controls.Find("buttonApply", true)[0]).PerformClick();
             ((Button)window.Controls.Find("button1", true)[0]).PerformClick();
         });
 
         Assert.Equal("HEA 200", offered);
         var beam = file.Models.Single(m => m.UniqueId == FModel.Beam.UniqueId);
-        Assert.Equal(("S 235", true), (beam.MaterialName, beam.IsAxisMaterial));
+        Assert.Equal(("S235", true), (beam.MaterialName, beam.IsAxisMaterial));
         Assert.False(file.Models.Single(m => m.UniqueId == FModel.Column.UniqueId).IsAxisMaterial);
     }
 
@@ -180,8 +182,8 @@ internal sealed class ExportModel : IDisposable
             outline.Append(Line.CreateBound(corners[i], corners[(i + 1) % 4]));
         Floor = Floor.Create(Document, new List<CurveLoop> { outline }, floorType.Id, Level2.Id);
 
-        Column = Document.Create.NewFamilyInstance(Line.CreateBound(Xyz(6, 0, 0), Xyz(6, 0, 3)), Symbol("Column", BuiltInCategory.OST_StructuralColumns), Level1, StructuralType.Column);
-        Beam = Document.Create.NewFamilyInstance(Line.CreateBound(Xyz(0, 0, 3), Xyz(6, 0, 3)), Symbol("Beam", BuiltInCategory.OST_StructuralFraming), Level2, StructuralType.Beam);
+        Column = Document.Create.NewFamilyInstance(Line.CreateBound(Xyz(6, 0, 0), Xyz(6, 0, 3)), Symbol("HEB 200", BuiltInCategory.OST_StructuralColumns), Level1, StructuralType.Column);
+        Beam = Document.Create.NewFamilyInstance(Line.CreateBound(Xyz(0, 0, 3), Xyz(6, 0, 3)), Symbol("HEA 200", BuiltInCategory.OST_StructuralFraming), Level2, StructuralType.Beam);
         Column.get_Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM).Set(Steel);
         Beam.get_Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM).Set(Steel);
 
@@ -225,20 +227,44 @@ internal sealed class ExportModel : IDisposable
         return export;
     }
 
-    /// <summary>Answers the window of the named type from a timer once it shows (it shows modally on this thread).</summary>
-    internal static IDisposable Answer(string formType, Action<Form> answer)
+    /// <summary>
+    /// Answers the window of the named type from a timer once it shows (modally, on this thread); a failed answer
+    /// cancels the window and is thrown again when the answer is disposed.
+    /// </summary>
+    internal static IDisposable Answer(string formType, Action<Form> answer) => new Answerer(formType, answer);
+
+    private sealed class Answerer : IDisposable
     {
-        var timer = new System.Windows.Forms.Timer { Interval = 50 };
-        timer.Tick += (_, _) =>
+        private readonly System.Windows.Forms.Timer FTimer = new System.Windows.Forms.Timer { Interval = 50 };
+        private Exception FError;
+
+        internal Answerer(string formType, Action<Form> answer)
         {
-            var window = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType && f.Visible);
-            if (window == null)
-                return;
-            timer.Stop();
-            answer(window);
-        };
-        timer.Start();
-        return timer;
+            FTimer.Tick += (_, _) =>
+            {
+                var window = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType && f.Visible);
+                if (window == null)
+                    return;
+                FTimer.Stop();
+                try
+                {
+                    answer(window);
+                }
+                catch (Exception e)
+                {
+                    FError = e;
+                    window.DialogResult = DialogResult.Cancel;
+                }
+            };
+            FTimer.Start();
+        }
+
+        public void Dispose()
+        {
+            FTimer.Dispose();
+            if (FError != null)
+                throw new InvalidOperationException("answering the window failed", FError);
+        }
     }
 
     private ElementId NewMaterial(string name, StructuralAssetClass assetClass)
@@ -249,12 +275,12 @@ internal sealed class ExportModel : IDisposable
         return material.Id;
     }
 
-    private FamilySymbol Symbol(string familyName, BuiltInCategory category)
+    private FamilySymbol Symbol(string typeName, BuiltInCategory category)
     {
-        string template = Path.Combine(Folder, familyName + ".rft");
+        string template = Path.Combine(Folder, category + ".rft");
         File.WriteAllText(template, "category: " + category);
         var familyDocument = Document.Application.NewFamilyDocument(template);
-        familyDocument.SaveAs(Path.Combine(Folder, "HEA 200.rfa"), new SaveAsOptions());
+        familyDocument.SaveAs(Path.Combine(Folder, typeName + ".rfa"), new SaveAsOptions());
         var family = familyDocument.LoadFamily(Document);
         var symbol = (FamilySymbol)Document.GetElement(family.GetFamilySymbolIds().First());
         symbol.SetStructuralSection(new StructuralSectionIWideFlange { Height = 0.19 / ExportTests.Ft, Width = 0.2 / ExportTests.Ft, FlangeThickness = 0.01 / ExportTests.Ft, WebThickness = 0.0065 / ExportTests.Ft, WebFillet = 0.018 / ExportTests.Ft });

@@ -3,6 +3,7 @@
 using System.ComponentModel;
 using System.Globalization;
 using System.Threading;
+using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Microsoft.Extensions.DependencyInjection;
@@ -18,6 +19,7 @@ namespace RevitApiDLL
     /// <summary>
     /// The add-in's start: Revit calls Execute, which opens the main window over the active document.
     /// </summary>
+    [Transaction(TransactionMode.Manual)]
     public class Command : IExternalCommand
     {
         #region Public Fields

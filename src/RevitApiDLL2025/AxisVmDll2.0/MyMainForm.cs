@@ -607,8 +607,8 @@ namespace RevitApiDLL
 
             SetCaptions();
             Command.WritePrefLanguage(_revitCommandIntf.PrefLanguage);
-            _revitCommandIntf.Languages.ResetBindings();
             _creating = true;
+            _revitCommandIntf.Languages.ResetBindings();
             foreach (var item in cbLanguage.Items)
             {
                 var rec2 = item as LanguageData;

@@ -64,6 +64,8 @@ namespace RevitApiDLL
 
         protected static bool Near(XYZ a, XYZ b) => a.DistanceTo(b) < Tolerance;
 
+        protected static XYZ Plan(XYZ p) => new XYZ(p.X, p.Y, 0.0);
+
         protected static bool SameExtent(IEnumerable<double> a, IEnumerable<double> b)
             => Math.Abs(a.Min() - b.Min()) < Tolerance && Math.Abs(a.Max() - b.Max()) < Tolerance;
     }
@@ -102,10 +104,9 @@ namespace RevitApiDLL
                         : CompareResult.Different;
 
                 case LocationPoint locationPoint:
-                    // a vertical column stands on its point
-                    XYZ bottom = start.Z < end.Z ? start : end;
+                    // a vertical column standing on its point (its height is not compared)
                     XYZ point = locationPoint.Point.AsMeter();
-                    return Near(new XYZ(start.X, start.Y, 0), new XYZ(end.X, end.Y, 0)) && Near(new XYZ(point.X, point.Y, 0), new XYZ(bottom.X, bottom.Y, 0))
+                    return Near(Plan(start), Plan(end)) && Near(Plan(point), Plan(start))
                         ? CompareResult.Equal
                         : CompareResult.Different;
 

@@ -17,8 +17,8 @@ namespace RevitApiDLL.SectionMapping.Presentation.Views
 
         public FeedbackPanel()
         {
-            lblTitle = new Label { Dock = DockStyle.Top, AutoSize = true, Font = new Font(Font, FontStyle.Bold), Padding = new Padding(5, 5, 5, 0) };
-            lblMessage = new Label { Dock = DockStyle.Fill, Padding = new Padding(5) };
+            lblTitle = new Label { Name = "lblTitle", Dock = DockStyle.Top, AutoSize = true, Font = new Font(Font, FontStyle.Bold), Padding = new Padding(5, 5, 5, 0) };
+            lblMessage = new Label { Name = "lblMessage", Dock = DockStyle.Fill, Padding = new Padding(5) };
             Controls.Add(lblMessage);
             Controls.Add(lblTitle);
         }

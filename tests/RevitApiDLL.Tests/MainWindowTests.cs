@@ -1,0 +1,218 @@
+using System.Globalization;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Xunit;
+using Application = Autodesk.Revit.ApplicationServices.Application;
+using Form = System.Windows.Forms.Form;
+
+namespace RevitApiDLL.Tests;
+
+/// <summary>
+/// The add-in as Revit starts it: Command.Execute over an open model shows the main window, which a timer drives
+/// (and closes) once it shows; the windows it opens are driven the same way.
+/// </summary>
+public class MainWindowTests
+{
+    private static readonly string AppData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AxisVM");
+
+    private Exception FError;
+
+    [Fact]
+    public void MainWindow_FillsTheExportTreeFromTheModel()
+    {
+        var ticked = new List<BuiltInCategory>();
+        var result = Run(main =>
+        {
+            var nodes = new List<TreeNode>();
+            MyMainForm.GetAllNodes(Find<TreeView>(main, "treeView1").Nodes[0], nodes);
+            ticked.AddRange(nodes.Where(n => n.Checked).Select(n => (BuiltInCategory)n.Tag));
+        });
+
+        Assert.Equal(new List<BuiltInCategory> { BuiltInCategory.OST_Walls, BuiltInCategory.OST_Floors }, ticked);
+        Assert.Equal(Result.Cancelled, result);
+    }
+
+    [Fact]
+    public void SupportParameters_EditedInTheirDialog_SurviveSaveAndReload()
+    {
+        string fileName = Path.Combine(AppData, "DefSupportParams.json");
+        using (Preserve(fileName))
+        {
+            File.Delete(fileName);
+            Run(main => OpenSupportParameters(main, dialog =>
+            {
+                Find<TextBox>(dialog, "edValue0").Text = 2.5.ToString();
+                Find<TextBox>(dialog, "edValue3").Text = 0.75.ToString();
+                Find<Button>(dialog, "OkButton").PerformClick();
+            }));
+
+            var values = new string[5];
+            Run(main => OpenSupportParameters(main, dialog =>
+            {
+                for (int i = 0; i < values.Length; i++)
+                    values[i] = Find<TextBox>(dialog, "edValue" + i).Text;
+                dialog.Close();
+            }));
+
+            Assert.Equal(new[] { 2.5, 1.0, 0.1, 0.75, 1.0 }.Select(v => v.ToString()), values);
+        }
+    }
+
+    [Fact]
+    public void MaterialRecognition_KeepsAnAssignmentAcrossSaveAndLoad()
+    {
+        using (Preserve(ExportToAxis.MaterialRecognitionDbFile))
+        {
+            var store = new MaterialRecognitionData();
+            store.Clear();
+            store.AddData(new MaterialRecognition(7, "Rebar steel", null));
+            store.SaveData();
+
+            Run(main => OpenMaterialRecognition(main, dialog =>
+            {
+                Find<ListView>(dialog, "lvMatRecognitions").Items[0].Selected = true;
+                Find<RadioButton>(dialog, "rbUser").PerformClick();
+                var materials = Find<ComboBox>(dialog, "cbMaterials");
+                materials.SelectedIndex = materials.Items.IndexOf("B500B");
+                Find<Button>(dialog, "button1").PerformClick();
+            }));
+
+            var loaded = new MaterialRecognitionData().List.Single();
+            Assert.Equal((MaterialRecognitionType.User, "B500B", AxisMaterialType.amtReinforcementbar),
+                (loaded.Type, loaded.AxisMaterial.Name, loaded.AxisMaterial.TypeCode));
+
+            // shown again: the remembered material is selected (its type, rebar, is not one of the type filter's)
+            object shown = null;
+            Run(main => OpenMaterialRecognition(main, dialog =>
+            {
+                Find<ListView>(dialog, "lvMatRecognitions").Items[0].Selected = true;
+                shown = Find<ComboBox>(dialog, "cbMaterials").SelectedItem;
+                dialog.Close();
+            }));
+            Assert.Equal("B500B", shown);
+        }
+    }
+
+    [Fact]
+    public void LanguageSwitch_ChangesTheCaptions_AndIsKeptForTheNextStart()
+    {
+        Command.WritePrefLanguage("en-GB");
+        try
+        {
+            var captions = new List<string>();
+            Run(main =>
+            {
+                captions.Add(Find<GroupBox>(main, "groupBox1").Text);
+                SelectLanguage(main, "hu-HU");
+                captions.Add(Find<GroupBox>(main, "groupBox1").Text);
+            });
+            Run(main =>
+            {
+                captions.Add(Find<GroupBox>(main, "groupBox1").Text);
+                SelectLanguage(main, "en-GB");
+                captions.Add(Find<GroupBox>(main, "groupBox1").Text);
+            });
+
+            Assert.Equal(new[] { "Export settings", "Exportálási beállítások", "Exportálási beállítások", "Export settings" }, captions);
+        }
+        finally
+        {
+            Command.WritePrefLanguage("en-GB");
+        }
+    }
+
+    private static void SelectLanguage(MyMainForm main, string culture)
+    {
+        var combo = Find<ComboBox>(main, "cbLanguage");
+        combo.SelectedItem = combo.Items.Cast<LanguageData>().First(l => l.LocId == culture);
+    }
+
+    private void OpenSupportParameters(MyMainForm main, Action<Form> answer)
+    {
+        Find<TabControl>(main, "tabControl1").SelectedIndex = 1;
+        using (WhenShown<DefaultSupportParamsForm>(answer))
+            Find<Button>(main, "btnSupportParams").PerformClick();
+    }
+
+    private void OpenMaterialRecognition(MyMainForm main, Action<Form> answer)
+    {
+        using (WhenShown<MaterialRecognitionForm>(answer))
+            Find<Button>(main, "button3").PerformClick();
+    }
+
+    /// <summary>Runs the add-in's command over a model with a wall and a floor; the main window is closed after whileShown.</summary>
+    private Result Run(Action<MyMainForm> whileShown)
+    {
+        var application = new Application();
+        var document = application.NewProjectDocument(application.DefaultProjectTemplate);
+        var level = Level.Create(document, 0.0);
+        Wall.Create(document, Line.CreateBound(XYZ.Zero, new XYZ(20, 0, 0)), level.Id, true);
+        var outline = new CurveLoop();
+        XYZ[] corners = { new XYZ(0, 0, 10), new XYZ(20, 0, 10), new XYZ(20, 15, 10), new XYZ(0, 15, 10) };
+        for (int i = 0; i < 4; i++)
+            outline.Append(Line.CreateBound(corners[i], corners[(i + 1) % 4]));
+        Floor.Create(document, new List<CurveLoop> { outline }, document.GetDefaultElementTypeId(ElementTypeGroup.FloorType), level.Id);
+        document.SaveAs(Path.Combine(Path.GetTempPath(), "MainWindowTests.rvt"), new SaveAsOptions { OverwriteExistingFile = true });
+        var uiApplication = new UIApplication(application);
+        uiApplication.OpenAndActivateDocument(document.PathName);
+
+        var culture = CultureInfo.CurrentUICulture;
+        string message = "";
+        try
+        {
+            using (WhenShown<MyMainForm>(main =>
+                   {
+                       whileShown((MyMainForm)main);
+                       main.Close();
+                   }))
+                return new Command().Execute(new ExternalCommandData { Application = uiApplication }, ref message, new ElementSet());
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentUICulture = culture;
+            if (FError != null)
+                throw new Exception("While the window showed", FError);
+        }
+    }
+
+    /// <summary>Answers the window of type T from a timer once it shows (modally, on this thread); a failure closes it and is rethrown by Run.</summary>
+    private IDisposable WhenShown<T>(Action<Form> answer) where T : Form
+    {
+        var timer = new System.Windows.Forms.Timer { Interval = 50 };
+        timer.Tick += (_, _) =>
+        {
+            var window = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+            if (window == null)
+                return;
+            timer.Stop();
+            try
+            {
+                answer(window);
+            }
+            catch (Exception e)
+            {
+                FError ??= e;
+                window.Close();
+            }
+        };
+        timer.Start();
+        return timer;
+    }
+
+    private static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
+
+    /// <summary>Keeps the user's file as it was: restored (or deleted, if there was none) on Dispose.</summary>
+    private static IDisposable Preserve(string fileName) => new Restorer(fileName, File.Exists(fileName) ? File.ReadAllBytes(fileName) : null);
+
+    private sealed class Restorer(string fileName, byte[] content) : IDisposable
+    {
+        public void Dispose()
+        {
+            if (content != null)
+                File.WriteAllBytes(fileName, content);
+            else
+                File.Delete(fileName);
+        }
+    }
+}
