@@ -139,7 +139,10 @@ namespace RevitApiDLL
 
             var elements = _exportObj.StaticalModels.Where(exportData => exportData is ElementData);
             var c = new HashSet<BuiltInCategory>(elements.Select(exportData => exportData.Category));
-            this._fAvailableCategories = c.ToArray();
+            // only the categories the filter combo lists, so that its index selects the right one
+            this._fAvailableCategories = c.Where(category => category is BuiltInCategory.OST_Walls or BuiltInCategory.OST_Floors
+                or BuiltInCategory.OST_Roofs or BuiltInCategory.OST_Ramps or BuiltInCategory.OST_StructuralFraming
+                or BuiltInCategory.OST_StructuralColumns or BuiltInCategory.OST_StructConnections).ToArray();
 
             cbVisibleItems.BeginUpdate();
 

@@ -539,21 +539,21 @@ namespace RevitApiDLL
 
                         if (FImportObj.PushToRevit(wImportType))
                         {                            
-                            if (FImportObj.FProjectInfo.WorkFlowCompatible 
-                                && FImportObj.WorkFlow.TryToInjectWorkFlowParamsToProject()
-                                && FImportObj.WorkFlow.TryToInjectProjectParameters())
+                            try
                             {
-                                try
+                                if (FImportObj.FProjectInfo.WorkFlowCompatible 
+                                    && FImportObj.WorkFlow.TryToInjectWorkFlowParamsToProject()
+                                    && FImportObj.WorkFlow.TryToInjectProjectParameters())
                                 {
                                     if (wImportType != eImportType.EimpRefresh)
                                     {
                                         FImportObj.WorkFlow.SetNewElemenetsWorkFlowGuid();
                                     }
                                 }
-                                finally
-                                {
-                                    FImportObj.WorkFlow.RestoreFormerSharedParamsFile();
-                                }
+                            }
+                            finally
+                            {
+                                FImportObj.WorkFlow.RestoreFormerSharedParamsFile();
                             }
                             Log.Info("Importing data succeeded");
                         }

@@ -442,7 +442,9 @@ namespace RevitApiDLL
             {
                 for (int i = 0; i < 100 && EventList.Count > 0; i++)
                 {
-                    var list = EventList.ToArray();
+                    LogEvent[] list;
+                    lock (EventList)
+                        list = EventList.ToArray();
 
                     using (TextWriter tw = new StreamWriter(FileName, true))
                     {
