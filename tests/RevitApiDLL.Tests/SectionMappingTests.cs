@@ -195,6 +195,8 @@ public class SectionMappingTests
     {
         Exception failure = null;
         bool result;
+        // Mono: messages left by a window closed earlier on this thread would reach the new dialog's loop and close it.
+        System.Windows.Forms.Application.DoEvents();
         using (Answer(f => f is ISectionMappingView, window =>
         {
             try
@@ -282,11 +284,11 @@ public class SectionMappingTests
     /// </summary>
     private static LinearElementData Element(Document document, string typeName, ISectionAnalysisResult analysisResult)
     {
-        string template = Path.Combine(Path.GetTempPath(), typeName + ".rft");
-        File.WriteAllText(template, "category: " + BuiltInCategory.OST_StructuralFraming);
-        var symbol = new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().FirstOrDefault(s => s.Name == typeName)
-                     ?? (FamilySymbol)document.GetElement(document.Application.NewFamilyDocument(template).LoadFamily(document).GetFamilySymbolIds().First());
-        File.Delete(template);
+        string family = Path.Combine(Path.GetTempPath(), typeName + ".rfa");
+        File.WriteAllText(family, "category: " + BuiltInCategory.OST_StructuralFraming);
+        document.LoadFamily(family, out _);
+        File.Delete(family);
+        var symbol = new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().First(s => s.Name == typeName);
         var beam = document.Create.NewFamilyInstance(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)), symbol, Level.Create(document, 0), StructuralType.Beam);
         var export = (ExportToAxis)FormatterServices.GetUninitializedObject(typeof(ExportToAxis));
         return new LinearElementData(beam, export) { AnalysisResult = analysisResult };

@@ -18,6 +18,8 @@ namespace RevitApiDLL.SectionMapping.Presentation.Views
     {
         private readonly DataGridView dgvCrossSections;
         private readonly PropertyGrid pgSectionDetails;
+        private CrossSection? _selectedSection;
+        private bool _isDisplayed;
         private bool _isUpdatingSelection;
 
         public event EventHandler<CrossSection>? CrossSectionSelectionChanged;
@@ -46,8 +48,7 @@ namespace RevitApiDLL.SectionMapping.Presentation.Views
             tableLayoutPanel1.Controls.Add(dgvCrossSections, 0, 0);
             tableLayoutPanel1.Controls.Add(pgSectionDetails, 1, 0);
             Controls.Add(tableLayoutPanel1);
-            // Raised once the current layout pass is over, so that a presenter subscribing right after embedding the view hears it.
-            Load += (s, e) => BeginInvoke(new Action(() => DetailedViewDisplayed?.Invoke(this, EventArgs.Empty)));
+            Load += AxisvmCrossSectionDetailView_Load;
         }
 
         public UserControl GetControl() => this;
@@ -61,21 +62,8 @@ namespace RevitApiDLL.SectionMapping.Presentation.Views
         {
             set
             {
-                var row = dgvCrossSections.Rows.Cast<DataGridViewRow>()
-                    .FirstOrDefault(r => r.DataBoundItem is CrossSectionViewModel vm && vm.GetSection() == value);
-                if (row == null)
-                    return;
-
-                _isUpdatingSelection = true;
-                try
-                {
-                    dgvCrossSections.CurrentCell = row.Cells[0];
-                    row.Selected = true;
-                }
-                finally
-                {
-                    _isUpdatingSelection = false;
-                }
+                _selectedSection = value;
+                SelectRowOfSelectedSection();
             }
         }
 
@@ -93,9 +81,38 @@ namespace RevitApiDLL.SectionMapping.Presentation.Views
             }
         }
 
+        private void SelectRowOfSelectedSection()
+        {
+            var row = dgvCrossSections.Rows.Cast<DataGridViewRow>()
+                .FirstOrDefault(r => r.DataBoundItem is CrossSectionViewModel vm && vm.GetSection() == _selectedSection);
+            if (row == null)
+                return;
+
+            _isUpdatingSelection = true;
+            try
+            {
+                dgvCrossSections.CurrentCell = row.Cells[0];
+                row.Selected = true;
+            }
+            finally
+            {
+                _isUpdatingSelection = false;
+            }
+        }
+
+        private void AxisvmCrossSectionDetailView_Load(object? sender, EventArgs e)
+        {
+            // The grid binds again when it is created and selects its first row: show the presenter's selection instead.
+            SelectRowOfSelectedSection();
+            _isDisplayed = true;
+            // Raised once the current layout pass is over, so that a presenter subscribing right after embedding the view hears it.
+            BeginInvoke(new Action(() => DetailedViewDisplayed?.Invoke(this, EventArgs.Empty)));
+        }
+
         private void dgvCrossSections_SelectionChanged(object? sender, EventArgs e)
         {
-            if (_isUpdatingSelection)
+            // Only the user's choices count: not the grid's own selection while it is made, bound or disposed (Mono clears it then).
+            if (_isUpdatingSelection || !_isDisplayed || Disposing)
                 return;
 
             if (dgvCrossSections.CurrentRow?.DataBoundItem is CrossSectionViewModel vm)

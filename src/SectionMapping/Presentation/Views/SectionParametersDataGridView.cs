@@ -35,7 +35,7 @@ namespace RevitApiDLL.SectionMapping.Presentation.Views
         {
             var viewModels = data.Parameters.ToViewModels(dimensionsOnly: false);
             dgvParameters.DataSource = viewModels;
-            Height = dgvParameters.ColumnHeadersHeight + (viewModels.Count + 1) * dgvParameters.RowTemplate.Height;
+            Height = dgvParameters.ColumnHeadersHeight + viewModels.Count * dgvParameters.RowTemplate.Height + 3;
         }
     }
 }

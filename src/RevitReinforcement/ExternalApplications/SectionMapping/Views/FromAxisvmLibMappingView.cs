@@ -235,6 +235,10 @@ namespace RevitApiDLL.SectionMapping.Views
         // Event triggered when a row is selected in the Section Table DataGridView
         private void dgvSectionTables_SelectionChanged(object sender, EventArgs e)
         {
+            // Mono's DataGridView clears its selection while it is disposed: that is no user's choice.
+            if (Disposing)
+                return;
+
             if (dgvSectionTables.CurrentRow?.DataBoundItem is not SectionTableViewModel vm)
                 return;
 
