@@ -1,10 +1,7 @@
 using System;
 using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -69,168 +66,52 @@ namespace RevitApiDLL.Tests
 
         #region The AxisVM file
 
-        private static void WriteXYZ(BinaryWriter w, double x, double y, double z)
-        {
-            w.WriteDouble(x, "XYZ", "x");
-            w.WriteDouble(y, "XYZ", "y");
-            w.WriteDouble(z, "XYZ", "z");
-        }
-
-        private static void WriteMatrix(BinaryWriter w, params double[] rows)
-        {
-            foreach (double v in rows)
-                w.WriteDouble(v, "Matrix", "");
-        }
-
-        private static void WriteRectangle(BinaryWriter w, double x1, double y1, double x2, double y2)
-        {
-            double[][] corners = { new[] { x1, y1 }, new[] { x2, y1 }, new[] { x2, y2 }, new[] { x1, y2 } };
-            w.WriteInt32(1, "Polygons", "Count");
-            w.WriteInt32(4, "Edges", "Count");
-            for (int i = 0; i < 4; i++)
-            {
-                w.WriteDouble(corners[i][0], "Edge", "X1");
-                w.WriteDouble(corners[i][1], "Edge", "Y1");
-                w.WriteDouble(corners[(i + 1) % 4][0], "Edge", "X2");
-                w.WriteDouble(corners[(i + 1) % 4][1], "Edge", "Y2");
-                w.WriteByte((byte)eEdgeType.EtLine, "Edge", "EdgeType");
-            }
-        }
-
-        private static void WriteSection(BinaryWriter w, string name, double b, double h)
-        {
-            w.WriteString(name, "Section", "Name");
-            w.WriteInt32((int)eSzelvenyAlak.SzAlak_Teglalap, "Section", "RTipus");
-            foreach (double v in new[] { b, h, 0, 0, 0, 0, 0, 0, b * h, 0, b * h * h * h / 12, h * b * b * b / 12 })
-                w.WriteDouble(v, "Section", "Szelvenyrec");
-            w.WriteInt32(2, "Section", "ParamCount");
-            w.WriteString("b", "Section", "Param");
-            w.WriteDouble(b, "Section", "Param");
-            w.WriteString("h", "Section", "Param");
-            w.WriteDouble(h, "Section", "Param");
-            WriteRectangle(w, -b / 2, -h / 2, b / 2, h / 2);
-        }
-
-        private static void WriteMaterial(BinaryWriter w, string name, AxisMaterialType type)
-        {
-            w.WriteInt32(0, "Material", "_rNemzSzabvKod");
-            w.WriteString(name, "Material", "RNev");
-            w.WriteString("EC", "Material", "_rNemzSzabvNev");
-            w.WriteString("EN", "Material", "_rMerSzabvNev");
-            w.WriteInt32((int)type, "Material", "RTipKod");
-            for (int i = 0; i < 94; i++)
-                w.WriteDouble(i == 0 ? 30e6 : 0.0, "Material", "");
-            w.WriteByte(0, "Material", "_rFaTipus");
-            for (int i = 0; i < 11; i++)
-                w.WriteDouble(0.0, "Material", "");
-        }
-
-        private static void WriteLinear(BinaryWriter w, int id, bool column, int level, int p1, int p2, int section, int material, double[] matrix)
-        {
-            w.WriteInt32(id, "Linear", "FSzerkelemId");
-            w.WriteBoolean(column, "Linear", "FIsColumn");
-            w.WriteInt32(level, "Linear", "FSzintIndex");
-            WriteMatrix(w, matrix);
-            w.WriteString("", "Linear", "guid");
-            w.WriteInt32(p1, "Line", "R1");
-            w.WriteInt32(p2, "Line", "R2");
-            w.WriteByte((byte)eVonalGeomTip.VgtEgyenes, "Line", "RVonalGeomTip");
-            w.WriteInt32(section, "Linear", "FSzelv1");
-            w.WriteInt32(section, "Linear", "FSzelv2");
-            w.WriteInt32(material, "Linear", "FAnyagSz");
-            w.WriteByte(1, "Linear", "FLokX");
-            w.WriteInt32(0, "Linear", "FKapcsRegio1");
-            w.WriteInt32(0, "Linear", "FKapcsRegio2");
-            w.WriteBoolean(false, "Linear", "FBorda");
-            w.WriteBoolean(false, "Linear", "FVanBordaExc");
-            w.WriteBoolean(false, "Linear", "FVanRudExc");
-            w.WriteByte((byte)eBordaExcTip.EtKozepso, "Linear", "FExcType");
-            WriteXYZ(w, 0, 0, 0);
-            WriteXYZ(w, 0, 0, 0);
-            w.WriteByte((byte)eReferenciaTipus.RefNincs, "Referencia", "Tipus");
-            for (int i = 0; i < 10; i++)
-                w.WriteDouble(0.0, "Referencia", "");
-            for (int i = 0; i < 14; i++)
-            {
-                w.WriteInt32((int)CsukloTip.Fix, "Csuklo", "Tipus");
-                w.WriteDouble(1e8, "Csuklo", "Merevseg");
-            }
-        }
-
         /// <summary>
         /// A column (0,0,0)-(0,0,3), a beam (0,0,3)-(5,0,3), a 5 m × 4 m floor at 3 m, levels at 0 m and 3 m.
         /// </summary>
         private string WriteAxisFile(int version)
         {
             string file = Path.Combine(FFolder, $"model_v{version}.axs");
-            using (var w = new BinaryWriter(File.Create(file), Encoding.Unicode))
+            using (var w = AxisFile.Create(file))
             {
-                w.WriteInt32(version, "", "Version");
-
-                // ProjectInfoImport
-                w.WriteString("Test project", "ProjectInfo", "Project");
-                w.WriteString("Test engineer", "ProjectInfo", "Engineer");
-                w.WriteString("Test comment", "ProjectInfo", "Annotation");
-                w.WriteDouble(1.0, "ProjectInfo", "LengthScale");
-                using (var png = new MemoryStream())
-                {
-                    new Bitmap(4, 3).Save(png, ImageFormat.Png);
-                    w.WriteInt32((int)png.Length, "ProjectInfo", "Preview.Size");
-                    w.Write(png.ToArray());
-                }
-                w.WriteBoolean(false, "ProjectInfo", "WorkFlowCompatible");
-
-                // Quantities: columns, beams, walls, floors, foundations, reinforcements
-                foreach (int count in new[] { 1, 1, 0, 1, 0, 0 })
-                    w.WriteInt32(count, "Quantities", "");
-
-                w.Write(0u); // workflow GUIDs
+                AxisFile.WriteHeader(w, version, "Test project", "Test engineer", "Test comment", false, new[] { 1, 1, 0, 1, 0, 0 }, 0);
 
                 w.WriteInt32(3, "XYZs", "Count");
-                WriteXYZ(w, 0, 0, 0);
-                WriteXYZ(w, 0, 0, 3);
-                WriteXYZ(w, 5, 0, 3);
+                AxisFile.WriteXYZ(w, 0, 0, 0);
+                AxisFile.WriteXYZ(w, 0, 0, 3);
+                AxisFile.WriteXYZ(w, 5, 0, 3);
 
                 w.WriteInt32(0, "vonal", "Count");
-
-                w.WriteInt32(2, "Levels", "Count");
-                w.WriteString("Level 1", "Level", "Name");
-                w.WriteDouble(0.0, "Level", "z");
-                w.WriteInt32(1, "Level", "ID");
-                w.WriteString("Level 2", "Level", "Name");
-                w.WriteDouble(3.0, "Level", "z");
-                w.WriteInt32(2, "Level", "ID");
+                AxisFile.WriteLevels(w);
 
                 w.WriteInt32(2, "Sections", "Count");
-                WriteSection(w, "30x30", 0.3, 0.3);
-                WriteSection(w, "20x40", 0.2, 0.4);
+                AxisFile.WriteSection(w, "30x30", 0.3, 0.3);
+                AxisFile.WriteSection(w, "20x40", 0.2, 0.4);
 
                 w.WriteInt32(2, "AxMaterials", "Count");
-                WriteMaterial(w, "C25/30", AxisMaterialType.amtConcrete);
-                WriteMaterial(w, "S235", AxisMaterialType.amtSteel);
+                AxisFile.WriteMaterial(w, "C25/30", AxisMaterialType.amtConcrete, 30e6);
+                AxisFile.WriteMaterial(w, "S235", AxisMaterialType.amtSteel, 30e6);
 
                 w.WriteInt32(2, "Linears", "Count");
-                WriteLinear(w, 1, true, 1, 1, 2, 1, 1, new double[] { 0, 0, 1, 1, 0, 0, 0, 1, 0 });
-                WriteLinear(w, 2, false, 2, 2, 3, 2, 2, new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 });
+                AxisFile.WriteLinear(w, 1, "", true, 1, 1, 2, 1, 1, new double[] { 0, 0, 1, 1, 0, 0, 0, 1, 0 });
+                AxisFile.WriteLinear(w, 2, "", false, 2, 2, 3, 2, 2, new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 });
 
                 w.WriteInt32(1, "Regios", "Count");
                 w.WriteBoolean(false, "Regio", "FIsWall");
-                WriteMatrix(w, 1, 0, 0, 0, 1, 0, 0, 0, 1);
+                AxisFile.WriteMatrix(w, 1, 0, 0, 0, 1, 0, 0, 0, 1);
                 w.WriteDouble(3.0, "Regio", "FzKoord");
-                WriteXYZ(w, 0, 0, 3);
+                AxisFile.WriteXYZ(w, 0, 0, 3);
                 w.WriteDouble(0.2, "Regio", "FVastagsag");
                 w.WriteInt32(1, "Regio", "FAnyagIndex");
                 w.WriteInt32(2, "Regio", "FSzintIndex");
                 w.WriteInt32(1, "Regio", "FRegioId");
                 w.WriteString("", "Regio", "guid");
-                WriteRectangle(w, 0, 0, 5, 4);
+                AxisFile.WriteRectangle(w, 0, 0, 5, 4);
                 for (int i = 0; i < 6; i++)
                     w.WriteBoolean(false, "Regio", "FKulpontos..FAgyazott");
 
-                w.WriteInt32(0, "Supports", "Count");
-                w.WriteInt32(0, "Reinforcements", "Count");
-                w.WriteInt32(0, "Hinge", "Count");
-                w.WriteInt32(0, "AxRebarMaterials", "Count");
+                foreach (string list in new[] { "Supports", "Reinforcements", "Hinge", "AxRebarMaterials" })
+                    w.WriteInt32(0, list, "Count");
             }
             return file;
         }

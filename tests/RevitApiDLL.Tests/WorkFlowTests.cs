@@ -1,6 +1,3 @@
-using System.Drawing;
-using System.Drawing.Imaging;
-using System.Text;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -92,46 +89,6 @@ public class WorkFlowTests : IDisposable
 
     #region The AxisVM file
 
-    private static void WriteXYZ(BinaryWriter w, double x, double y, double z)
-    {
-        w.WriteDouble(x, "XYZ", "x");
-        w.WriteDouble(y, "XYZ", "y");
-        w.WriteDouble(z, "XYZ", "z");
-    }
-
-    private static void WriteLinear(BinaryWriter w, int id, string guid, bool column, int level, int p1, int p2, double[] matrix)
-    {
-        w.WriteInt32(id, "Linear", "FSzerkelemId");
-        w.WriteBoolean(column, "Linear", "FIsColumn");
-        w.WriteInt32(level, "Linear", "FSzintIndex");
-        foreach (double v in matrix)
-            w.WriteDouble(v, "Linear", "FMatrix");
-        w.WriteString(guid, "Linear", "guid");
-        w.WriteInt32(p1, "Line", "R1");
-        w.WriteInt32(p2, "Line", "R2");
-        w.WriteByte((byte)eVonalGeomTip.VgtEgyenes, "Line", "RVonalGeomTip");
-        w.WriteInt32(1, "Linear", "FSzelv1");
-        w.WriteInt32(1, "Linear", "FSzelv2");
-        w.WriteInt32(1, "Linear", "FAnyagSz");
-        w.WriteByte(1, "Linear", "FLokX");
-        w.WriteInt32(0, "Linear", "FKapcsRegio1");
-        w.WriteInt32(0, "Linear", "FKapcsRegio2");
-        w.WriteBoolean(false, "Linear", "FBorda");
-        w.WriteBoolean(false, "Linear", "FVanBordaExc");
-        w.WriteBoolean(false, "Linear", "FVanRudExc");
-        w.WriteByte((byte)eBordaExcTip.EtKozepso, "Linear", "FExcType");
-        WriteXYZ(w, 0, 0, 0);
-        WriteXYZ(w, 0, 0, 0);
-        w.WriteByte((byte)eReferenciaTipus.RefNincs, "Referencia", "Tipus");
-        for (int i = 0; i < 10; i++)
-            w.WriteDouble(0.0, "Referencia", "");
-        for (int i = 0; i < 14; i++)
-        {
-            w.WriteInt32((int)CsukloTip.Fix, "Csuklo", "Tipus");
-            w.WriteDouble(1e8, "Csuklo", "Merevseg");
-        }
-    }
-
     /// <summary>
     /// A version 8 AxisVM file of the workflow: the beam (id 0) and the column (id 1) with their GUIDs, both members of
     /// the GUID table, an HEA 200 section (its outline a 0.2 m square), S235 steel, levels at 0 m and 3 m.
@@ -139,24 +96,8 @@ public class WorkFlowTests : IDisposable
     private string WriteAxisFile(string beamGuid, string columnGuid, double columnTop)
     {
         string file = Path.Combine(FModel.Folder, "refresh.axs");
-        using var w = new BinaryWriter(File.Create(file), Encoding.Unicode);
-        w.WriteInt32(8, "", "Version");
-
-        w.WriteString("Workflow", "ProjectInfo", "Project");
-        w.WriteString("", "ProjectInfo", "Engineer");
-        w.WriteString("", "ProjectInfo", "Annotation");
-        w.WriteDouble(1.0, "ProjectInfo", "LengthScale");
-        using (var png = new MemoryStream())
-        {
-            new Bitmap(4, 3).Save(png, ImageFormat.Png);
-            w.WriteInt32((int)png.Length, "ProjectInfo", "Preview.Size");
-            w.Write(png.ToArray());
-        }
-        w.WriteBoolean(true, "ProjectInfo", "WorkFlowCompatible");
-        foreach (int count in new[] { 1, 1, 0, 0, 0, 0 })
-            w.WriteInt32(count, "Quantities", "");
-
-        w.Write(2u);
+        using var w = AxisFile.Create(file);
+        AxisFile.WriteHeader(w, 8, "Workflow", "", "", true, new[] { 1, 1, 0, 0, 0, 0 }, 2);
         foreach (var (guid, index) in new[] { (beamGuid, 0u), (columnGuid, 1u) })
         {
             w.WriteString(guid, "WorkFlow", "guid");
@@ -166,57 +107,21 @@ public class WorkFlowTests : IDisposable
         }
 
         w.WriteInt32(4, "XYZs", "Count");
-        WriteXYZ(w, 0, 0, 3);
-        WriteXYZ(w, 6, 0, 3);
-        WriteXYZ(w, 6, 0, 0);
-        WriteXYZ(w, 6, 0, columnTop);
+        AxisFile.WriteXYZ(w, 0, 0, 3);
+        AxisFile.WriteXYZ(w, 6, 0, 3);
+        AxisFile.WriteXYZ(w, 6, 0, 0);
+        AxisFile.WriteXYZ(w, 6, 0, columnTop);
         w.WriteInt32(0, "vonal", "Count");
-
-        w.WriteInt32(2, "Levels", "Count");
-        w.WriteString("Level 1", "Level", "Name");
-        w.WriteDouble(0.0, "Level", "z");
-        w.WriteInt32(1, "Level", "ID");
-        w.WriteString("Level 2", "Level", "Name");
-        w.WriteDouble(3.0, "Level", "z");
-        w.WriteInt32(2, "Level", "ID");
+        AxisFile.WriteLevels(w);
 
         w.WriteInt32(1, "Sections", "Count");
-        w.WriteString("HEA 200", "Section", "Name");
-        w.WriteInt32((int)eSzelvenyAlak.SzAlak_Teglalap, "Section", "RTipus");
-        foreach (double v in new[] { 0.2, 0.2, 0, 0, 0, 0, 0, 0, 0.04, 0, 1.3e-4, 1.3e-4 })
-            w.WriteDouble(v, "Section", "Szelvenyrec");
-        w.WriteInt32(2, "Section", "ParamCount");
-        w.WriteString("b", "Section", "Param");
-        w.WriteDouble(0.2, "Section", "Param");
-        w.WriteString("h", "Section", "Param");
-        w.WriteDouble(0.2, "Section", "Param");
-        w.WriteInt32(1, "Polygons", "Count");
-        w.WriteInt32(4, "Edges", "Count");
-        double[][] corners = { new[] { -0.1, -0.1 }, new[] { 0.1, -0.1 }, new[] { 0.1, 0.1 }, new[] { -0.1, 0.1 } };
-        for (int i = 0; i < 4; i++)
-        {
-            w.WriteDouble(corners[i][0], "Edge", "X1");
-            w.WriteDouble(corners[i][1], "Edge", "Y1");
-            w.WriteDouble(corners[(i + 1) % 4][0], "Edge", "X2");
-            w.WriteDouble(corners[(i + 1) % 4][1], "Edge", "Y2");
-            w.WriteByte((byte)eEdgeType.EtLine, "Edge", "EdgeType");
-        }
-
+        AxisFile.WriteSection(w, "HEA 200", 0.2, 0.2);
         w.WriteInt32(1, "AxMaterials", "Count");
-        w.WriteInt32(0, "Material", "_rNemzSzabvKod");
-        w.WriteString("S235", "Material", "RNev");
-        w.WriteString("EC", "Material", "_rNemzSzabvNev");
-        w.WriteString("EN", "Material", "_rMerSzabvNev");
-        w.WriteInt32((int)AxisMaterialType.amtSteel, "Material", "RTipKod");
-        for (int i = 0; i < 94; i++)
-            w.WriteDouble(i == 0 ? 210e6 : 0.0, "Material", "");
-        w.WriteByte(0, "Material", "_rFaTipus");
-        for (int i = 0; i < 11; i++)
-            w.WriteDouble(0.0, "Material", "");
+        AxisFile.WriteMaterial(w, "S235", AxisMaterialType.amtSteel, 210e6);
 
         w.WriteInt32(2, "Linears", "Count");
-        WriteLinear(w, 0, beamGuid, false, 2, 1, 2, new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 });
-        WriteLinear(w, 1, columnGuid, true, 1, 3, 4, new double[] { 0, 0, 1, 1, 0, 0, 0, 1, 0 });
+        AxisFile.WriteLinear(w, 0, beamGuid, false, 2, 1, 2, 1, 1, new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 });
+        AxisFile.WriteLinear(w, 1, columnGuid, true, 1, 3, 4, 1, 1, new double[] { 0, 0, 1, 1, 0, 0, 0, 1, 0 });
 
         foreach (string list in new[] { "Regios", "Supports", "Reinforcements", "Hinge", "AxRebarMaterials" })
             w.WriteInt32(0, list, "Count");
