@@ -356,7 +356,7 @@ namespace RevitApiDLL
                 {
                     case "Trusses":
                         treeNode.Text = strings.Trusses;
-                        treeNode.Tag = (BuiltInCategory) (-2009600);
+                        treeNode.Tag = BuiltInCategory.OST_StructuralTruss;
                         break;
                     case "Columns":
                         treeNode.Text = strings.Columns;
