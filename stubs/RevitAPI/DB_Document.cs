@@ -410,21 +410,20 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class SubTransaction : IDisposable
+    /// <summary>What SubTransaction and TransactionGroup share: the element list is kept at Start and put back on RollBack.</summary>
+    public abstract class UndoScope : IDisposable
     {
         private readonly Document FDocument;
         private SortedDictionary<long, Element> FSnapshot;
-        private TransactionStatus FStatus = TransactionStatus.Uninitialized;
+        protected TransactionStatus FStatus = TransactionStatus.Uninitialized;
 
-        public SubTransaction(Document document) { FDocument = document; }
+        protected UndoScope(Document document) { FDocument = document; }
 
         public TransactionStatus Start()
         {
             FSnapshot = FDocument.Snapshot();
             return FStatus = TransactionStatus.Started;
         }
-
-        public TransactionStatus Commit() => FStatus = TransactionStatus.Committed;
 
         public TransactionStatus RollBack()
         {
@@ -435,7 +434,6 @@ namespace Autodesk.Revit.DB
         }
 
         public bool HasStarted() => FStatus != TransactionStatus.Uninitialized;
-        public bool HasEnded() => FStatus == TransactionStatus.Committed || FStatus == TransactionStatus.RolledBack;
 
         public void Dispose()
         {
@@ -444,37 +442,17 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class TransactionGroup : IDisposable
+    public class SubTransaction : UndoScope
     {
-        private readonly Document FDocument;
-        private SortedDictionary<long, Element> FSnapshot;
-        private TransactionStatus FStatus = TransactionStatus.Uninitialized;
+        public SubTransaction(Document document) : base(document) { }
+        public TransactionStatus Commit() => FStatus = TransactionStatus.Committed;
+        public bool HasEnded() => FStatus == TransactionStatus.Committed || FStatus == TransactionStatus.RolledBack;
+    }
 
-        public TransactionGroup(Document document, string name) { FDocument = document; }
-
-        public TransactionStatus Start()
-        {
-            FSnapshot = FDocument.Snapshot();
-            return FStatus = TransactionStatus.Started;
-        }
-
+    public class TransactionGroup : UndoScope
+    {
+        public TransactionGroup(Document document, string name) : base(document) { }
         public TransactionStatus Assimilate() => FStatus = TransactionStatus.Committed;
-
-        public TransactionStatus RollBack()
-        {
-            if (FStatus != TransactionStatus.Started)
-                return FStatus;
-            FDocument.Restore(FSnapshot);
-            return FStatus = TransactionStatus.RolledBack;
-        }
-
-        public bool HasStarted() => FStatus != TransactionStatus.Uninitialized;
-
-        public void Dispose()
-        {
-            if (FStatus == TransactionStatus.Started)
-                RollBack();
-        }
     }
 
     public class SketchEditScope : IDisposable
