@@ -5,11 +5,8 @@ namespace RevitApiDLL
 {
     public class AxisVMModelBuilder
     {
-        private readonly ExportToAxis _exportObj;
-
         public AxisVMModelBuilder(ExportToAxis exportObj)
         {
-            _exportObj = exportObj;
         }
 
         /// <summary> Starts (or attaches to) AxisVM; a positive value on success. </summary>

@@ -101,8 +101,8 @@ namespace Autodesk.Revit.DB
                 FElements.Remove(id.Value);
                 element.IsValidObject = false;
                 deleted.Add(id);
-                foreach (var dependent in FElements.Values.Where(e => e.FHostId == id))
-                    pending.Enqueue(dependent.Id);
+                foreach (var dependent in element.GetDependentElements(null))
+                    pending.Enqueue(dependent);
             }
             return deleted;
         }
@@ -135,11 +135,12 @@ namespace Autodesk.Revit.DB
 
         public bool LoadFamily(string filename, out Family family)
         {
-            var familyDocument = FamilyFile.Read(Application, filename, Path.GetFileNameWithoutExtension(filename));
-            familyDocument.PathName = Path.GetFullPath(filename);
+            string name = Path.GetFileNameWithoutExtension(filename);
             family = null;
-            if (new FilteredElementCollector(this).OfClass(typeof(Family)).Any(f => f.Name == familyDocument.Title))
+            if (new FilteredElementCollector(this).OfClass(typeof(Family)).Any(f => f.Name == name))
                 return false;
+            var familyDocument = FamilyFile.Read(Application, filename, name);
+            familyDocument.PathName = Path.GetFullPath(filename);
             family = familyDocument.LoadFamily(this);
             return true;
         }
@@ -161,16 +162,11 @@ namespace Autodesk.Revit.DB
             return family;
         }
 
-        /// <summary>A family document made from the loaded family: its category, parameters (with the first type's values) and file path.</summary>
+        /// <summary>A family document of the loaded family: its name, category and file path.</summary>
         public Document EditFamily(Family loadedFamily)
         {
             var familyDocument = FamilyFile.NewFamilyDocument(Application, loadedFamily.Name, loadedFamily.FFamilyCategory);
             familyDocument.PathName = loadedFamily.FPathName;
-            var symbol = GetElement(loadedFamily.GetFamilySymbolIds().FirstOrDefault()) as FamilySymbol;
-            foreach (var p in loadedFamily.FInstanceParams)
-                familyDocument.FamilyManager.FParameters.Add(new FamilyParameter(p.Copy(), true));
-            foreach (var p in symbol?.FParams.Where(q => q.FBuiltIn == null) ?? Enumerable.Empty<Parameter>())
-                familyDocument.FamilyManager.FParameters.Add(new FamilyParameter(p.Copy(), false));
             return familyDocument;
         }
 
@@ -321,7 +317,6 @@ namespace Autodesk.Revit.DB
     public class FailureHandlingOptions
     {
         internal IFailuresPreprocessor FPreprocessor;
-        internal bool FClearAfterRollback;
 
         public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor)
         {
@@ -329,31 +324,23 @@ namespace Autodesk.Revit.DB
             return this;
         }
 
-        public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback)
-        {
-            FClearAfterRollback = clearAfterRollback;
-            return this;
-        }
+        public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback) => this;
     }
 
-    /// <summary>The stand-in raises no failures of its own: the list is empty unless a caller's work put messages in it.</summary>
+    /// <summary>The stand-in checks no model rules, so a transaction raises no failure messages.</summary>
     public class FailuresAccessor
     {
-        internal readonly List<FailureMessageAccessor> FMessages = new List<FailureMessageAccessor>();
-        public IList<FailureMessageAccessor> GetFailureMessages() => FMessages.ToList();
-        public void DeleteWarning(FailureMessageAccessor failure) => FMessages.Remove(failure);
-        public FailureSeverity GetSeverity() => FMessages.Count == 0 ? FailureSeverity.None : FMessages.Max(m => m.GetSeverity());
+        public IList<FailureMessageAccessor> GetFailureMessages() => new List<FailureMessageAccessor>();
+        public void DeleteWarning(FailureMessageAccessor failure) { }
+        public FailureSeverity GetSeverity() => FailureSeverity.None;
     }
 
     public class FailureMessageAccessor
     {
-        internal string FDescription = "";
-        internal FailureSeverity FSeverity = FailureSeverity.Warning;
-        internal List<ElementId> FFailingElements = new List<ElementId>();
-        public string GetDescriptionText() => FDescription;
+        public string GetDescriptionText() => "";
         public string GetDefaultResolutionCaption() => "";
-        public FailureSeverity GetSeverity() => FSeverity;
-        public ICollection<ElementId> GetFailingElementIds() => FFailingElements.ToList();
+        public FailureSeverity GetSeverity() => FailureSeverity.Warning;
+        public ICollection<ElementId> GetFailingElementIds() => new List<ElementId>();
         public FailureDefinitionId GetFailureDefinitionId() => new FailureDefinitionId();
     }
 
@@ -361,23 +348,14 @@ namespace Autodesk.Revit.DB
     /// Start takes a snapshot of the document's element list; RollBack of a started transaction puts it back (element
     /// edits are not undone). Transactions may nest.
     /// </summary>
-    public class Transaction : IDisposable
+    public class Transaction : UndoScope
     {
-        private readonly Document FDocument;
-        private SortedDictionary<long, Element> FSnapshot;
-        private TransactionStatus FStatus = TransactionStatus.Uninitialized;
         private FailureHandlingOptions FOptions = new FailureHandlingOptions();
 
-        public Transaction(Document document) : this(document, "") { }
-        public Transaction(Document document, string name) { FDocument = document; }
+        public Transaction(Document document) : base(document) { }
+        public Transaction(Document document, string name) : base(document) { }
 
-        public TransactionStatus Start() => Start("");
-
-        public TransactionStatus Start(string name)
-        {
-            FSnapshot = FDocument.Snapshot();
-            return FStatus = TransactionStatus.Started;
-        }
+        public TransactionStatus Start(string name) => Start();
 
         public TransactionStatus Commit() => Commit(FOptions);
 
@@ -389,28 +367,15 @@ namespace Autodesk.Revit.DB
             return FStatus = TransactionStatus.Committed;
         }
 
-        public TransactionStatus RollBack()
-        {
-            if (FStatus != TransactionStatus.Started)
-                return FStatus;
-            FDocument.Restore(FSnapshot);
-            return FStatus = TransactionStatus.RolledBack;
-        }
-
         public TransactionStatus GetStatus() => FStatus;
-        public bool HasStarted() => FStatus != TransactionStatus.Uninitialized;
-        public bool HasEnded() => FStatus == TransactionStatus.Committed || FStatus == TransactionStatus.RolledBack;
         public FailureHandlingOptions GetFailureHandlingOptions() => FOptions;
         public void SetFailureHandlingOptions(FailureHandlingOptions options) => FOptions = options;
-
-        public void Dispose()
-        {
-            if (FStatus == TransactionStatus.Started)
-                RollBack();
-        }
     }
 
-    /// <summary>What SubTransaction and TransactionGroup share: the element list is kept at Start and put back on RollBack.</summary>
+    /// <summary>
+    /// What transactions, sub-transactions and groups share: Start takes a snapshot of the document's element list;
+    /// RollBack of a started scope puts it back (element edits are not undone). Scopes may nest.
+    /// </summary>
     public abstract class UndoScope : IDisposable
     {
         private readonly Document FDocument;
@@ -434,6 +399,7 @@ namespace Autodesk.Revit.DB
         }
 
         public bool HasStarted() => FStatus != TransactionStatus.Uninitialized;
+        public bool HasEnded() => FStatus == TransactionStatus.Committed || FStatus == TransactionStatus.RolledBack;
 
         public void Dispose()
         {
@@ -446,7 +412,6 @@ namespace Autodesk.Revit.DB
     {
         public SubTransaction(Document document) : base(document) { }
         public TransactionStatus Commit() => FStatus = TransactionStatus.Committed;
-        public bool HasEnded() => FStatus == TransactionStatus.Committed || FStatus == TransactionStatus.RolledBack;
     }
 
     public class TransactionGroup : UndoScope

@@ -156,10 +156,9 @@ namespace Autodesk.Revit.DB
         public double Width { get; set; }
         public MaterialFunctionAssignment Function { get; set; }
         public ElementId MaterialId { get; set; }
-        public int LayerId { get; internal set; }
     }
 
-    /// <summary>Layers numbered by their index (LayerId); the structural material index is the first Structure layer.</summary>
+    /// <summary>The structural material index is the first Structure layer.</summary>
     public class CompoundStructure
     {
         internal List<CompoundStructureLayer> FLayers = new List<CompoundStructureLayer>();
@@ -182,8 +181,6 @@ namespace Autodesk.Revit.DB
         public void SetLayers(IList<CompoundStructureLayer> layers)
         {
             FLayers = layers.ToList();
-            for (int i = 0; i < FLayers.Count; i++)
-                FLayers[i].LayerId = i;
             StructuralMaterialIndex = FLayers.FindIndex(l => l.Function == MaterialFunctionAssignment.Structure);
         }
 
@@ -197,7 +194,7 @@ namespace Autodesk.Revit.DB
         internal CompoundStructure Copy()
         {
             var copy = (CompoundStructure)MemberwiseClone();
-            copy.FLayers = FLayers.Select(l => new CompoundStructureLayer(l.Width, l.Function, l.MaterialId) { LayerId = l.LayerId }).ToList();
+            copy.FLayers = FLayers.Select(l => new CompoundStructureLayer(l.Width, l.Function, l.MaterialId)).ToList();
             return copy;
         }
     }
@@ -289,7 +286,7 @@ namespace Autodesk.Revit.DB
         {
             if (!((Location as LocationCurve)?.Curve is Line line))
                 return null;
-            var points = FProfile.SelectMany(c => c.Tessellate()).ToList();
+            var points = ExtraPoints().ToList();
             var side = XYZ.BasisZ.CrossProduct(line.Direction).Normalize() * (Width / 2.0);
             XYZ p0 = line.GetEndPoint(0), p1 = line.GetEndPoint(1);
             var loop = new CurveLoop();
@@ -376,7 +373,7 @@ namespace Autodesk.Revit.DB
                 parameter.SetComputed(FloorType?.FStructure?.Width ?? 0.0);
         }
 
-        internal override IEnumerable<XYZ> ExtraPoints() => Sketch?.Profile.Cast<CurveArray>().SelectMany(a => a.Cast<Curve>()).Select(c => c.GetEndPoint(0)) ?? Enumerable.Empty<XYZ>();
+        internal override IEnumerable<XYZ> ExtraPoints() => Sketch?.Profile.Cast<CurveArray>().SelectMany(a => a.Cast<Curve>()).SelectMany(c => c.Tessellate()) ?? Enumerable.Empty<XYZ>();
     }
 
     #endregion
@@ -595,8 +592,7 @@ namespace Autodesk.Revit.DB
 
     public class ReferenceArray : APIObject
     {
-        internal List<Reference> FItems = new List<Reference>();
-        public void Append(Reference reference) => FItems.Add(reference);
+        public void Append(Reference reference) { }
     }
 
     #endregion

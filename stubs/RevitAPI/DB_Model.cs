@@ -240,7 +240,7 @@ namespace Autodesk.Revit.DB
         public int Size => FItems.Count;
         public bool Insert(Category category)
         {
-            if (FItems.Contains(category))
+            if (Contains(category))
                 return false;
             FItems.Add(category);
             return true;
@@ -379,9 +379,9 @@ namespace Autodesk.Revit.DB
 
         internal Parameter Copy() => (Parameter)MemberwiseClone();
 
-        internal void SetComputed(object value)
+        internal void SetComputed(double value)
         {
-            StorageType = value is double ? StorageType.Double : StorageType.ElementId;
+            StorageType = StorageType.Double;
             FValue = value;
             IsReadOnly = true;
         }

@@ -54,7 +54,7 @@ namespace Autodesk.Revit.DB.Structure
         public CurveLoop GetOuterContour() => CurveLoop.CreateViaTransform(FContour, Transform.Identity);
 
         public ISet<ElementId> GetAnalyticalOpeningsIds()
-            => new HashSet<ElementId>(Document.FElements.Values.OfType<AnalyticalOpening>().Where(o => o.FHostId == Id).Select(o => o.Id));
+            => new HashSet<ElementId>(GetDependentElements(new ElementClassFilter(typeof(AnalyticalOpening))));
     }
 
     public class AnalyticalOpening : AnalyticalElement

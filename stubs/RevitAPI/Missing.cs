@@ -23,5 +23,3 @@ namespace Autodesk.Revit.DB.Structure
     public enum LoadCombinationType { Combination = 0 }
     public enum LoadCombinationState { Serviceability = 0 }
 }
-namespace Autodesk.Revit.DB.Analysis { }
-namespace Autodesk.Revit.DB.Architecture { }

@@ -1,5 +1,4 @@
 // Stand-in for Autodesk Revit API (RevitAPIUI.dll): Autodesk.Revit.UI (external command, UI application and document). No real UI.
-using System.Collections;
 using Autodesk.Revit.DB;
 namespace Autodesk.Revit.UI
 {
@@ -77,16 +76,8 @@ namespace Autodesk.Revit.UI
 
 namespace Autodesk.Revit.DB
 {
-    public class ElementSet : APIObject, IEnumerable
+    public class ElementSet : APIObject
     {
-        private readonly List<Element> FItems = new List<Element>();
-        public int Size => FItems.Count;
-        public bool Insert(Element element)
-        {
-            FItems.Add(element);
-            return true;
-        }
-        public IEnumerator GetEnumerator() => FItems.GetEnumerator();
     }
 }
 
@@ -102,7 +93,6 @@ namespace Autodesk.Revit.Attributes
     [AttributeUsage(AttributeTargets.Class)]
     public class TransactionAttribute : Attribute
     {
-        public TransactionAttribute(TransactionMode mode) { Mode = mode; }
-        public TransactionMode Mode { get; }
+        public TransactionAttribute(TransactionMode mode) { }
     }
 }
