@@ -33,6 +33,11 @@ namespace RevitApiDLL
         {
             SaveData(_fileName);
             Changed = false;
+            if (_tempFileName == null)
+                return;
+
+            File.Delete(_tempFileName);
+            _tempFileName = null;
         }
 
         public void SaveToTemp()

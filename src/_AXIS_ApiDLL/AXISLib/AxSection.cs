@@ -190,8 +190,15 @@ namespace RevitApiDLL
                                 while (s * (a2 - a1) <= 0)
                                     a2 += s * 2 * Math.PI;
                                 double r = Math.Sqrt((e.X1 - e.Info.Cpx) * (e.X1 - e.Info.Cpx) + (e.Y1 - e.Info.Cpy) * (e.Y1 - e.Info.Cpy));
-                                double am = (a1 + a2) / 2;
-                                curve = Arc.Create(p1, p2, Glob(e.Info.Cpx + r * Math.Cos(am), e.Info.Cpy + r * Math.Sin(am), z, scale));
+                                XYZ At(double angle) => Glob(e.Info.Cpx + r * Math.Cos(angle), e.Info.Cpy + r * Math.Sin(angle), z, scale);
+                                if (p1.IsAlmostEqualTo(p2))
+                                {
+                                    // teljes kör (egy él): két félív, mert egy ív két végpontja nem eshet egybe
+                                    loop.Append(Arc.Create(p1, At(a1 + s * Math.PI), At(a1 + s * Math.PI / 2)));
+                                    curve = Arc.Create(At(a1 + s * Math.PI), p2, At(a1 + s * 3 * Math.PI / 2));
+                                    break;
+                                }
+                                curve = Arc.Create(p1, p2, At((a1 + a2) / 2));
                                 break;
                             }
                         case eEdgeType.EtEllipse:

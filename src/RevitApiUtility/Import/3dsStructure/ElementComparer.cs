@@ -129,9 +129,12 @@ namespace RevitApiDLL
 
         protected override int AnyagIndex => _regio.FAnyagIndex;
 
+        /// <summary> The material of the structural layer, the one the export writes. </summary>
         protected override ElementId RevitMaterialId()
-            => (_document.GetElement(_elemOrig.GetTypeId()) as HostObjAttributes)?.GetCompoundStructure()?.GetLayers()
-                .FirstOrDefault(layer => layer.Function == MaterialFunctionAssignment.Structure)?.MaterialId;
+        {
+            CompoundStructure structure = (_document.GetElement(_elemOrig.GetTypeId()) as HostObjAttributes)?.GetCompoundStructure();
+            return structure == null || structure.StructuralMaterialIndex < 0 ? null : structure.GetMaterialId(structure.StructuralMaterialIndex);
+        }
 
         protected override CompareResult CompareGeometry()
         {
