@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -73,6 +74,49 @@ namespace RevitApiDLL.Tests
                 w.WriteDouble(corners[(i + 1) % 4][1], "Edge", "Y2");
                 w.WriteByte((byte)eEdgeType.EtLine, "Edge", "EdgeType");
             }
+        }
+
+        /// <summary> A circle of one arc edge about (cx, cy), starting and ending at (cx + r, cy). </summary>
+        public static void WriteCircle(BinaryWriter w, double cx, double cy, double r)
+        {
+            w.WriteInt32(1, "Polygons", "Count");
+            w.WriteInt32(1, "Edges", "Count");
+            foreach (double c in new[] { cx + r, cy, cx + r, cy })
+                w.WriteDouble(c, "Edge", "X1..Y2");
+            w.WriteByte((byte)eEdgeType.EtCircleArc, "Edge", "EdgeType");
+            w.WriteDouble(cx, "Edge", "Cpx");
+            w.WriteDouble(cy, "Edge", "Cpy");
+            w.WriteBoolean(true, "Edge", "PositiveAngle");
+        }
+
+        /// <summary>
+        /// A region of material 1 that is not a wall: its local axes (matrix rows), the plane at z along the local z, the
+        /// contour and, when hollow, a hollow-core record.
+        /// </summary>
+        public static void WriteRegion(BinaryWriter w, int id, int level, double[] matrix, double z, double thickness,
+            Action<BinaryWriter> contour, bool hollow = false)
+        {
+            w.WriteBoolean(false, "Regio", "FIsWall");
+            WriteMatrix(w, matrix);
+            w.WriteDouble(z, "Regio", "FzKoord");
+            WriteXYZ(w, 0, 0, z);
+            w.WriteDouble(thickness, "Regio", "FVastagsag");
+            w.WriteInt32(1, "Regio", "FAnyagIndex");
+            w.WriteInt32(level, "Regio", "FSzintIndex");
+            w.WriteInt32(id, "Regio", "FRegioId");
+            w.WriteString("", "Regio", "guid");
+            contour(w);
+            foreach (bool flag in new[] { false, false, false, hollow, false })
+                w.WriteBoolean(flag, "Regio", "FKulpontos..FKompozit");
+            if (hollow)
+            {
+                w.WriteBoolean(true, "FUregRec", "RDef");
+                WriteXYZ(w, 0, 0, 0);
+                w.WriteInt32(0, "FUregRec", "RIrany");
+                w.WriteDouble(0.05, "FUregRec", "Rd");
+                w.WriteByte((byte)eUregTipus.UtEgyedi, "FUregRec", "RUregTipus");
+            }
+            w.WriteBoolean(false, "Regio", "FAgyazott");
         }
 
         /// <summary> A rectangular b × h section with its parameters and outline. </summary>

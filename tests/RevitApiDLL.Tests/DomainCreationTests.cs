@@ -65,53 +65,9 @@ namespace RevitApiDLL.Tests
         {
             var stream = new MemoryStream();
             var w = new BinaryWriter(stream, Encoding.Unicode);
-            w.WriteBoolean(false, "Regio", "FIsWall");
-            foreach (XYZ axis in new[] { x, y, x.CrossProduct(y) })
-            {
-                w.Write(axis.X);
-                w.Write(axis.Y);
-                w.Write(axis.Z);
-            }
-            w.WriteDouble(z, "Regio", "FzKoord");
-            foreach (double c in new[] { 0.0, 0.0, z })
-                w.WriteDouble(c, "Regio", "FKp");
-            w.WriteDouble(0.25, "Regio", "FVastagsag");
-            w.WriteInt32(1, "Regio", "FAnyagIndex");
-            w.WriteInt32(1, "Regio", "FSzintIndex");
-            w.WriteInt32(id, "Regio", "FRegioId");
-            w.WriteString("", "Regio", "guid");
-
-            double[][] corners = { new[] { 0.0, 0.0 }, new[] { 4.0, 0.0 }, new[] { 4.0, 3.0 }, new[] { 0.0, 3.0 } };
-            double[][] edges = circle
-                ? new[] { new[] { 3.5, 1.5, 3.5, 1.5 } }
-                : Enumerable.Range(0, 4).Select(i => corners[i].Concat(corners[(i + 1) % 4]).ToArray()).ToArray();
-            w.WriteInt32(1, "FKontur", "PolygonCount");
-            w.WriteInt32(edges.Length, "FKontur", "EdgeCount");
-            foreach (double[] edge in edges)
-            {
-                foreach (double c in edge)
-                    w.WriteDouble(c, "Edge", "X1..Y2");
-                w.WriteByte((byte)(circle ? eEdgeType.EtCircleArc : eEdgeType.EtLine), "Edge", "EdgeType");
-                if (circle)
-                {
-                    w.WriteDouble(2.0, "Edge", "Cpx");
-                    w.WriteDouble(1.5, "Edge", "Cpy");
-                    w.WriteBoolean(true, "Edge", "PositiveAngle");
-                }
-            }
-
-            foreach (bool flag in new[] { false, false, false, hollow, false })
-                w.WriteBoolean(flag, "Regio", "FKulpontos..FKompozit");
-            if (hollow)
-            {
-                w.WriteBoolean(true, "FUregRec", "RDef");
-                foreach (double c in new[] { 0.0, 0.0, 0.0 })
-                    w.WriteDouble(c, "FUregRec", "ROrigo");
-                w.WriteInt32(0, "FUregRec", "RIrany");
-                w.WriteDouble(0.05, "FUregRec", "Rd");
-                w.WriteByte((byte)eUregTipus.UtEgyedi, "FUregRec", "RUregTipus");
-            }
-            w.WriteBoolean(false, "Regio", "FAgyazott");
+            double[] matrix = new[] { x, y, x.CrossProduct(y) }.SelectMany(a => new[] { a.X, a.Y, a.Z }).ToArray();
+            Action<BinaryWriter> contour = circle ? c => AxisFile.WriteCircle(c, 2.0, 1.5, 1.5) : c => AxisFile.WriteRectangle(c, 0, 0, 4, 3);
+            AxisFile.WriteRegion(w, id, 1, matrix, z, 0.25, contour, hollow);
 
             stream.Position = 0;
             return AxRegioAdat.CreateFromStream(FImport, new BinaryReader(stream, Encoding.Unicode), "Regio", 8, 0);

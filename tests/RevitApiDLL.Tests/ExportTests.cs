@@ -10,9 +10,11 @@ using Microsoft.Extensions.DependencyInjection;
 using RevitApiDLL.AxisvmSectionLibrary.Infrastructure.DependencyInjection;
 using RevitApiDLL.SectionMapping.Infrastructure.DependencyInjection;
 using RevitApiDLL.SectionMapping.Interfaces;
+using RevitApiDLL.SectionMapping.Views;
 using Xunit;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 using Form = System.Windows.Forms.Form;
+using static RevitApiDLL.Tests.Windows;
 
 namespace RevitApiDLL.Tests;
 
@@ -97,16 +99,16 @@ public class ExportTests : IDisposable
 
         var file = FModel.Export(ExportModel.AllCategories, materialWindow: window =>
         {
-            var list = (ListView)window.Controls.Find("listView1", true)[0];
+            var list = Find<ListView>(window, "listView1");
             offered = string.Join(",", list.Items.Cast<ListViewItem>().Where(i => i.ImageIndex == 2).Select(i => i.SubItems[1].Text));
             foreach (ListViewItem item in list.Items)
                 item.Selected = item.ImageIndex == 2;
-            var materials = (ComboBox)window.Controls.Find("cbMaterial", true)[0];
-            ((ComboBox)window.Controls.Find("cbMaterialStandardFilter", true)[0]).SelectedIndex = 0;
-            ((ComboBox)window.Controls.Find("cbMaterialTypeFilter", true)[0]).SelectedIndex = 1 + (int)AxisMaterialType.amtSteel;
+            var materials = Find<ComboBox>(window, "cbMaterial");
+            Find<ComboBox>(window, "cbMaterialStandardFilter").SelectedIndex = 0;
+            Find<ComboBox>(window, "cbMaterialTypeFilter").SelectedIndex = 1 + (int)AxisMaterialType.amtSteel;
             materials.SelectedIndex = materials.Items.IndexOf("S235");
-            ((Button)window.Controls.Find("buttonApply", true)[0]).PerformClick();
-            ((Button)window.Controls.Find("button1", true)[0]).PerformClick();
+            Find<Button>(window, "buttonApply").PerformClick();
+            Find<Button>(window, "button1").PerformClick();
         });
 
         Assert.Equal("HEA 200", offered);
@@ -120,7 +122,7 @@ public class ExportTests : IDisposable
     {
         FModel.Beam.get_Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM).Set(ElementId.InvalidElementId);
 
-        var export = FModel.Run(ExportModel.AllCategories, window => ((Button)window.Controls.Find("button2", true)[0]).PerformClick(), out bool exported);
+        var export = FModel.Run(ExportModel.AllCategories, window => Find<Button>(window, "button2").PerformClick(), out bool exported);
 
         Assert.False(exported);
         Assert.Equal(ExportResult.erUserStopAtMaterials, export.ExportStatus);
@@ -221,50 +223,10 @@ internal sealed class ExportModel : IDisposable
         export.ExportLoadsToo = false;
 
         bool gotErrors = true;
-        using (Answer("SectionMappingFrom", window => ((Button)window.Controls.Find("btnOK", true)[0]).PerformClick()))
-        using (Answer("MaterialSetting", materialWindow ?? (window => Assert.Fail("no material window expected"))))
+        using (Answer<SectionMappingFrom>(window => Find<Button>(window, "btnOK").PerformClick()))
+        using (Answer<MaterialSetting>(materialWindow ?? (window => Assert.Fail("no material window expected"))))
             exported = export.Export(categories, ref gotErrors);
         return export;
-    }
-
-    /// <summary>
-    /// Answers the window of the named type from a timer once it shows (modally, on this thread); a failed answer
-    /// cancels the window and is thrown again when the answer is disposed.
-    /// </summary>
-    internal static IDisposable Answer(string formType, Action<Form> answer) => new Answerer(formType, answer);
-
-    private sealed class Answerer : IDisposable
-    {
-        private readonly System.Windows.Forms.Timer FTimer = new System.Windows.Forms.Timer { Interval = 50 };
-        private Exception FError;
-
-        internal Answerer(string formType, Action<Form> answer)
-        {
-            FTimer.Tick += (_, _) =>
-            {
-                var window = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType && f.Visible);
-                if (window == null)
-                    return;
-                FTimer.Stop();
-                try
-                {
-                    answer(window);
-                }
-                catch (Exception e)
-                {
-                    FError = e;
-                    window.DialogResult = DialogResult.Cancel;
-                }
-            };
-            FTimer.Start();
-        }
-
-        public void Dispose()
-        {
-            FTimer.Dispose();
-            if (FError != null)
-                throw new InvalidOperationException("answering the window failed", FError);
-        }
     }
 
     private ElementId NewMaterial(string name, StructuralAssetClass assetClass)

@@ -97,18 +97,7 @@ namespace RevitApiDLL.Tests
                 AxisFile.WriteLinear(w, 2, "", false, 2, 2, 3, 2, 2, new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 });
 
                 w.WriteInt32(1, "Regios", "Count");
-                w.WriteBoolean(false, "Regio", "FIsWall");
-                AxisFile.WriteMatrix(w, 1, 0, 0, 0, 1, 0, 0, 0, 1);
-                w.WriteDouble(3.0, "Regio", "FzKoord");
-                AxisFile.WriteXYZ(w, 0, 0, 3);
-                w.WriteDouble(0.2, "Regio", "FVastagsag");
-                w.WriteInt32(1, "Regio", "FAnyagIndex");
-                w.WriteInt32(2, "Regio", "FSzintIndex");
-                w.WriteInt32(1, "Regio", "FRegioId");
-                w.WriteString("", "Regio", "guid");
-                AxisFile.WriteRectangle(w, 0, 0, 5, 4);
-                for (int i = 0; i < 6; i++)
-                    w.WriteBoolean(false, "Regio", "FKulpontos..FAgyazott");
+                AxisFile.WriteRegion(w, 1, 2, new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 }, 3.0, 0.2, c => AxisFile.WriteRectangle(c, 0, 0, 5, 4));
 
                 foreach (string list in new[] { "Supports", "Reinforcements", "Hinge", "AxRebarMaterials" })
                     w.WriteInt32(0, list, "Count");
@@ -164,19 +153,13 @@ namespace RevitApiDLL.Tests
             Assert.True(import.PreRead());
             Assert.True(import.Read());
             ImportMaterialSetting materialWindow = null;
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (sender, e) =>
-            {
-                var open = System.Windows.Forms.Application.OpenForms.OfType<ImportMaterialSetting>().FirstOrDefault();
-                if (open != null)
-                {
-                    materialWindow = open;
-                    ((Button)open.AcceptButton).PerformClick();
-                }
-            };
-            timer.Start();
-            bool pushed = import.PushToRevit(importType);
-            timer.Dispose();
+            bool pushed;
+            using (Windows.Answer<ImportMaterialSetting>(window =>
+                   {
+                       materialWindow = window;
+                       ((Button)window.AcceptButton).PerformClick();
+                   }))
+                pushed = import.PushToRevit(importType);
             Assert.True(pushed);
             Assert.NotNull(materialWindow);
         }

@@ -5,6 +5,7 @@ using Autodesk.Revit.UI;
 using Xunit;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 using Form = System.Windows.Forms.Form;
+using static RevitApiDLL.Tests.Windows;
 
 namespace RevitApiDLL.Tests;
 
@@ -15,8 +16,6 @@ namespace RevitApiDLL.Tests;
 public class MainWindowTests
 {
     private static readonly string AppData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AxisVM");
-
-    private Exception FError;
 
     [Fact]
     public void MainWindow_FillsTheExportTreeFromTheModel()
@@ -131,13 +130,13 @@ public class MainWindowTests
     private void OpenSupportParameters(MyMainForm main, Action<Form> answer)
     {
         Find<TabControl>(main, "tabControl1").SelectedIndex = 1;
-        using (WhenShown<DefaultSupportParamsForm>(answer))
+        using (Answer<DefaultSupportParamsForm>(answer))
             Find<Button>(main, "btnSupportParams").PerformClick();
     }
 
     private void OpenMaterialRecognition(MyMainForm main, Action<Form> answer)
     {
-        using (WhenShown<MaterialRecognitionForm>(answer))
+        using (Answer<MaterialRecognitionForm>(answer))
             Find<Button>(main, "button3").PerformClick();
     }
 
@@ -161,9 +160,9 @@ public class MainWindowTests
         string message = "";
         try
         {
-            using (WhenShown<MyMainForm>(main =>
+            using (Answer<MyMainForm>(main =>
                    {
-                       whileShown((MyMainForm)main);
+                       whileShown(main);
                        main.Close();
                    }))
                 return new Command().Execute(new ExternalCommandData { Application = uiApplication }, ref message, new ElementSet());
@@ -171,36 +170,8 @@ public class MainWindowTests
         finally
         {
             Thread.CurrentThread.CurrentUICulture = culture;
-            if (FError != null)
-                throw new Exception("While the window showed", FError);
         }
     }
-
-    /// <summary>Answers the window of type T from a timer once it shows (modally, on this thread); a failure closes it and is rethrown by Run.</summary>
-    private IDisposable WhenShown<T>(Action<Form> answer) where T : Form
-    {
-        var timer = new System.Windows.Forms.Timer { Interval = 50 };
-        timer.Tick += (_, _) =>
-        {
-            var window = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-            if (window == null)
-                return;
-            timer.Stop();
-            try
-            {
-                answer(window);
-            }
-            catch (Exception e)
-            {
-                FError ??= e;
-                window.Close();
-            }
-        };
-        timer.Start();
-        return timer;
-    }
-
-    private static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
     /// <summary>Keeps the user's file as it was: restored (or deleted, if there was none) on Dispose.</summary>
     private static IDisposable Preserve(string fileName) => new Restorer(fileName, File.Exists(fileName) ? File.ReadAllBytes(fileName) : null);

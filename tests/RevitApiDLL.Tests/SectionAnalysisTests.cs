@@ -54,6 +54,8 @@ public class SectionAnalysisTests : IDisposable
     public void ElementImportedFromAxisvm_WithALibrarySection_RefersToItsLibraryTable()
     {
         var symbol = LoadFamily("IPE 200", m => AddImportParameters(m, "", "IPE 200", 0.002848, 6.98e-08, 1.943e-05, 1.424e-06, 0.2, 0.1));
+        // a structural section too: the AxisVM analyzer runs before the structural one
+        symbol.SetStructuralSection(new StructuralSectionIWideFlange { Height = Mm(200), Width = Mm(100) });
 
         var result = Assert.IsType<AxisvmAnalysisResult>(Analyze(Place(symbol)));
 
@@ -83,14 +85,11 @@ public class SectionAnalysisTests : IDisposable
     }
 
     [Fact]
-    public void AnalyzersRunInOrder_AndOneThatFailsHandsOverToTheNext()
+    public void AnalyzerThatFails_HandsOverToTheNext()
     {
-        var imported = LoadFamily("IPE 200", m => AddImportParameters(m, "", "IPE 200", 0.002848, 6.98e-08, 1.943e-05, 1.424e-06, 0.2, 0.1));
         var brokenImport = LoadFamily("Broken", m => Add(m, "ImportedFromAxis", SpecTypeId.Boolean.YesNo, 1));
-        foreach (var symbol in new[] { imported, brokenImport })
-            symbol.SetStructuralSection(new StructuralSectionIWideFlange { Height = Mm(200), Width = Mm(100) });
+        brokenImport.SetStructuralSection(new StructuralSectionIWideFlange { Height = Mm(200), Width = Mm(100) });
 
-        Assert.IsType<AxisvmAnalysisResult>(Analyze(Place(imported)));
         Assert.IsType<StructuralAnalysisResult>(Analyze(Place(brokenImport)));
     }
 

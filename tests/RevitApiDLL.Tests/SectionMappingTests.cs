@@ -1,4 +1,3 @@
-using System.Runtime.ExceptionServices;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Autodesk.Revit.ApplicationServices;
@@ -19,6 +18,7 @@ using RevitApiDLL.SectionMapping.Presentation.Views;
 using Xunit;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 using Form = System.Windows.Forms.Form;
+using static RevitApiDLL.Tests.Windows;
 
 namespace RevitApiDLL.Tests;
 
@@ -193,42 +193,10 @@ public class SectionMappingTests
     /// </summary>
     private static bool Drive(Func<bool> open, Action<Form> script)
     {
-        Exception failure = null;
-        bool result;
         // Mono: messages left by a window closed earlier on this thread would reach the new dialog's loop and close it.
         System.Windows.Forms.Application.DoEvents();
-        using (Answer(f => f is ISectionMappingView, window =>
-        {
-            try
-            {
-                script(window);
-            }
-            catch (Exception e)
-            {
-                failure = e;
-                ((ISectionMappingView)window).CloseView(DialogResult.Cancel);
-            }
-        }))
-            result = open();
-        if (failure != null)
-            ExceptionDispatchInfo.Capture(failure).Throw();
-        return result;
-    }
-
-    /// <summary>Answers the first visible window of this thread that matches, from a timer (windows show modally on this thread).</summary>
-    private static IDisposable Answer(Func<Form, bool> match, Action<Form> answer)
-    {
-        var timer = new System.Windows.Forms.Timer { Interval = 50 };
-        timer.Tick += (_, _) =>
-        {
-            var window = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => !f.InvokeRequired && f.Visible && match(f));
-            if (window == null)
-                return;
-            timer.Stop();
-            answer(window);
-        };
-        timer.Start();
-        return timer;
+        using (Answer(f => f is ISectionMappingView, script))
+            return open();
     }
 
     private static SectionMappingItem Item(Form window, string revitSectionName)
@@ -252,8 +220,6 @@ public class SectionMappingTests
         Assert.True(panel.Visible);
         return Find<Label>(panel, "lblMessage").Text;
     }
-
-    private static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
     private static IEnumerable<Button> Buttons(Control parent) => Controls(parent).OfType<Button>();
 

@@ -3,6 +3,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Xunit;
 using Form = System.Windows.Forms.Form;
+using static RevitApiDLL.Tests.Windows;
 
 namespace RevitApiDLL.Tests;
 
@@ -52,16 +53,16 @@ public class WorkFlowTests : IDisposable
         Assert.True(import.Read());
         var counts = new Dictionary<string, string>();
         bool pushed;
-        using (ExportModel.Answer("ImportMaterialSetting", window => ((Button)window.AcceptButton).PerformClick()))
-        using (ExportModel.Answer("WorkFlowParams", window =>
+        using (Answer<ImportMaterialSetting>(window => ((Button)window.AcceptButton).PerformClick()))
+        using (Answer<WorkFlowParams>(window =>
                {
-                   ((RadioButton)window.Controls.Find("rbDelete", true)[0]).Checked = true;
-                   ((Button)window.Controls.Find("button1", true)[0]).PerformClick();
+                   Find<RadioButton>(window, "rbDelete").Checked = true;
+                   Find<Button>(window, "button1").PerformClick();
                }))
-        using (ExportModel.Answer("WorkFlowResult", window =>
+        using (Answer<WorkFlowResult>(window =>
                {
                    foreach (string name in new[] { "lbNewCount", "lbModifiedCount", "lbUnchangedCount", "lbDeletedCount", "lbAmbiguousCount" })
-                       counts[name] = window.Controls.Find(name, true)[0].Text;
+                       counts[name] = Find<Label>(window, name).Text;
                    window.Close();
                }))
             pushed = import.PushToRevit(eImportType.EimpRefresh);
