@@ -230,9 +230,12 @@ namespace Autodesk.Revit.DB
             => Create(plane.Origin, radius, startAngle, endAngle, plane.XVec, plane.YVec);
 
         /// <summary>The arc runs counter-clockwise about its normal from end0 through pointOnArc to end1.</summary>
+        /// <summary>As Revit: coincident or collinear points make no arc.</summary>
         public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
         {
             XYZ a = end0 - pointOnArc, b = end1 - pointOnArc, axb = a.CrossProduct(b);
+            if (axb.GetLength() < 1e-9)
+                throw new ArgumentException("The points are coincident or collinear.");
             XYZ center = pointOnArc + (b * a.DotProduct(a) - a * b.DotProduct(b)).CrossProduct(axb) / (2 * axb.DotProduct(axb));
             XYZ normal = (pointOnArc - end0).CrossProduct(end1 - pointOnArc).Normalize();
             XYZ x = (end0 - center).Normalize(), y = normal.CrossProduct(x);
