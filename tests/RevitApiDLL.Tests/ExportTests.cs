@@ -72,6 +72,29 @@ public class ExportTests : IDisposable
     }
 
     [Fact]
+    public void ExportFromTheMainWindow_WritesTheVersionChosenByName_AndReportsSuccess()
+    {
+        string caption = null;
+        AxisStandard[] standards = null;
+        var result = MainWindowTests.Start(FModel.CommandData, main =>
+        {
+            Find<TextBox>(main, "tbExportFile").Text = FModel.FileName;
+            var versions = Find<ComboBox>(main, "cbAxisVersion");
+            versions.SelectedIndex = versions.FindStringExact("X7 - X7R2");
+            standards = AxisMaterials.supportedStandards;
+            using (Answer<SectionMappingFrom>(window => Find<Button>(window, "btnOK").PerformClick()))
+            using (Answer(f => f != main && !(f is SectionMappingFrom), box => { caption = box.Text; box.Close(); }))
+                Find<Button>(main, "OkButton").PerformClick();
+        });
+
+        Assert.Equal((Result.Succeeded, "Info"), (result, caption));
+        Assert.False(standards.Contains(AxisStandard.easEC_NP));
+        var file = ExportFile.Read(FModel.FileName);
+        Assert.Equal((17, 1), (file.Major, file.Minor));
+        Assert.Equal(4, file.Models.Count);
+    }
+
+    [Fact]
     public void OnlySelection_ExportsTheSelectedElementsOnly()
     {
         FModel.UIDocument.Selection.SetElementIds(new List<ElementId> { FModel.Beam.Id, FModel.Wall.Id });
@@ -207,7 +230,7 @@ internal sealed class ExportModel : IDisposable
 
     internal static XYZ Xyz(double x, double y, double z) => new XYZ(x / ExportTests.Ft, y / ExportTests.Ft, z / ExportTests.Ft);
 
-    /// <summary>Exports as the window's OK does (workflow box as given), OKs the section-mapping window and reads the file back.</summary>
+    /// <summary>Exports as the window's OK does (workflow as given), OKs the section-mapping window and reads the file back.</summary>
     internal ExportFile Export(BuiltInCategory[] categories, bool workFlow = false, Action<Form> materialWindow = null)
     {
         Run(categories, materialWindow, out bool exported, workFlow);

@@ -21,15 +21,18 @@ public class MainWindowTests
     public void MainWindow_FillsTheExportTreeFromTheModel()
     {
         var ticked = new List<BuiltInCategory>();
+        bool workFlowShown = true;
         var result = Run(main =>
         {
             var nodes = new List<TreeNode>();
             MyMainForm.GetAllNodes(Find<TreeView>(main, "treeView1").Nodes[0], nodes);
             ticked.AddRange(nodes.Where(n => n.Checked).Select(n => (BuiltInCategory)n.Tag));
+            workFlowShown = Find<GroupBox>(main, "gbWorkFlow").Visible;
         });
 
         Assert.Equal(new List<BuiltInCategory> { BuiltInCategory.OST_Walls, BuiltInCategory.OST_Floors }, ticked);
         Assert.Equal(Result.Cancelled, result);
+        Assert.False(workFlowShown);
     }
 
     [Fact]
@@ -39,8 +42,11 @@ public class MainWindowTests
         using (Preserve(fileName))
         {
             File.Delete(fileName);
+            var captions = new List<string>();
             Run(main => OpenSupportParameters(main, dialog =>
             {
+                // a label lower than its text shows no text here
+                captions.AddRange(dialog.Controls.OfType<Label>().Where(l => l.Height >= l.PreferredHeight).Select(l => l.Text));
                 Find<TextBox>(dialog, "edValue0").Text = 2.5.ToString();
                 Find<TextBox>(dialog, "edValue3").Text = 0.75.ToString();
                 Find<Button>(dialog, "OkButton").PerformClick();
@@ -55,6 +61,7 @@ public class MainWindowTests
             }));
 
             Assert.Equal(new[] { 2.5, 1.0, 0.1, 0.75, 1.0 }.Select(v => v.ToString()), values);
+            Assert.Equal(5, captions.Count);
         }
     }
 
@@ -94,6 +101,38 @@ public class MainWindowTests
     }
 
     [Fact]
+    public void MaterialRecognition_StandardAndTypeFilterTheLibraryMaterials()
+    {
+        using (Preserve(ExportToAxis.MaterialRecognitionDbFile))
+        {
+            var store = new MaterialRecognitionData();
+            store.Clear();
+            store.AddData(new MaterialRecognition(7, "C25/30", null));
+            store.SaveData();
+
+            var offered = new List<string>();
+            Run(main => OpenMaterialRecognition(main, dialog =>
+            {
+                Find<ListView>(dialog, "lvMatRecognitions").Items[0].Selected = true;
+                Find<RadioButton>(dialog, "rbUser").PerformClick();
+                var materials = Find<ComboBox>(dialog, "cbMaterials");
+                var standards = Find<ComboBox>(dialog, "cbStandard");
+                standards.SelectedIndex = standards.FindStringExact("Eurocode");
+                offered.Add(string.Join(",", materials.Items.Cast<string>()));
+                Find<ComboBox>(dialog, "cbMaterialTypes").SelectedIndex = 1 + (int)AxisMaterialType.amtConcrete;
+                offered.Add(string.Join(",", materials.Items.Cast<string>()));
+                dialog.Close();
+            }));
+
+            Assert.Equal(new[]
+            {
+                "S235,S275,S355,S460,C16/20,C20/25,C25/30,C30/37,C35/45,C40/50,C24,GL24h,GL28h,B500A,B500B,B500C",
+                "C16/20,C20/25,C25/30,C30/37,C35/45,C40/50",
+            }, offered);
+        }
+    }
+
+    [Fact]
     public void LanguageSwitch_ChangesTheCaptions_AndIsKeptForTheNextStart()
     {
         Command.WritePrefLanguage("en-GB");
@@ -127,7 +166,16 @@ public class MainWindowTests
         combo.SelectedItem = combo.Items.Cast<LanguageData>().First(l => l.LocId == culture);
     }
 
-    private void OpenSupportParameters(MyMainForm main, Action<Form> answer)
+    /// <summary>Whether the main window still opens its dialogs and lets them wait for an answer (the support parameters dialog here).</summary>
+    internal static bool Usable(MyMainForm main)
+    {
+        bool shown = false;
+        OpenSupportParameters(main, dialog => { shown = true; dialog.Close(); });
+        Find<TabControl>(main, "tabControl1").SelectedIndex = 0;
+        return shown;
+    }
+
+    private static void OpenSupportParameters(MyMainForm main, Action<Form> answer)
     {
         Find<TabControl>(main, "tabControl1").SelectedIndex = 1;
         using (Answer<DefaultSupportParamsForm>(answer))
@@ -141,7 +189,7 @@ public class MainWindowTests
     }
 
     /// <summary>Runs the add-in's command over a model with a wall and a floor; the main window is closed after whileShown.</summary>
-    private Result Run(Action<MyMainForm> whileShown)
+    internal static Result Run(Action<MyMainForm> whileShown)
     {
         var application = new Application();
         var document = application.NewProjectDocument(application.DefaultProjectTemplate);
@@ -155,7 +203,12 @@ public class MainWindowTests
         document.SaveAs(Path.Combine(Path.GetTempPath(), "MainWindowTests.rvt"), new SaveAsOptions { OverwriteExistingFile = true });
         var uiApplication = new UIApplication(application);
         uiApplication.OpenAndActivateDocument(document.PathName);
+        return Start(new ExternalCommandData { Application = uiApplication }, whileShown);
+    }
 
+    /// <summary>Runs the add-in's command as Revit does; the main window is closed after whileShown.</summary>
+    internal static Result Start(ExternalCommandData commandData, Action<MyMainForm> whileShown)
+    {
         var culture = CultureInfo.CurrentUICulture;
         string message = "";
         try
@@ -165,7 +218,7 @@ public class MainWindowTests
                        whileShown(main);
                        main.Close();
                    }))
-                return new Command().Execute(new ExternalCommandData { Application = uiApplication }, ref message, new ElementSet());
+                return new Command().Execute(commandData, ref message, new ElementSet());
         }
         finally
         {

@@ -14,6 +14,7 @@ using RevitApiDLL.SectionMapping.Infrastructure.DependencyInjection;
 using RevitApiDLL.SectionMapping.Interfaces;
 using RevitApiDLL.SectionMapping.Models;
 using RevitApiDLL.SectionMapping.Models.Enums;
+using RevitApiDLL.SectionMapping.Presentation.ViewModels;
 using RevitApiDLL.SectionMapping.Presentation.Views;
 using Xunit;
 using Application = Autodesk.Revit.ApplicationServices.Application;
@@ -25,8 +26,8 @@ namespace RevitApiDLL.Tests;
 /// <summary>
 /// The section-mapping dialog as the main window's preferences button and the export open it: the container built as
 /// the start builds it, the dialog (it shows modally) driven from a timer through its view interface and its controls.
-/// The preferences file goes to a temporary folder (ApplicationData follows XDG_CONFIG_HOME on Mono); the class shares
-/// the export tests' collection because both use that one file.
+/// The preferences file is in the tests' temporary folder (UserData); the class shares the export tests' collection
+/// because both use that one file.
 /// </summary>
 [Collection("Export and workflow")]
 public class SectionMappingTests
@@ -34,11 +35,6 @@ public class SectionMappingTests
     private readonly IServiceProvider FServices;
     private readonly ISectionMappingService FService;
     private readonly ISectionMappingJsonService FJson;
-
-    static SectionMappingTests()
-    {
-        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "SectionMappingTests_" + Guid.NewGuid().ToString("N")));
-    }
 
     public SectionMappingTests()
     {
@@ -74,6 +70,44 @@ public class SectionMappingTests
             Assert.Equal("HE 200 A", SectionGrid(window).CurrentRow.Cells[0].Value);
             Click(window, "btnOK");
         });
+    }
+
+    [Fact]
+    public void Preferences_FromTheMainWindow_OkRefusedWhileInvalid_ThenOkAndCancelReturnToTheMainWindow()
+    {
+        FJson.SaveToJson(new List<SectionMappingItem> { new SectionMappingItem(Structural("MapTest HEA 200")) });
+        string refusal = null;
+        bool openAfterRefusal = false, usableAfterOk = false, usableAfterCancel = false;
+        SectionMappingType shownAgain = SectionMappingType.None;
+
+        MainWindowTests.Run(main =>
+        {
+            var preferences = Find<Button>(main, "button4");
+            Drive(() => { preferences.PerformClick(); return true; }, window =>
+            {
+                Select(window, "MapTest HEA 200");
+                Choose(window, SectionMappingType.ManualParametricMapping);      // no AxisVM section chosen yet: invalid
+                using (Answer(f => f != window && f != main, message => { refusal = message.Text; message.Close(); }))
+                    Click(window, "btnOK");
+                openAfterRefusal = window.Visible;
+                var sections = Find<ComboBox>(window, "cbAxisvmParametricSection");
+                sections.SelectedItem = sections.Items.Cast<EnumDisplayViewModel<StructuralSectionShape>>().Single(i => i.Value == StructuralSectionShape.IParallelFlange);
+                Click(window, "btnOK");
+            });
+            usableAfterOk = MainWindowTests.Usable(main);
+            Drive(() => { preferences.PerformClick(); return true; }, window =>
+            {
+                shownAgain = Item(window, "MapTest HEA 200").ActiveSectionMappingType;
+                using (Answer(f => f != window && f != main, question => Buttons(question).Single(b => b.Text == "Yes").PerformClick()))
+                    Click(window, "btnCancel");
+            });
+            usableAfterCancel = MainWindowTests.Usable(main);
+        });
+
+        Assert.Equal(("Invalid items detected", true), (refusal, openAfterRefusal));
+        Assert.Equal((true, true), (usableAfterOk, usableAfterCancel));
+        Assert.Equal(SectionMappingType.ManualParametricMapping, shownAgain);
+        Assert.Equal(SectionMappingType.ManualParametricMapping, FJson.LoadFromJson().Single().ActiveSectionMappingType);
     }
 
     [Fact]
@@ -124,29 +158,6 @@ public class SectionMappingTests
     }
 
     [Fact]
-    public void Ok_IsRefusedWhileAnItemIsNotMapped_AndAcceptedOnceItIs()
-    {
-        FJson.SaveToJson(new List<SectionMappingItem> { new SectionMappingItem(new FailureAnalysisResult("MapTest odd family")) });
-        string refusal = null;
-        bool openAfterRefusal = false;
-
-        bool saved = Drive(FService.EditSavedMappingPreferences, window =>
-        {
-            using (Answer(f => f != window, message => { refusal = message.Text; message.Close(); }))
-                Click(window, "btnOK");
-            openAfterRefusal = window.Visible;
-            Select(window, "MapTest odd family");
-            Choose(window, SectionMappingType.Brep);
-            Click(window, "btnOK");
-        });
-
-        Assert.Equal("Invalid items detected", refusal);
-        Assert.True(openAfterRefusal);
-        Assert.True(saved);
-        Assert.Equal(SectionMappingType.Brep, FJson.LoadFromJson().Single().ActiveSectionMappingType);
-    }
-
-    [Fact]
     public void DeleteAll_EmptiesTheListAndTheSavedPreferences()
     {
         FJson.SaveToJson(new List<SectionMappingItem> { new SectionMappingItem(Structural("MapTest HEA 200")), new SectionMappingItem(new FailureAnalysisResult("MapTest odd family")) });
@@ -193,8 +204,6 @@ public class SectionMappingTests
     /// </summary>
     private static bool Drive(Func<bool> open, Action<Form> script)
     {
-        // Mono: messages left by a window closed earlier on this thread would reach the new dialog's loop and close it.
-        System.Windows.Forms.Application.DoEvents();
         using (Answer(f => f is ISectionMappingView, script))
             return open();
     }

@@ -122,6 +122,7 @@ namespace RevitApiDLL
         private void FillVersionCombo()
         {
             cbAxisVersion.Items.Clear();
+            cbAxisVersion.Sorted = false; // a bound list is shown in its own order, the one SelectedValue follows
 
             var items = Enum.GetValues(typeof(VersionEnum))
                 .Cast<VersionEnum>()
@@ -436,6 +437,8 @@ namespace RevitApiDLL
 
             panel1.Enabled = true;
             cbOnlySelected.Enabled = true;
+
+            gbWorkFlow.Visible = false;
         }
 
         private void button2_Click(object sender, EventArgs e)

@@ -102,6 +102,9 @@ namespace RevitApiDLL
                 FillMaterialStandards();
                 // Material types
                 FillMaterialTypes();
+                // both filters start on "No filter" (a bound combo may start unselected)
+                cbMaterialStandardFilter.SelectedIndex = 0;
+                cbMaterialTypeFilter.SelectedIndex = 0;
                 // Materials with no filtering
                 FillMaterialsOf(-1, -1);
             }

@@ -183,7 +183,6 @@ namespace RevitApiDLL.SectionMapping.Views
             _allowClose = true;
             this.DialogResult = dialogResult;
             this.Close();
-            this.Dispose();
         }
         public void RefreshAndRecolorMappingItem(int index)
         {
