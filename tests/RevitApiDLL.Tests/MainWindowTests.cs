@@ -70,10 +70,7 @@ public class MainWindowTests
     {
         using (Preserve(ExportToAxis.MaterialRecognitionDbFile))
         {
-            var store = new MaterialRecognitionData();
-            store.Clear();
-            store.AddData(new MaterialRecognition(7, "Rebar steel", null));
-            store.SaveData();
+            RememberOnly(new MaterialRecognition(7, "Rebar steel", null));
 
             Run(main => OpenMaterialRecognition(main, dialog =>
             {
@@ -105,10 +102,7 @@ public class MainWindowTests
     {
         using (Preserve(ExportToAxis.MaterialRecognitionDbFile))
         {
-            var store = new MaterialRecognitionData();
-            store.Clear();
-            store.AddData(new MaterialRecognition(7, "C25/30", null));
-            store.SaveData();
+            RememberOnly(new MaterialRecognition(7, "C25/30", null));
 
             var offered = new List<string>();
             Run(main => OpenMaterialRecognition(main, dialog =>
@@ -171,7 +165,6 @@ public class MainWindowTests
     {
         bool shown = false;
         OpenSupportParameters(main, dialog => { shown = true; dialog.Close(); });
-        Find<TabControl>(main, "tabControl1").SelectedIndex = 0;
         return shown;
     }
 
@@ -180,6 +173,15 @@ public class MainWindowTests
         Find<TabControl>(main, "tabControl1").SelectedIndex = 1;
         using (Answer<DefaultSupportParamsForm>(answer))
             Find<Button>(main, "btnSupportParams").PerformClick();
+    }
+
+    /// <summary>Saves the material recognition store with this one Revit material in it.</summary>
+    private static void RememberOnly(MaterialRecognition recognition)
+    {
+        var store = new MaterialRecognitionData();
+        store.Clear();
+        store.AddData(recognition);
+        store.SaveData();
     }
 
     private void OpenMaterialRecognition(MyMainForm main, Action<Form> answer)
