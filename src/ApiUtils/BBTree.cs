@@ -7,15 +7,15 @@ namespace RevitApiDLL
     public class BBTreeItem<K>
     {
         private Int32 FParentIndex;
-        public Int32 ParentIndex { get { return FParentIndex >= 0 ? FParentIndex : -FParentIndex; } internal set { FParentIndex = value; } }
+        public Int32 ParentIndex { get { return FParentIndex >= 0 ? FParentIndex : -FParentIndex; } internal set { FParentIndex = FParentIndex < 0 ? -value : value; } }
         public Int32 LeftIndex { get; internal set; }
         public Int32 RightIndex { get; internal set; }
         public bool isBlack { get { return FParentIndex >= 0; } }
-        public bool isRed { get { return FParentIndex > 0; } }
+        public bool isRed { get { return FParentIndex < 0; } }
         public void SetBlack()
         {
             if (FParentIndex < 0)
-                this.ParentIndex = -this.ParentIndex;
+                FParentIndex = -FParentIndex;
         }
         public void SetRed()
         {
@@ -160,7 +160,7 @@ namespace RevitApiDLL
         {
             if (Node.Index == 0) return;
             var Grand = Node.Parent;
-            while ((!Node.isRoot) || Grand.isRed)
+            while ((!Node.isRoot) && Node.Parent.isRed)
             {
                 Grand = Node.Parent;
                 var Uncle = Grand.Parent;
@@ -289,7 +289,7 @@ namespace RevitApiDLL
         public Int32 Delete(K key, Boolean firstOnly = false)
         {
             Int32 result = 0;
-            foreach (var node in Search(key))
+            foreach (var node in Search(key).ToList())
             {
                 result++;
                 DeleteNode(node);
@@ -314,22 +314,16 @@ namespace RevitApiDLL
             node.UpdateIndex = -1;
             var Parent = node.Parent;
             var node2 = node;
-            if (Parent.Index > 0)
+            if (Parent.Index >= 0)
             {
-                if (Parent.LeftIndex < 1 || Parent.RightIndex < 1)
+                if (node.LeftIndex < 1 || node.RightIndex < 1)
                 {
-                    Parent.LeftIndex = node.LeftIndex;
-                    if (Parent.LeftIndex > 0)
-                    {
-                        node2 = GetNode(Parent.LeftIndex);
-                        node2.ParentIndex = Parent.Index;
-                    }
-                    Parent.RightIndex = node.RightIndex;
-                    if (Parent.RightIndex > 0)
-                    {
-                        node2 = GetNode(Parent.RightIndex);
-                        node2.ParentIndex = Parent.Index;
-                    }
+                    node2 = node.LeftIndex > 0 ? node.Left : node.Right;
+                    node2.ParentIndex = Parent.Index;
+                    if (Parent.LeftIndex == node.Index)
+                        Parent.LeftIndex = node2.Index;
+                    else
+                        Parent.RightIndex = node2.Index;
                 }
                 else
                 {
@@ -340,7 +334,7 @@ namespace RevitApiDLL
                         if (node.LeftIndex > 0)
                         {
                             var x = node.Left;
-                            var dest = x;
+                            var dest = node2;
                             while (dest.LeftIndex > 0)
                             {
                                 dest = dest.Left;
@@ -363,8 +357,7 @@ namespace RevitApiDLL
                         throw new ArgumentException("Láncolási hiba");
 
                 }
-                AddTrash(node);
-                fixInsert(Parent);
+                fixDelete(node2);
             }
             return true;
         }
@@ -377,7 +370,7 @@ namespace RevitApiDLL
             Int32 index = Node.LeftIndex;
             if (index <= 0)
             {
-                Node.LeftIndex = Node.Index;
+                Node.LeftIndex = item.Index;
             }
             else
             {
@@ -389,7 +382,7 @@ namespace RevitApiDLL
                     else
                         index = Node.LeftIndex;
                 }
-                if (item.Index > index)
+                if (item.Index > Node.Index)
                     Node.RightIndex = item.Index;
                 else
                     Node.LeftIndex = item.Index;
@@ -454,8 +447,12 @@ namespace RevitApiDLL
                 result = result.Left;
                 if (result.Index == 0 || result.Index > parentIndex) break;
             }
-            if (!RemoveFromTree(result)) Items.Add(newItem());
-            return GetNode(Items.Count - 1);
+            if (!RemoveFromTree(result))
+            {
+                Items.Add(newItem());
+                return GetNode(Items.Count - 1);
+            }
+            return result;
         }
 
         private void RecursiveFree(BBTreeNode<K> Node)
