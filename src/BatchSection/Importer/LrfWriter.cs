@@ -19,7 +19,7 @@ namespace RevitApiDLL
         private const string cEmpty = "";
 
         private readonly NumberFormatInfo _nfi =
-            new NumberFormatInfo {NumberDecimalSeparator = cDecSep, NumberDecimalDigits = cPrec};
+            new NumberFormatInfo {NumberDecimalSeparator = cDecSep, NumberDecimalDigits = cPrec, NumberGroupSeparator = cEmpty};
 
         private LrfWriter(string fileName, bool closePoly = true)
         {
