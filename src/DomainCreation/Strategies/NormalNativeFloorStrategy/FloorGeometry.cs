@@ -101,7 +101,7 @@ public class FloorGeometryResolver : IFloorGeometryResolver
         }
 
         var halfWidthAlongVertical = data.Thickness.Value1 / 2.0 / cosinus;
-        var eccentricityAlongVertcal = data.Eccentricity.Value1 / cosinus;
+        var eccentricityAlongVertcal = data.Eccentricity.Value1 / cosinus * -Math.Sign(localCoordSys.BasisZ.Z);
 
         XYZ verticalCompensatedOrigin = new XYZ(localCoordSys.Origin.X, localCoordSys.Origin.Y, localCoordSys.Origin.Z + halfWidthAlongVertical - eccentricityAlongVertcal);
 
