@@ -61,6 +61,7 @@ public class GeneralRevitSectionAnalyzer : ISectionAnalyzer
 
             // Extract the path of the family file, next to which the section parameter file resides
             var pathName = familyDocument.PathName;
+            familyDocument.Close(false);
 
             // Extract the name of the relevant section referenced by this family instance
             var sectionName = familyInstance.Name;
