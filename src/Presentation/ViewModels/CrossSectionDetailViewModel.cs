@@ -23,7 +23,9 @@ namespace RevitApiDLL.SectionMapping.Presentation.ViewModels
         }
 
         [Browsable(false)]
-        public string TableName => _table.LocalizedTableNames[_currentLanguage];
+        public string TableName => _table.LocalizedTableNames.TryGetValue(_currentLanguage, out var name)
+            ? name
+            : _table.LocalizedTableNames[SupportedLanguage.EN];
 
         [Browsable(false)]
         public string SectionName => _section.Name;
