@@ -267,7 +267,7 @@ namespace RevitApiDLL
                                     FillMaterialsOf((int)cbMaterialStandardFilter.SelectedValue, (int)cbMaterialTypeFilter.SelectedValue);
 
                                     var materialIndex = materialsSource.IndexOf(curReco.AxisMaterial.Name);
-                                    cbMaterials.SelectedIndex = materialIndex >= 0 ? materialIndex : 0;
+                                    cbMaterials.SelectedIndex = materialIndex >= 0 ? materialIndex : (materialsSource.Count > 0 ? 0 : -1);
                                 }
                                 finally
                                 {
