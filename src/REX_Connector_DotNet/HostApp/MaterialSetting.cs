@@ -300,6 +300,10 @@ namespace RevitApiDLL
             listview.Groups.Clear();
 
             listview.BeginUpdate();
+            var sortorder = listview.Sorting;
+            var sorter = listview.ListViewItemSorter;
+            listview.Sorting = SortOrder.None;
+            listview.ListViewItemSorter = null;
             try
             {
                 listview.Groups.Add(new ListViewGroup(RevitApiDLL.Resources.strings.ItemsDefMat, HorizontalAlignment.Left));
@@ -423,6 +427,8 @@ namespace RevitApiDLL
             finally
             {
                 listview.EndUpdate();
+                listview.Sorting = sortorder;
+                listview.ListViewItemSorter = sorter;
             }
         }
 
