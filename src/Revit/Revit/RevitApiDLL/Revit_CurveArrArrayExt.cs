@@ -58,7 +58,7 @@ namespace RevitApiDLL
                             {
                                 XYZ center = new XYZ(a.Center.X, a.Center.Y, Elevation).Multiply(Mult);
 
-                                int N = 1;
+                                int N = 2;
                                 double dalfa = 2 * Math.PI / N;
                                 double alfa = 0.0;
                                 while (alfa < (2 * Math.PI))
