@@ -36,7 +36,7 @@ namespace RevitApiDLL
             left.AddToMe(right);
             left.AddToMe(n3);
 
-            var retplane = Plane.CreateByNormalAndOrigin(new XYZ(n3.x, n3.y, n3.z), new XYZ(left.x, left.y, 0));
+            var retplane = Plane.CreateByNormalAndOrigin(new XYZ(n3.x, n3.y, n3.z), new XYZ(left.x, left.y, left.z));
             return retplane;
         }
     }
