@@ -17,7 +17,7 @@ namespace RevitApiDLL
             AType = ActionType.eatPoint;
             _force = ConvertValue(load.ForceVector, ActionType.eatPoint, true);
             _moment = ConvertValue(load.MomentVector, ActionType.eatPoint, false);
-            _point = load.Point;
+            _point = load.Point.AsMeter();
         }
 
         public override void WriteData(BinaryWriter writer, VersionRec fileVersion, string prefix)
