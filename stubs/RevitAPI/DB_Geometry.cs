@@ -361,6 +361,13 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
+    /// <summary>An unmodified family instance's geometry as Revit returns it: the symbol's geometry, placed by the instance.</summary>
+    public class GeometryInstance : GeometryObject
+    {
+        internal GeometryElement FInstanceGeometry = new GeometryElement();
+        public GeometryElement GetInstanceGeometry() => FInstanceGeometry;
+    }
+
     public class GeometryCreationUtilities
     {
         /// <summary>A Solid with its two end faces: the profile (normal against the extrusion) and the profile moved by the extrusion.</summary>

@@ -57,7 +57,7 @@ public abstract class ElementData : ExportData
 
         if (geometry != null)
         {
-            foreach (Solid solid in geometry.OfType<Solid>())
+            foreach (Solid solid in geometry.OfType<Solid>().Concat(geometry.OfType<GeometryInstance>().SelectMany(gi => gi.GetInstanceGeometry().OfType<Solid>())))
             {
                 foreach (Face face in solid.Faces)
                 {
