@@ -42,7 +42,7 @@ public class SlabCrease
 
         if (hasCurve)
         {
-            this._Curve.WriteToStream(writer, prefix+"._Curve");
+            this._Curve.CreateTransformed(this._TransForm).WriteToStream(writer, prefix+"._Curve");
         }
 
         int pointCount = this._EndPoints.Count();
