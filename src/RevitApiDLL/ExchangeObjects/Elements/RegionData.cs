@@ -136,8 +136,8 @@ public abstract class RegionData : ElementData
                                                                             {
                                                                                 loopRec.IsCylindrical = true;
                                                                                 loopRec.Radius_Cyl    = arc.Radius;
-                                                                                loopRec.Axis          = transform.OfVector(arc.Normal);
-                                                                                loopRec.Origin        = transform.OfPoint(arc.Center);
+                                                                                loopRec.Axis          = arc.Normal;
+                                                                                loopRec.Origin        = arc.Center;
 
                                                                                 break;
                                                                             }
