@@ -268,7 +268,7 @@ namespace RevitApiDLL
                 XYZ p = new XYZ(0.0, 0.0, 0.0);
                 XYZ p2 = new XYZ(2.0, 0.0, 0.0);
                 XYZ p3 = new XYZ(1.0, 1.0, 0.0);
-                curveArray.Append(Arc.Create(p2, 1.0, 0.0, 180.0, XYZ.BasisX, XYZ.BasisY));
+                curveArray.Append(Arc.Create(p2, 1.0, 0.0, Math.PI, XYZ.BasisX, XYZ.BasisY));
                 curveArray.Append(Arc.Create(p, p3, p2));
                 curveArrArray.Append(curveArray);
                 SweepProfile sweepProfile = document.Application.Create.NewCurveLoopsProfile(curveArrArray);
