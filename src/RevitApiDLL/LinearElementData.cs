@@ -42,6 +42,11 @@ namespace RevitApiDLL
 
             if (FElem is not FamilyInstance elemInst)
             {
+                XVec = XYZ.BasisX;
+                YVec = XYZ.BasisY;
+                ZVec = XYZ.BasisZ;
+                Origo = XYZ.Zero;
+                ConvertToGlobal();
                 GetFaces();
                 return;
             }
