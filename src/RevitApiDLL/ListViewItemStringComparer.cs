@@ -27,7 +27,7 @@ namespace RevitApiDLL
                 return 0;
             }
 
-            if (_col < 0 || _col >= itemx.SubItems.Count) return 0;
+            if (_col < 0 || _col >= itemx.SubItems.Count || _col >= itemy.SubItems.Count) return 0;
             
             returnVal = string.CompareOrdinal(itemx.SubItems[_col].Text, itemy.SubItems[_col].Text);
 
