@@ -415,7 +415,7 @@ namespace RevitApiDLL
                     if (currLine != null && nextArc != null || currArc != null && nextLine != null)
                     {
                         //atugri
-                        currarrr.Append(currCurve);
+                        currarrr.Append(MergedCurve(currCurve, currSp, currEp));
                         n = i;
                         finished = true;
                         break;
@@ -475,6 +475,8 @@ namespace RevitApiDLL
 
                     if (i >= cnt)
                     {
+                        currarrr.Append(MergedCurve(currCurve, currSp, currEp));
+                        n = i;
                         finished = true;
                         break;
                     }
@@ -488,12 +490,21 @@ namespace RevitApiDLL
             return currarrr;
         }
 
+        private static Curve MergedCurve(Curve curve, XYZ sp, XYZ ep)
+        {
+            if (ep.IsAlmostEqualTo(curve.GetEndPoint(1)))
+            {
+                return curve;
+            }
+            return curve is Line ? (Curve)Line.CreateBound(sp, ep) : Arc.Create(sp, ep, curve.GetEndPoint(1));
+        }
+
         private static Arc TransformArcToGlobalLocSystem(Arc arc)
         {
             var xdir = arc.XDirection;
             var ydir = arc.YDirection;
 
-            if (xdir.IsAlmostEqualTo(XYZ.BasisX) && ydir.IsAlmostEqualTo(XYZ.BasisY))
+            if (arc.IsBound || xdir.IsAlmostEqualTo(XYZ.BasisX) && ydir.IsAlmostEqualTo(XYZ.BasisY))
             {
                 return arc;
             }
