@@ -83,7 +83,7 @@ namespace RevitApiDLL.SectionMapping.Models
             startParams.WriteData(writer, fileVersion, prefix + ".FileAnalysisResultStart");
             if (IsTapered)
             {
-                EndParameters.WriteData(writer, fileVersion, prefix + ".FileAnalysisResultEnd");
+                EndParameters.WithSelectedDimensions(orderedAssignments.Select(a => a.RevitParameterName)).WriteData(writer, fileVersion, prefix + ".FileAnalysisResultEnd");
             }
 
             // ParamNamesOrdered: emitted in source order.
