@@ -196,6 +196,26 @@ public class SectionMappingTests
         Assert.Equal(SectionMappingType.Brep, FJson.LoadFromJson().Single().ActiveSectionMappingType);
     }
 
+    [Fact]
+    public void Preferences_OfANewerVersion_OpenEmpty_AndTheFileIsKept()
+    {
+        string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AxisVmRevitPluginData", "SectionMappingPreferences.json");
+        FJson.SaveToJson(new List<SectionMappingItem>());
+        const string newer = "{\"Version\": 4, \"Items\": []}";
+        File.WriteAllText(file, newer);
+
+        Drive(FService.EditSavedMappingPreferences, window =>
+        {
+            Assert.Empty(((ISectionMappingView)window).MappingItems);
+            using (Answer(f => f != window, question => Buttons(question).Single(b => b.Text == "Yes").PerformClick()))
+                Click(window, "btnCancel");
+        });
+
+        string kept = File.ReadAllText(file);
+        File.Delete(file);
+        Assert.Equal(newer, kept);
+    }
+
     #region Dialog driving
 
     /// <summary>

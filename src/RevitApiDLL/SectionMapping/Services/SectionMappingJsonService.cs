@@ -103,10 +103,15 @@ public class SectionMappingJsonService : ISectionMappingJsonService
             _logger.Debug($"Successfully loaded {result.Count} items from version {detectedVersion}");
             return result;
         }
+        catch (InvalidOperationException exception)
+        {
+            _logger.Exception("Unsupported preferences file version:", exception);
+            throw;
+        }
         catch (Exception exception)
         {
             _logger.Exception("Could not read the saved preferences, continuing without them:", exception);
-            return HandleIncompatibleVersion(-1, "unreadable file");
+            return new List<SectionMappingItem>();
         }
     }
 
