@@ -154,6 +154,16 @@ public class MainWindowTests
         }
     }
 
+    [Fact]
+    public void ImportTab_OkWithoutAFile_EndsTheCommandAsCancelled()
+    {
+        Assert.Equal(Result.Cancelled, Run(main =>
+        {
+            Find<TabControl>(main, "tabControl1").SelectedIndex = 1;
+            Find<Button>(main, "OkButton").PerformClick();
+        }));
+    }
+
     private static void SelectLanguage(MyMainForm main, string culture)
     {
         var combo = Find<ComboBox>(main, "cbLanguage");

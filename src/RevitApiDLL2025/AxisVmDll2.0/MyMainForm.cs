@@ -520,6 +520,14 @@ namespace RevitApiDLL
                 }
                 else // Import tab
                 {
+                    if (FImportObj == null)
+                    {
+                        ImportState = ImportResult.erNoFileName;
+                        ImportHappened = false;
+                        Close();
+                        return;
+                    }
+
                     wLog = new FileLogger(tbImportFile.Text.Trim() + ".log", Logger.Main);
                     Log.Info("AxisVM to Revit inteface version:" + wVersion);
 
@@ -567,6 +575,11 @@ namespace RevitApiDLL
                             Log.Info(wMsg);
                         }
                     }
+                    else
+                    {
+                        ImportState = ImportResult.erPreReadError;
+                        Log.Warning("Reading import file failed");
+                    }
 
                     Close();
                     Log.Info("Importing finished.");
@@ -577,6 +590,8 @@ namespace RevitApiDLL
             catch (Exception ex)
             {
                 Log.Exception("OkButton_Click", ex);
+                ImportState = ImportResult.erUnkownError;
+                if (FExportObj != null) FExportObj.ExportStatus = ExportResult.erUnkownError;
             }
             finally
             {
