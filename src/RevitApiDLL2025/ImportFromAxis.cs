@@ -865,7 +865,7 @@ namespace RevitApiDLL
     private FloorType FindOrCreateFloorType(int anyagIndex, double layerWidth, bool isFoundation)
     {
       Document doc = FActiveDocument;
-      ElementId matId = GetMaterialByAnyagindex(anyagIndex);
+      ElementId matId = GetMaterialByAnyagindex(anyagIndex) ?? ElementId.InvalidElementId;
       string materialName = anyagIndex > 0 ? FAxMaterials[anyagIndex].RNev : $"anyagIndex:{anyagIndex}";
       WallAndFloorTypeKey key = _floortypes.Key(matId.Value, layerWidth, isFoundation);
       FloorType floorType = null;
@@ -1230,7 +1230,7 @@ namespace RevitApiDLL
     private WallType FindOrCreateWallType(int anyagIndex, double layerWidth, bool isFoundation)
     {
       Document doc = FActiveDocument;
-      ElementId matId = GetMaterialByAnyagindex(anyagIndex);
+      ElementId matId = GetMaterialByAnyagindex(anyagIndex) ?? ElementId.InvalidElementId;
       string materialName = anyagIndex > 0 ? FAxMaterials[anyagIndex].RNev : $"anyagIndex:{anyagIndex}";
       WallAndFloorTypeKey key = _walltypes.Key(matId.Value, layerWidth, isFoundation);
       WallType wallType = null;
@@ -1439,7 +1439,7 @@ namespace RevitApiDLL
     private FloorType FindOrCreateFoundationSlabType(int anyagIndex, double layerWidth)
     {
       Document doc = FActiveDocument;
-      ElementId matId = GetMaterialByAnyagindex(anyagIndex);
+      ElementId matId = GetMaterialByAnyagindex(anyagIndex) ?? ElementId.InvalidElementId;
       string materialName = anyagIndex > 0 ? FAxMaterials[anyagIndex].RNev : $"anyagIndex:{anyagIndex}";
       WallAndFloorTypeKey key = _floortypes.Key(matId.Value, layerWidth, true);
       FloorType floorType = null;
@@ -1592,7 +1592,7 @@ namespace RevitApiDLL
     private WallFoundationType FindOrCreateFoundationType(int anyagIndex, double layerWidth, bool isFoundation)
     {
       Document doc = FActiveDocument;
-      ElementId matId = GetMaterialByAnyagindex(anyagIndex);
+      ElementId matId = GetMaterialByAnyagindex(anyagIndex) ?? ElementId.InvalidElementId;
       string materialName = anyagIndex > 0 ? FAxMaterials[anyagIndex].RNev : $"anyagIndex_{anyagIndex}";
 
       WallAndFloorTypeKey key = _wallfoundationtypes.Key(matId.Value, layerWidth, isFoundation);
@@ -1781,6 +1781,8 @@ namespace RevitApiDLL
         startcurve = CurveFromGeomRec(FLines[vi]);
         type = FindOrCreateWallType(regio.FAnyagIndex, MathUtils.ConvMToFoot(tamaszAdat.AsszocGeom.RAlsoGeom.RFalSzelesseg), false);
         wall = CreateWallUnderCurve(type, startcurve, FAxLevels.FindByIndex(regio.FSzintIndex).Level.Id);
+        if (wall == null)
+          return;
         try
         {
           doc.InTransaction(trans =>
@@ -2388,7 +2390,7 @@ namespace RevitApiDLL
                 {
                   Log.Debug(
                       $"AreaReinforcement skip contour reinforcement items. ContourId:{it.ContourId} RebarDescriptorID:{contour.RebarDescriptorID}");
-                  return;
+                  continue;
                 }
               }
 
