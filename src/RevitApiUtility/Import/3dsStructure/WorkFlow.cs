@@ -134,7 +134,7 @@ namespace RevitApiDLL
             parameter.Set(workFlowGuid);
 
             WorkFlowType workflowType = WorkFlowType.New;
-            Element oldElem = JobsAfterImport.Where((jobAfterImport) => { return jobAfterImport.Value.Szerkelem == linear && jobAfterImport.Value.Importindex == index; })
+            Element oldElem = JobsAfterImport.Where((jobAfterImport) => { return jobAfterImport.Value.Szerkelem == linear && jobAfterImport.Value.WorkFlowGuid == workFlowGuid; })
                                               .Select((jobAfterImport) => { return jobAfterImport.Key; })
                                               .FirstOrDefault();
 
@@ -255,7 +255,7 @@ namespace RevitApiDLL
                 if (String.IsNullOrEmpty(paramStr))
                     continue;
 
-                _existingElements.Add(paramStr, element);
+                _existingElements[paramStr] = element;
             }
 
             // Determine all of the imported elements what's happened with them
@@ -541,7 +541,7 @@ namespace RevitApiDLL
                 Guid sharedGuid = new Guid("f40c8803-b270-4587-8fea-8a3388d2315f");
                 foreach (JobAfterImport element in JobsAfterImport.Values)
                 {
-                    if (element.Jobtype == WorkFlowType.Unchanged)
+                    if (element.Jobtype == WorkFlowType.Unchanged || element.Jobtype == WorkFlowType.Delete)
                         continue;
 
                     //Az elemet megkeresem
