@@ -709,7 +709,7 @@ namespace RevitApiDLL
                         else if (szerkelemAdat.FBorda)
                         {
                             int regioId = szerkelemAdat.FKapcsRegio1 > 0 ? szerkelemAdat.FKapcsRegio1 : szerkelemAdat.FKapcsRegio2;
-                            if (regioId == 0 || regioId >= fImportObject.FAxRegiok.Count || !fImportObject.FAxRegiok.TryGetValue(regioId, out var regio))
+                            if (regioId == 0 || !fImportObject.FAxRegiok.TryGetValue(regioId, out var regio))
                                 continue;
 
                             var regioDirZ = regio.FMatrix.dirZ();
@@ -764,14 +764,11 @@ namespace RevitApiDLL
                         }
                         if (szerkelemAdat.FKellTamaszAla)
                         {
-                            CreateNodalFoundation(p0.Z <= q0.Z ? p0 : q0, false);
+                            CreateNodalFoundation((p0.Z <= q0.Z ? p0 : q0).AsMeter(), false);
                         }
 
                         var feed = fImportObject.FindNodeOfType(BuiltInCategory.OST_AnalyticalMemberTags);
-                        if (feed == null)
-                            break;
-
-                        if (feed.Checked)
+                        if (feed != null && feed.Checked)
                         {
                             foreach (var v in fImportObject.FAxVasalasok.Where(v => v.ElementType == eElementType.Linear && v.ElementID == szerkelemAdat.FSzerkelemId))
                             {
