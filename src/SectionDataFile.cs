@@ -32,5 +32,5 @@ public class SectionDataFile(string fileName, FileHeader header)
 
 	public int RecCount => Records?.Count ?? 0;
 
-	public SectionParameters this[string name] => Records.FirstOrDefault(par => par.SectionName == name);
+	public SectionParameters this[string name] => Records?.FirstOrDefault(par => par.SectionName == name);
 }
