@@ -19,7 +19,7 @@ public static class SectionGeometryExtractor
 
 		if (element is FamilyInstance familyInstance)
 		{
-			if (element is FamilySymbol familySymbol)
+			if (familyInstance.Symbol is FamilySymbol familySymbol)
 			{
 				// Check if hard-coded
 				var structuralSection = familySymbol.GetStructuralSection();
@@ -52,21 +52,21 @@ public static class SectionGeometryExtractor
 							{
 								double r = round.Diameter / 2.0;
 								var roundCurves = new CurveArray();
-								roundCurves.Append(Arc.Create(new XYZ(r, 0, 0), new XYZ(0, r, 0), new XYZ(-r, 0, 0)));
-								roundCurves.Append(Arc.Create(new XYZ(-r, 0, 0), new XYZ(0, -r, 0), new XYZ(r, 0, 0)));
+								roundCurves.Append(Arc.Create(new XYZ(r, 0, 0), new XYZ(-r, 0, 0), new XYZ(0, r, 0)));
+								roundCurves.Append(Arc.Create(new XYZ(-r, 0, 0), new XYZ(r, 0, 0), new XYZ(0, -r, 0)));
 								boundingBoxes.Append(roundCurves);
 							}
 							break;
 						default:
 							// Custom/unknown: use geometry
-							var locationLine = familySymbol.Location as LocationCurve;
+							var locationLine = familyInstance.Location as LocationCurve;
 							if (locationLine is null) break;
 
 							var opt = new Options { View = document.ActiveView, DetailLevel = ViewDetailLevel.Fine };
 							var geomElem = element.get_Geometry(opt);
 							if (geomElem is null) break;
 
-							var solid = geomElem.OfType<Solid>().FirstOrDefault();
+							var solid = geomElem.OfType<Solid>().Concat(geomElem.OfType<GeometryInstance>().SelectMany(gi => gi.GetInstanceGeometry().OfType<Solid>())).FirstOrDefault();
 							if (solid is null) break;
 
 							XYZ direction;
