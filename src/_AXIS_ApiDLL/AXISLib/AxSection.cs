@@ -194,7 +194,15 @@ namespace RevitApiDLL
                                 if (p1.IsAlmostEqualTo(p2))
                                 {
                                     // teljes kör (egy él): két félív, mert egy ív két végpontja nem eshet egybe
-                                    loop.Append(Arc.Create(p1, At(a1 + s * Math.PI), At(a1 + s * Math.PI / 2)));
+                                    Arc firstHalf = Arc.Create(p1, At(a1 + s * Math.PI), At(a1 + s * Math.PI / 2));
+                                    if (tesselateIfArc)
+                                    {
+                                        var hp = firstHalf.Tessellate();
+                                        for (int k = 1; k < hp.Count; k++)
+                                            loop.Append(Line.CreateBound(hp[k - 1], hp[k]));
+                                    }
+                                    else
+                                        loop.Append(firstHalf);
                                     curve = Arc.Create(At(a1 + s * Math.PI), p2, At(a1 + s * 3 * Math.PI / 2));
                                     break;
                                 }
