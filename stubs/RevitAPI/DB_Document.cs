@@ -425,6 +425,7 @@ namespace Autodesk.Revit.DB
         public SketchEditScope(Document document, string transactionName) { }
         public bool IsActive { get; private set; }
         public void Start(ElementId sketchId) => IsActive = true;
+        public void Commit(IFailuresPreprocessor failuresPreprocessor) => IsActive = false;
         public void Cancel() => IsActive = false;
         public void Dispose() => IsActive = false;
     }

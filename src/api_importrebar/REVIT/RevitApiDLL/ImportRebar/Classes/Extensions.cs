@@ -148,6 +148,7 @@ public static class RevitDocumentExtension
                         Log.Debug("Start SketchEdit:" + name);
                         action(trans, sketch);
                     }, "Transaction of " + name, failurePreprocessor);
+                    t.Commit(failurePreprocessor);
                 } catch (Exception e)
                 {
                     Log.Warning("Cancel SketchEdit:" + name);
