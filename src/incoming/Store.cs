@@ -299,6 +299,7 @@ namespace RevitApiDLL
             }
             internal set
             {
+                FHead = value;
                 if (FHead != null)
                     Owner.SaveHead(this);
             }
