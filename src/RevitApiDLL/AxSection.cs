@@ -174,6 +174,17 @@ namespace RevitApiDLL
             foreach (Polygon polygon in Polygons)
             {
                 CurveArray loop = new CurveArray();
+                void Append(Curve curve)
+                {
+                    if (tesselateIfArc && !(curve is Line))
+                    {
+                        var pts = curve.Tessellate();
+                        for (int i = 1; i < pts.Count; i++)
+                            loop.Append(Line.CreateBound(pts[i - 1], pts[i]));
+                    }
+                    else
+                        loop.Append(curve);
+                }
                 foreach (PolygonEdge e in polygon.Edges)
                 {
                     XYZ p1 = Glob(e.X1, e.Y1, z, scale);
@@ -194,15 +205,7 @@ namespace RevitApiDLL
                                 if (p1.IsAlmostEqualTo(p2))
                                 {
                                     // teljes kör (egy él): két félív, mert egy ív két végpontja nem eshet egybe
-                                    Arc firstHalf = Arc.Create(p1, At(a1 + s * Math.PI), At(a1 + s * Math.PI / 2));
-                                    if (tesselateIfArc)
-                                    {
-                                        var hp = firstHalf.Tessellate();
-                                        for (int k = 1; k < hp.Count; k++)
-                                            loop.Append(Line.CreateBound(hp[k - 1], hp[k]));
-                                    }
-                                    else
-                                        loop.Append(firstHalf);
+                                    Append(Arc.Create(p1, At(a1 + s * Math.PI), At(a1 + s * Math.PI / 2)));
                                     curve = Arc.Create(At(a1 + s * Math.PI), p2, At(a1 + s * 3 * Math.PI / 2));
                                     break;
                                 }
@@ -227,14 +230,7 @@ namespace RevitApiDLL
                             curve = Line.CreateBound(p1, p2);
                             break;
                     }
-                    if (tesselateIfArc && !(curve is Line))
-                    {
-                        var pts = curve.Tessellate();
-                        for (int i = 1; i < pts.Count; i++)
-                            loop.Append(Line.CreateBound(pts[i - 1], pts[i]));
-                    }
-                    else
-                        loop.Append(curve);
+                    Append(curve);
                 }
                 result.Append(loop);
             }
