@@ -23,7 +23,7 @@ namespace RevitApiDLL
                 this.ParentIndex = -this.ParentIndex;
         }
         public bool isRoot { get { return ParentIndex == 0; } }
-        public K Key { get; protected set; }
+        public K Key { get; protected internal set; }
 
         public Int32 UpdateIndex { get; internal set; }
     }
@@ -408,6 +408,7 @@ namespace RevitApiDLL
             }
 
             var newNode = AquireNode(parent.Index);
+            GetItem(newNode.Index).Key = key;
             newNode.SetBlack();
             newNode.LeftIndex = 0;
             newNode.RightIndex = 0;
