@@ -10,9 +10,9 @@ namespace RevitApiDLL
     {
         public string OwnerId;
         public Wall FWall;
-        public WallFoundation Footing;
+        public Element Footing;
 
-        public ContFootingWrapper(string ownerId, Wall wall, WallFoundation footing)
+        public ContFootingWrapper(string ownerId, Wall wall, Element footing)
         {
             OwnerId = ownerId;
             FWall = wall;

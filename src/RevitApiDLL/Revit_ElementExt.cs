@@ -143,7 +143,7 @@ namespace RevitApiDLL
                     if (alatamaszFoundation is Autodesk.Revit.DB.FamilyInstance &&
                     (alatamaszFoundation as Autodesk.Revit.DB.FamilyInstance).StructuralType == StructuralType.Footing)
                     {
-                        ContFootingWrapper dummy = new ContFootingWrapper(item.UniqueId, item as Wall, alatamaszFoundation as WallFoundation);
+                        ContFootingWrapper dummy = new ContFootingWrapper(item.UniqueId, item as Wall, alatamaszFoundation);
                         foundations.Add(dummy);
                     }
                     else if (alatamaszFoundation is WallFoundation)
