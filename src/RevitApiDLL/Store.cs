@@ -331,15 +331,15 @@ namespace RevitApiDLL
                 if (FParent == null)
                     FParent = Owner.GetItem(Head.ParentRID);
                 else
-                    if (FParent.Head.RowID != Head.ParentRID)
+                    if (FParent.RID != Head.ParentRID)
                         FParent = Owner.GetItem(Head.ParentRID);
                 return FParent;
             }
             internal set
             {
-                if (Head.ParentRID != value.Head.RowID)
+                if (Head.ParentRID != value.RID)
                 {
-                    Head.ParentRID = value.Head.RowID;
+                    Head.ParentRID = value.RID;
                 }
             }
         }
@@ -353,15 +353,15 @@ namespace RevitApiDLL
                 if (FLeft == null)
                     FLeft = Owner.GetItem(Head.LeftRID);
                 else
-                    if (FLeft.Head.RowID != Head.LeftRID)
+                    if (FLeft.RID != Head.LeftRID)
                     FLeft = Owner.GetItem(Head.LeftRID);
                 return FLeft;
             }
             internal set
             {
-                if (Head.LeftRID != value.Head.RowID)
+                if (Head.LeftRID != value.RID)
                 {
-                    Head.LeftRID = value.Head.RowID;
+                    Head.LeftRID = value.RID;
                 }
             }
         }
@@ -375,15 +375,15 @@ namespace RevitApiDLL
                 if (FRight == null)
                     FRight = Owner.GetItem(Head.RightRID);
                 else
-                    if (FRight.Head.RowID != Head.RightRID)
+                    if (FRight.RID != Head.RightRID)
                     FRight = Owner.GetItem(Head.RightRID);
                 return FRight;
             }
             internal set
             {
-                if (Head.RightRID != value.Head.RowID)
+                if (Head.RightRID != value.RID)
                 {
-                    Head.RightRID = value.Head.RowID;
+                    Head.RightRID = value.RID;
                 }
             }
         }
