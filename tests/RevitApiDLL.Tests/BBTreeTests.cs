@@ -2,7 +2,7 @@ using Xunit;
 
 namespace RevitApiDLL.Tests;
 
-/// <summary>The index tree of the project's store: keys added, then walked in order.</summary>
+/// <summary>The project's red-black key tree (BBTree): keys added, then walked in order.</summary>
 public class BBTreeTests
 {
     [Fact]
